@@ -1,0 +1,14 @@
+namespace IXRIMEX
+{
+    using System.Windows.Forms;
+    using System.Windows.Forms.VisualStyles;
+
+    using ZedGraph;
+
+    using PublicDomain;
+
+    using SQLite.Wrapper;
+    using Ionic.Zip;
+    using System.Security.Cryptography;
+    using System.Security.Cryptography.X509Certificates;
+}
