@@ -379,4 +379,10 @@ namespace IXRIMEX
 			this.ResumeLayout(false);
 		}
 	}
+
+	/// <summary>Points whose altitude is changed: the whole track, one point, or the selection.</summary>
+	public enum AltAdjustType { Track, Single, Selection }
+
+	/// <summary>Change of the altitude: WGS84 to MSL, MSL to WGS84, an absolute value, or a delta.</summary>
+	public enum AltAdjustMode { WGS84ToMSL, MSLToWGS84, Absolute, Delta }
 }

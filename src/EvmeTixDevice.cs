@@ -19,7 +19,6 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Drawing;
 using System.Drawing.Imaging;
-using SQLite;
 
 namespace IXRIMEX
 {

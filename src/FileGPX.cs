@@ -13,7 +13,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
-using MapTools;
 
 namespace IXRIMEX
 {

@@ -7,7 +7,6 @@ namespace IXRIMEX
 
     using PublicDomain;
 
-    using SQLite.Wrapper;
     using Ionic.Zip;
     using System.Security.Cryptography;
     using System.Security.Cryptography.X509Certificates;

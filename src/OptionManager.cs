@@ -837,4 +837,14 @@ namespace IXRIMEX
         /// <value><c>true</c> if cancel; otherwise, <c>false</c>.</value>
         public bool Cancel { get { return m_cancel; } set { m_cancel = value; } }
     }
+
+    /// <summary>
+    /// Kind of change reported by the Changing and Changed events.
+    /// </summary>
+    public enum ProfileChangeType
+    {
+        SetValue,
+        RemoveEntry,
+        RemoveSection
+    }
 }

@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using Ionic.Zip;
 using System.Security.Cryptography;
 using System.Diagnostics.CodeAnalysis;
-using IXRIMEX.AVColor;
 using PublicDomain;
 
 namespace IXRIMEX

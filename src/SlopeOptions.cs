@@ -75,4 +75,13 @@ namespace IXRIMEX
             return opts;
         }
     }
+
+    /// <summary>Slope calculation: enabled, disabled, or simple.</summary>
+    public enum SlopeMode { Enabled, Disabled, Simple }
+
+    /// <summary>End points of the averaging range: interpolated, or snapped to the nearest point.</summary>
+    public enum SlopeEndpointMode { Interpolate, SnapNearest }
+
+    /// <summary>Averaging of the slope: distance-weighted or arithmetic.</summary>
+    public enum SlopeAvgMode { Weighted, Arithmetic }
 }

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using IXRIMEX;
+using Xunit;
+
+public class CoreTests
+{
+	internal static Track MakeTrack(int n, double lat0 = 47.0, double lng0 = 8.0)
+	{
+		Track t = new Track();
+		DateTime start = new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc);
+		for (int i = 0; i < n; i++) {
+			TrackPoint tp = new TrackPoint();
+			tp.DateTime = start.AddSeconds(10 * i);
+			tp.Pos = new Position(lat0 + i * 0.001, lng0);
+			tp.Altitude = 400 + 10 * (i % 3);
+			tp.ModifiedReset();
+			t.AddPoint(tp);
+		}
+		return t;
+	}
+
+	internal static TrackSet MakeSet(int n)
+	{
+		TrackSet ts = new TrackSet();
+		ts.AddTrack(MakeTrack(n));
+		return ts;
+	}
+
+	[Fact]
+	public void GpxWrittenAndReadBackGivesSamePoints()
+	{
+		TrackSet ts = MakeSet(5);
+		MemoryStream ms = new MemoryStream();
+		Assert.True(FileGPX.Encode(ms, ts, 0));
+		TrackSet back = FileGPX.Decode(new MemoryStream(ms.ToArray()), out List<string> errors, out List<string> warnings);
+		Assert.Empty(errors);
+		Assert.Equal(TrackFormat.GPX, back.Format);
+		Assert.Equal(5, back[0].Count);
+		for (int i = 0; i < 5; i++) {
+			Assert.Equal(ts[0][i].DateTime, back[0][i].DateTime.ToUniversalTime());
+			Assert.Equal(ts[0][i].Pos.Lat().TotalDegrees, back[0][i].Pos.Lat().TotalDegrees, 6);
+			Assert.Equal(ts[0][i].Altitude, back[0][i].Altitude, 3);
+		}
+	}
+
+	[Fact]
+	public void CoordFormatsAndUtmRoundTrip()
+	{
+		Position p = new Position(47.5, -8.25);
+		Assert.Equal("47.5000000", p.LatString(CoordFormat.Decimal, CoordFormatOpts.None, CultureInfo.InvariantCulture, 7));
+		Assert.Contains("°", p.LatString(CoordFormat.Deg));
+		Assert.Contains("30", p.LatString(CoordFormat.DegMin));
+		Assert.DoesNotContain("°", p.LatString(CoordFormat.Decimal));
+		Assert.Same(CoordFormat.DegMin, CoordFormat.FromOptionName(CoordFormat.DegMin.ToOptionName()));
+		Assert.Same(CoordFormat.Deg, CoordFormat.FromOptionName(""));
+
+		UTM utm = new UTM(p);
+		Assert.True(UTM.TryParse(utm.ToString(UTM.UtmFormat.UTM, 3), out UTM back));
+		Assert.Equal(47.5, back.Lat().TotalDegrees, 5);
+		Assert.Equal(-8.25, back.Lng().TotalDegrees, 5);
+		Assert.True(Position.TryParse(p.ToString(CoordFormat.MGRS), out Position fromMgrs));
+		Assert.Equal(47.5, fromMgrs.Lat().TotalDegrees, 3);
+	}
+
+	[Fact]
+	public void TrackStatOfSmallTrack()
+	{
+		Track t = MakeTrack(4);
+		TrackStat st = t.GetStat();
+		Assert.Equal(TimeSpan.FromSeconds(30), st.Duration);
+		Assert.InRange(st.Distance, 330, 337);  // three steps of 0.001° latitude, about 111 m each
+		Assert.Equal(20, st.AltUp, 3);          // 400, 410, 420, 400 with a 5 m threshold
+	}
+
+	[Fact]
+	public void CsvReaderMapsHeaderColumns()
+	{
+		string csv = "INDEX,LATITUDE,LONGITUDE,HEIGHT,DATETIME\n1,47.1,8.2,450,2024-05-01 10:00:00\n2,47.2,8.3,460,2024-05-01 10:00:10\n";
+		FileCSVOptions o = new FileCSVOptions();
+		TrackSet ts = FileCSV.Decode(new MemoryStream(Encoding.ASCII.GetBytes(csv)), out List<string> errors, out List<string> warnings, o);
+		Assert.Equal(2, ts[0].Count);
+		Assert.Equal(47.2, ts[0][1].Pos.Lat().TotalDegrees, 6);
+		Assert.Equal(460, ts[0][1].Altitude, 3);
+		Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 10), ts[0][1].DateTime);
+	}
+
+	[Fact]
+	public void OrthogonalProjectionOnClosedLoopKeepsFirstPoint()
+	{
+		Vector3 a = new Vector3(1, 1, 0);
+		Assert.Equal(a.X, new Vector3(3, 4, 0).OrthogonalProjection(a, a, Vector3.ProjectionType.Infinite).X);
+		Vector3 foot = new Vector3(1, 5, 0).OrthogonalProjection(new Vector3(0, 0, 0), new Vector3(2, 0, 0), Vector3.ProjectionType.Infinite);
+		Assert.Equal(1, foot.X);
+		Assert.Equal(0, foot.Y);
+	}
+
+	[Fact]
+	public void NatSortOrdersPortNumbersByValue()
+	{
+		List<string> l = new List<string> { "COM10", "COM2", "/dev/ttyUSB1", "/dev/ttyUSB0" };
+		l.Sort(NatSort.NatCompare);
+		Assert.Equal(new[] { "/dev/ttyUSB0", "/dev/ttyUSB1", "COM2", "COM10" }, l);
+	}
+}
