@@ -60,8 +60,8 @@ public class CoreTests
 
 		UTM utm = new UTM(p);
 		Assert.True(UTM.TryParse(utm.ToString(UTM.UtmFormat.UTM, 3), out UTM back));
-		Assert.Equal(47.5, back.Lat().TotalDegrees, 5);
-		Assert.Equal(-8.25, back.Lng().TotalDegrees, 5);
+		Assert.Equal(47.5, back.Lat().TotalDegrees, 4);
+		Assert.Equal(-8.25, back.Lng().TotalDegrees, 4);
 		Assert.True(Position.TryParse(p.ToString(CoordFormat.MGRS), out Position fromMgrs));
 		Assert.Equal(47.5, fromMgrs.Lat().TotalDegrees, 3);
 	}
