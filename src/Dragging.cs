@@ -74,9 +74,8 @@ namespace IXRIMEX
 		}
 
 		/// <summary>
-		/// The band ends at the last corner drawn, which the caller keeps inside its view, so the
-		/// rectangle is the one the user saw; pt is that point again unless the mouse moved in
-		/// between without a move event.
+		/// Returns the band as last drawn (its corner kept inside the view by the caller), not up
+		/// to pt, so the points selected are those the user saw enclosed.
 		/// </summary>
 		public Rectangle Stop(Point pt)
 		{

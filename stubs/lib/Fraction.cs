@@ -2,7 +2,7 @@
  * Stands in for Fraction2.Fraction, a fraction type of an outside library that no package serves.
  * Only what PhotoTag.cs calls is here: the (numerator, denominator) constructor and ToString,
  * which gives the reduced fraction, e.g. 4000 x 3000 -> "4/3". A zero denominator does not throw
- * (the caller builds the fraction before it checks the sizes); it prints as "n/0".
+ * (the caller builds the fraction before it checks the sizes): (5, 0) prints "1/0", (0, 0) "0/0".
  */
 using System;
 

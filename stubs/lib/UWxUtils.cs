@@ -13,7 +13,7 @@ namespace UAV
 	{
 		/// <summary>
 		/// Sea level pressure in the unit of pressureHPa, e.g. 900 hPa at 1000 m gives about
-		/// 1013.8 hPa.
+		/// 1014.8 hPa.
 		/// </summary>
 		public static double StationToSeaLevelPressure(double pressureHPa, double elevationM, double currentTempC, double meanTempC, double humidity)
 		{
