@@ -214,10 +214,10 @@ namespace IXRIMEX {
         /// Queries the track at capture time plus shift. For example, an EXIF time of 10:00:00 with
         /// a shift of +00:05:30 queries 10:05:30. On success it stores the indices of the two
         /// points reported by PointAtTime plus the returned point's position and altitude;
-        /// otherwise, or without a track, newValid becomes false.
+        /// otherwise, or without a track or capture time, newValid becomes false.
         /// </summary>
         private void GetNewValues(FileProp fp, bool interpolate) {
-            if (curTrack != null) {
+            if (curTrack != null && fp.dateTimeValid) {
                 TrackPoint tp1, tp2, tpNew;
                 if ((tpNew = curTrack.PointAtTime(fp.dateTime + shiftTime, out tp1, out tp2, interpolate)) != null) {
                     fp.tp1 = tp1.Index;
