@@ -51,8 +51,6 @@ namespace IXRIMEX
 			public ushort type;
 			public uint count;
 			public byte[] raw;		// value bytes in the file's byte order
-			public int pos;			// position of the 12-byte entry in the TIFF block
-			public int offset;		// position of the value when it is not inline, else -1
 		}
 
 		private const int TagExifIfd = 0x8769;
@@ -176,22 +174,20 @@ namespace IXRIMEX
 			for (int i = 0; i < n; i++) {
 				int pos = offset + 2 + 12 * i;
 				Entry e = new Entry();
-				e.pos = pos;
 				e.type = U16(tiff, pos + 2);
 				e.count = U32(tiff, pos + 4);
 				long len = e.type < typeSize.Length ? typeSize[e.type] * (long)e.count : 0;
 				if (len == 0 || len > tiff.Length) {
 					continue;
 				}
-				e.offset = len > 4 ? (int)U32(tiff, pos + 8) : -1;
-				int src = len > 4 ? e.offset : pos + 8;
+				int src = len > 4 ? (int)U32(tiff, pos + 8) : pos + 8;
 				if (src < 0 || src + len > tiff.Length) {
 					continue;
 				}
 				e.raw = new byte[len];
 				Array.Copy(tiff, src, e.raw, 0, len);
-				if (e.offset >= 0) {
-					size = e.offset < offset || size < 0 ? -1 : size + (int)((len + 1) & ~1);
+				if (len > 4) {
+					size = src < offset || size < 0 ? -1 : size + (int)((len + 1) & ~1);
 				}
 				tags[U16(tiff, pos)] = e;
 			}
