@@ -131,6 +131,7 @@ namespace IXRIMEX
 				f.tbErrors.Lines = list1.ToArray();
 				f.labWarnings.Text = string.Format(Lang.LocStr(cls, "Warnings and ignored points: {0}", "Warnings and ignored points: {0}"), list2.Count);
 				f.tbWarnings.Lines = list2.ToArray();
+				f.ActiveControl = f.btnOK;
 				return f.ShowDialog(owner);
 			}
 		}

@@ -104,7 +104,7 @@ namespace IXRIMEX
 			gbSep.Controls.Add(tbSepStr);
 			gbSep.Location = new Point(12, 12);
 			gbSep.Name = "gbSep";
-			gbSep.Size = new Size(270, 78);
+			gbSep.Size = new Size(290, 78);
 			gbSep.TabIndex = 0;
 			gbSep.TabStop = false;
 			gbSep.Text = Lang.LocStr(cls, "Separator", "Separator");
@@ -135,17 +135,17 @@ namespace IXRIMEX
 			// 
 			// rbSepManual
 			// 
-			rbSepManual.AutoSize = true;
 			rbSepManual.Location = new Point(130, 48);
 			rbSepManual.Name = "rbSepManual";
+			rbSepManual.Size = new Size(70, 20);
 			rbSepManual.TabIndex = 3;
 			rbSepManual.Text = Lang.LocStr(cls, "Other", "Other");
 			// 
 			// tbSepStr
 			// 
-			tbSepStr.Location = new Point(210, 46);
+			tbSepStr.Location = new Point(205, 46);
 			tbSepStr.Name = "tbSepStr";
-			tbSepStr.Size = new Size(48, 20);
+			tbSepStr.Size = new Size(60, 20);
 			tbSepStr.TabIndex = 4;
 			// 
 			// gbFormat
@@ -160,7 +160,7 @@ namespace IXRIMEX
 			gbFormat.Controls.Add(cbPosFormat);
 			gbFormat.Location = new Point(12, 96);
 			gbFormat.Name = "gbFormat";
-			gbFormat.Size = new Size(270, 160);
+			gbFormat.Size = new Size(290, 160);
 			gbFormat.TabIndex = 1;
 			gbFormat.TabStop = false;
 			gbFormat.Text = Lang.LocStr(cls, "Format", "Format");
@@ -190,9 +190,9 @@ namespace IXRIMEX
 			// 
 			// tbNaString
 			// 
-			tbNaString.Location = new Point(120, 71);
+			tbNaString.Location = new Point(110, 71);
 			tbNaString.Name = "tbNaString";
-			tbNaString.Size = new Size(138, 20);
+			tbNaString.Size = new Size(168, 20);
 			tbNaString.TabIndex = 2;
 			// 
 			// labCulture
@@ -206,9 +206,9 @@ namespace IXRIMEX
 			// 
 			cbCulture.DisplayMember = "DisplayName";
 			cbCulture.DropDownStyle = ComboBoxStyle.DropDownList;
-			cbCulture.Location = new Point(120, 99);
+			cbCulture.Location = new Point(110, 99);
 			cbCulture.Name = "cbCulture";
-			cbCulture.Size = new Size(138, 21);
+			cbCulture.Size = new Size(168, 21);
 			cbCulture.TabIndex = 3;
 			// 
 			// labPosFormat
@@ -221,9 +221,9 @@ namespace IXRIMEX
 			// cbPosFormat
 			// 
 			cbPosFormat.DropDownStyle = ComboBoxStyle.DropDownList;
-			cbPosFormat.Location = new Point(120, 127);
+			cbPosFormat.Location = new Point(110, 127);
 			cbPosFormat.Name = "cbPosFormat";
-			cbPosFormat.Size = new Size(138, 21);
+			cbPosFormat.Size = new Size(168, 21);
 			cbPosFormat.TabIndex = 4;
 			// 
 			// gbColMode
@@ -234,7 +234,7 @@ namespace IXRIMEX
 			gbColMode.Controls.Add(rbColGarmin);
 			gbColMode.Location = new Point(12, 262);
 			gbColMode.Name = "gbColMode";
-			gbColMode.Size = new Size(270, 124);
+			gbColMode.Size = new Size(290, 124);
 			gbColMode.TabIndex = 2;
 			gbColMode.TabStop = false;
 			gbColMode.Text = Lang.LocStr(cls, "Columns written", "Columns written");
@@ -276,7 +276,7 @@ namespace IXRIMEX
 			tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			tabControl1.Controls.Add(tpColumns);
 			tabControl1.Controls.Add(tpFormats);
-			tabControl1.Location = new Point(294, 12);
+			tabControl1.Location = new Point(314, 12);
 			tabControl1.Name = "tabControl1";
 			tabControl1.SelectedIndex = 0;
 			tabControl1.Size = new Size(374, 412);
@@ -287,7 +287,9 @@ namespace IXRIMEX
 			tpColumns.Controls.Add(clbColumns);
 			tpColumns.Controls.Add(btnUp);
 			tpColumns.Controls.Add(btnDown);
+			tpColumns.Location = new Point(4, 22);
 			tpColumns.Name = "tpColumns";
+			tpColumns.Size = new Size(366, 386);
 			tpColumns.Padding = new Padding(3);
 			tpColumns.TabIndex = 0;
 			tpColumns.Text = Lang.LocStr(cls, "Column order", "Column order");
@@ -328,7 +330,9 @@ namespace IXRIMEX
 			// tpFormats
 			// 
 			tpFormats.Controls.Add(dgvFormats);
+			tpFormats.Location = new Point(4, 22);
 			tpFormats.Name = "tpFormats";
+			tpFormats.Size = new Size(366, 386);
 			tpFormats.Padding = new Padding(3);
 			tpFormats.TabIndex = 1;
 			tpFormats.Text = Lang.LocStr(cls, "Header and format", "Header and format");
@@ -367,7 +371,7 @@ namespace IXRIMEX
 			// btnOK
 			// 
 			btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-			btnOK.Location = new Point(512, 433);
+			btnOK.Location = new Point(532, 433);
 			btnOK.Name = "btnOK";
 			btnOK.Size = new Size(75, 25);
 			btnOK.TabIndex = 4;
@@ -379,7 +383,7 @@ namespace IXRIMEX
 			// 
 			btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			btnCancel.DialogResult = DialogResult.Cancel;
-			btnCancel.Location = new Point(593, 433);
+			btnCancel.Location = new Point(613, 433);
 			btnCancel.Name = "btnCancel";
 			btnCancel.Size = new Size(75, 25);
 			btnCancel.TabIndex = 5;
@@ -392,7 +396,7 @@ namespace IXRIMEX
 			CancelButton = btnCancel;
 			AutoScaleDimensions = new SizeF(6F, 13F);
 			AutoScaleMode = AutoScaleMode.Font;
-			ClientSize = new Size(680, 470);
+			ClientSize = new Size(700, 470);
 			Controls.Add(gbSep);
 			Controls.Add(gbFormat);
 			Controls.Add(gbColMode);
@@ -400,7 +404,7 @@ namespace IXRIMEX
 			Controls.Add(btnOK);
 			Controls.Add(btnCancel);
 			MinimizeBox = false;
-			MinimumSize = new Size(600, 480);
+			MinimumSize = new Size(620, 480);
 			Name = "OptionsFileCsvWrite";
 			ShowIcon = false;
 			ShowInTaskbar = false;

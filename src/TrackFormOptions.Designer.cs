@@ -130,7 +130,9 @@ namespace IXRIMEX
 			// 
 			tpStatistics.Controls.Add(gbAltitude);
 			tpStatistics.Controls.Add(gbPause);
+			tpStatistics.Location = new Point(4, 22);
 			tpStatistics.Name = "tpStatistics";
+			tpStatistics.Size = new Size(448, 274);
 			tpStatistics.Padding = new Padding(3);
 			tpStatistics.TabIndex = 0;
 			tpStatistics.Text = Lang.LocStr(cls, "Statistics", "Statistics");
@@ -316,7 +318,9 @@ namespace IXRIMEX
 			tpSlope.Controls.Add(cbEndPointMode);
 			tpSlope.Controls.Add(labAvgMode);
 			tpSlope.Controls.Add(cbAvgMode);
+			tpSlope.Location = new Point(4, 22);
 			tpSlope.Name = "tpSlope";
+			tpSlope.Size = new Size(448, 274);
 			tpSlope.Padding = new Padding(3);
 			tpSlope.TabIndex = 1;
 			tpSlope.Text = Lang.LocStr(cls, "Slope", "Slope");
@@ -409,7 +413,9 @@ namespace IXRIMEX
 			tpDevice.Controls.Add(btnGpsBabelPath);
 			tpDevice.Controls.Add(labGpsBabelDefs);
 			tpDevice.Controls.Add(tbGpsBabelDefs);
+			tpDevice.Location = new Point(4, 22);
 			tpDevice.Name = "tpDevice";
+			tpDevice.Size = new Size(448, 274);
 			tpDevice.Padding = new Padding(3);
 			tpDevice.TabIndex = 2;
 			tpDevice.Text = Lang.LocStr(cls, "Device and GPSBabel", "Device and GPSBabel");
