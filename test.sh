@@ -7,5 +7,9 @@ dotnet build tests/IXRIMEX.Tests -c Release -v q -nologo
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$pkgs/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 export MONO_IOMAP=all
-xvfb-run -a mono "$runner" tests/IXRIMEX.Tests/bin/Release/net48/IXRIMEX.Tests.dll \
+# The logger stand-in and the pty shim the device tests need in this mono process (LD_PRELOAD).
+bash stubs/device/start.sh --build-only || true
+preload=$PWD/stubs/device/bin/libptyshim.so
+[ -f "$preload" ] || preload=
+xvfb-run -a env ${preload:+LD_PRELOAD=$preload} mono "$runner" tests/IXRIMEX.Tests/bin/Release/net48/IXRIMEX.Tests.dll \
 	-parallel none -noshadow -xml test-results.xml "$@"

@@ -48,6 +48,15 @@ namespace IXRIMEX
     private object writeLock = new object ();
 
     /// <summary>
+    /// Mono never raises DataReceived: there a poll thread reads the port and calls the handler
+    /// instead, and a dispatch thread runs the pushed handlers, as DataReceived's own thread does on
+    /// .NET. pollRun marks the running pair; a new one ends the old.
+    /// </summary>
+    private static readonly bool pollPort = Type.GetType ("Mono.Runtime") != null;
+    private object pollRun;
+    private AutoResetEvent dispatchNotify = new AutoResetEvent (false);
+
+    /// <summary>
     /// Konstruktor.
     /// </summary>
     public SerialDevice ()
@@ -114,9 +123,13 @@ namespace IXRIMEX
         // BytesToRead; time limits are enforced by waiting on readNotify instead.
         this.serPort.ReadTimeout = -1;
         this.serPort.WriteTimeout = -1;
-        // DataReceived is raised once at least 4 bytes are waiting.
-        this.serPort.ReceivedBytesThreshold = 4;
-        this.serPort.DiscardNull = false;
+        // DataReceived is raised once at least 4 bytes are waiting. Mono implements neither setter.
+        try {
+          this.serPort.ReceivedBytesThreshold = 4;
+          this.serPort.DiscardNull = false;
+        }
+        catch (NotImplementedException) {
+        }
       }
     }
 
@@ -148,9 +161,9 @@ namespace IXRIMEX
         // DefaultTimeout) for any data, then detaches the handler; if nothing arrives, the port is
         // closed and the open fails.
         this.readNotify.Reset ();
-        this.serPort.DataReceived += OpenComPortChecker;
+        AddReceivedHandler (OpenComPortChecker);
         bool ok = this.readNotify.WaitOne (2000, false);
-        this.serPort.DataReceived -= OpenComPortChecker;
+        RemoveReceivedHandler (OpenComPortChecker);
         if (!ok) {
           this.serPort.Close ();
           return false;
@@ -159,7 +172,7 @@ namespace IXRIMEX
         // A late probe signal may still be set, so resetting here keeps the first real read from
         // waking for nothing before the normal callback takes over.
         this.readNotify.Reset ();
-        this.serPort.DataReceived += DataReceivedCallback;
+        AddReceivedHandler (DataReceivedCallback);
       }
       catch {
         // Any exception while opening, such as a busy or missing port, returns false without
@@ -180,17 +193,73 @@ namespace IXRIMEX
       this.readNotify.Set();
     }
 
+    private void AddReceivedHandler (SerialDataReceivedEventHandler handler)
+    {
+      if (!pollPort) {
+        this.serPort.DataReceived += handler;
+        return;
+      }
+      object run = this.pollRun = new object ();
+      new Thread (() => PollPort (run, handler)) { IsBackground = true }.Start ();
+      new Thread (() => DispatchHandlers (run)) { IsBackground = true }.Start ();
+    }
+
+    private void RemoveReceivedHandler (SerialDataReceivedEventHandler handler)
+    {
+      if (!pollPort) {
+        this.serPort.DataReceived -= handler;
+        return;
+      }
+      this.pollRun = null;
+      this.dispatchNotify.Set ();
+    }
+
+    private void PollPort (object run, SerialDataReceivedEventHandler handler)
+    {
+      while (this.pollRun == run) {
+        try {
+          if (this.serPort.IsOpen && this.serPort.BytesToRead > 0) {
+            handler (this.serPort, null);
+            continue;
+          }
+        }
+        catch {
+        }
+        Thread.Sleep (5);
+      }
+    }
+
+    private void DispatchHandlers (object run)
+    {
+      while (this.pollRun == run) {
+        if (this.dispatchNotify.WaitOne (100, false) && this.pollRun == run) {
+          DataReceivedHandler handler = TopHandler ();
+          if (handler != null && !handler.Equals (new DataReceivedHandler (DataReceivedHandlerInternal))) {
+            handler.Invoke ();
+          }
+        }
+      }
+    }
+
+    private DataReceivedHandler TopHandler ()
+    {
+      lock (this.dataReceivedHandlerStack) {
+        return ( this.dataReceivedHandlerStack.Count > 0 ? this.dataReceivedHandlerStack.Peek () : null );
+      }
+    }
+
     /// <summary>
     /// Alle eingegangenen Daten im Port in den Readbuffer kopieren.
     /// </summary>
     private void DataReceivedCallback (object sender, SerialDataReceivedEventArgs e)
     {
       // Eof notifications and callbacks that race a Close are ignored.
-      if ((e.EventType != SerialData.Chars) || !this.serPort.IsOpen) {
+      if ((e != null && e.EventType != SerialData.Chars) || !this.serPort.IsOpen) {
         return;
       }
 
       //Daten im buffer lesen
+      lock (this.readBuffer) {
       if (this.serPort.BytesToRead > 0) {
         // Reads exactly the bytes available at this moment, so Read returns without waiting
         // despite the infinite ReadTimeout.
@@ -205,12 +274,16 @@ namespace IXRIMEX
           this.readBuffer.RemoveRange (0, this.readBuffer.Count - this.readBufferMaxLen);
         }
       }
+      }
 
       // A pushed handler replaces the default signal, so readers blocked in ReadLine or ReadBytes
       // are woken only while the stack is empty or the internal handler is on top.
-      var handler = ( this.dataReceivedHandlerStack.Count > 0 ? this.dataReceivedHandlerStack.Peek () : null );
+      var handler = TopHandler ();
       if (handler == null) {
         DataReceivedHandlerInternal ();
+      }
+      else if (pollPort && !handler.Equals (new DataReceivedHandler (DataReceivedHandlerInternal))) {
+        this.dispatchNotify.Set ();
       }
       else {
         handler.Invoke ();
@@ -229,7 +302,7 @@ namespace IXRIMEX
         lock (this.readLock) {
           // Detaching first stops new data from landing in readBuffer; the event is then set and
           // reset, leaving it unsignalled for a later Open.
-          this.serPort.DataReceived -= DataReceivedCallback;
+          RemoveReceivedHandler (DataReceivedCallback);
           this.readNotify.Set();    
           this.readNotify.Reset();
           this.serPort.Close ();
@@ -262,12 +335,14 @@ namespace IXRIMEX
     public void DiscardInBuffer ()
     {
       // Clears the driver's queue and then readBuffer; readBuffer is cleared even when the port is
-      // closed.
-      if (this.serPort.IsOpen) {
-        this.serPort.DiscardInBuffer();
-      }
+      // closed. The lock keeps the receiving thread from reading between the two.
+      lock (this.readBuffer) {
+        if (this.serPort.IsOpen) {
+          this.serPort.DiscardInBuffer();
+        }
 
-      this.readBuffer.Clear ();
+        this.readBuffer.Clear ();
+      }
     }
 
     //der oberste Handler im Stack wird ausgeführt, um die Daten z.B. zu decodieren
@@ -279,7 +354,9 @@ namespace IXRIMEX
     public void PushDataReceivedHandler (DataReceivedHandler handler)
     {
       // Handlers form a stack, so the most recent push wins until it is popped.
-      this.dataReceivedHandlerStack.Push (handler);
+      lock (this.dataReceivedHandlerStack) {
+        this.dataReceivedHandlerStack.Push (handler);
+      }
     }
 
     /// <summary>
@@ -287,7 +364,9 @@ namespace IXRIMEX
     /// </summary>
     public void PushDataReceivedHandlerInternal ()
     {
-      this.dataReceivedHandlerStack.Push (new DataReceivedHandler (DataReceivedHandlerInternal));
+      lock (this.dataReceivedHandlerStack) {
+        this.dataReceivedHandlerStack.Push (new DataReceivedHandler (DataReceivedHandlerInternal));
+      }
     }
 
     /// <summary>
@@ -296,7 +375,19 @@ namespace IXRIMEX
     public void PopDataReceivedHandler ()
     {
       // Stack.Pop throws InvalidOperationException when no handler has been pushed.
-      this.dataReceivedHandlerStack.Pop ();
+      lock (this.dataReceivedHandlerStack) {
+        this.dataReceivedHandlerStack.Pop ();
+      }
+    }
+
+    /// <summary>
+    /// True if readBuffer holds count bytes, or an LF for count -1.
+    /// </summary>
+    private bool BufferHolds (int count)
+    {
+      lock (this.readBuffer) {
+        return count < 0 ? this.readBuffer.Contains (0x0A) : this.readBuffer.Count >= count;
+      }
     }
 
     /// <summary>
@@ -313,7 +404,7 @@ namespace IXRIMEX
       try {
         DateTime StartTimePoint = DateTime.Now;
 
-        while (!this.readBuffer.Contains (0x0A)) {
+        while (!BufferHolds (-1)) {
           if (timeoutRest <= TimeSpan.Zero) {
             return null; //Timeout
           }
@@ -324,6 +415,7 @@ namespace IXRIMEX
           timeoutRest = timeout - (DateTime.Now - StartTimePoint);
         }
 
+        lock (this.readBuffer) {
         int idx = this.readBuffer.IndexOf (0x0A);
         // Decodes the bytes up to and including the first LF as ASCII, then strips every CR and
         // LF, so the bytes O K CR LF give OK.
@@ -332,6 +424,7 @@ namespace IXRIMEX
         //Terminierung aus der Zeile entfernen
         line = line.Replace ("\r", "").Replace ("\n", "");
         this.readBuffer.RemoveRange (0, idx + 1);
+        }
       }
       finally {
         // Logging skips only zero-timeout misses, so polling through ReadLineNoWait with no line
@@ -376,7 +469,7 @@ namespace IXRIMEX
 
         // A count above ReadBufferMaxLen can never be met, because trimming keeps Count at or
         // below that limit, so such a call always ends in a timeout.
-        while (this.readBuffer.Count < count) {
+        while (!BufferHolds (count)) {
           if (timeoutRest <= TimeSpan.Zero) {
             return null; //Timeout
           }
@@ -391,8 +484,10 @@ namespace IXRIMEX
         ba = new byte[count];
         // Copies the first count bytes and then removes them; a count of 0 returns an empty array
         // without waiting.
-        Array.Copy (this.readBuffer.ToArray (), ba, count);
-        this.readBuffer.RemoveRange (0, count);
+        lock (this.readBuffer) {
+          Array.Copy (this.readBuffer.ToArray (), ba, count);
+          this.readBuffer.RemoveRange (0, count);
+        }
       }
       finally {
         if ((ba != null) || !timeout.Equals (TimeSpan.Zero)) {
@@ -417,7 +512,7 @@ namespace IXRIMEX
       try {
         DateTime StartTimePoint = DateTime.Now;
 
-        while (this.readBuffer.Count < count) {
+        while (!BufferHolds (count)) {
           if (timeoutRest <= TimeSpan.Zero) {
             return false; //Timeout
           }
@@ -429,10 +524,12 @@ namespace IXRIMEX
         }
 
         //Byte-Buffer erzeugen
-        Array.Copy (this.readBuffer.ToArray (), 0, buffer, bufStartIdx, count);
-        // If buffer lacks room for bufStartIdx + count, Array.Copy throws before this removal, so
-        // the bytes stay buffered.
-        this.readBuffer.RemoveRange (0, count);
+        lock (this.readBuffer) {
+          Array.Copy (this.readBuffer.ToArray (), 0, buffer, bufStartIdx, count);
+          // If buffer lacks room for bufStartIdx + count, Array.Copy throws before this removal, so
+          // the bytes stay buffered.
+          this.readBuffer.RemoveRange (0, count);
+        }
         ok = true;
       }
       finally {
