@@ -1722,7 +1722,9 @@ namespace IXRIMEX
 			try
 			{
 				// Screen buffer: 128x160 pixel --> Image: 120x160
-				Bitmap img = new Bitmap(120, 160, PixelFormat.Format24bppRgb);
+				// 32 bpp ARGB: libgdiplus (Mono) frees a shown 24 bpp bitmap twice when it is rotated,
+				// as Utils.ResizeImage does for zooming.
+				Bitmap img = new Bitmap(120, 160, PixelFormat.Format32bppArgb);
 
 				// 1. Send idle request to device
 				if (screenDumpCallback != null)
