@@ -40,7 +40,7 @@ namespace IXRIMEX.StandIn
 		public void Step(double dt)
 		{
 			t += dt;
-			Heading = (Heading + dt * 2.0 * Math.Sin(t / 97.0) + 360) % 360;
+			Heading = (Heading + dt * 0.8 * Math.Sin(t / 97.0) + 360) % 360;
 			Speed = 8 + 4 * Math.Sin(t / 53.0);
 			double d = Speed * dt, h = Heading * Math.PI / 180;
 			Lat += d * Math.Cos(h) / 111320.0;
@@ -93,7 +93,7 @@ namespace IXRIMEX.StandIn
 		List<byte> packet, image = new List<byte>();
 		int expectSeq = 1, badPackets;
 		bool uploadStarted;
-		DateTime lastRx;
+		DateTime lastRx, restartAt = DateTime.MaxValue;
 
 		readonly Mover gps = new Mover(47.3769, 8.5417, 420, 0);
 
@@ -865,7 +865,16 @@ namespace IXRIMEX.StandIn
 
 		void BootTick(DateTime now)
 		{
-			if (!uploadStarted)
+			if (restartAt != DateTime.MaxValue)
+			{
+				if (now < restartAt)
+					return;
+				restartAt = DateTime.MaxValue;
+				mode = Mode.Normal;
+				nextTxt = now;
+				Log("restarted in normal mode");
+			}
+			else if (!uploadStarted)
 				SendBytes((byte)'C');
 			else if (packet != null && now - lastRx > TimeSpan.FromSeconds(1))
 			{
@@ -888,7 +897,7 @@ namespace IXRIMEX.StandIn
 			uploadStarted = false;
 		}
 
-		/// <summary>Checks the upload, saves the image without the last packet's 0xFF padding and restarts in normal mode.</summary>
+		/// <summary>Checks the upload, saves the image without the last packet's 0xFF padding and restarts in normal mode 10 s later.</summary>
 		void BootFinish()
 		{
 			int packets = expectSeq - 1, len = image.Count;
@@ -904,9 +913,7 @@ namespace IXRIMEX.StandIn
 			File.WriteAllBytes(imagePath, data);
 			Log("firmware image OK: {0} bytes in {1} packets ({2} resent), CRC-16 {3:X4}, saved to {4}", len, packets, badPackets, Crc16(data, 0, len), imagePath);
 			BootReset();
-			mode = Mode.Normal;
-			nextTxt = DateTime.UtcNow;
-			Log("restarted in normal mode");
+			restartAt = DateTime.UtcNow.AddSeconds(10);
 		}
 
 		#endregion
