@@ -235,7 +235,14 @@ namespace IXRIMEX
         if (this.dispatchNotify.WaitOne (100, false) && this.pollRun == run) {
           DataReceivedHandler handler = TopHandler ();
           if (handler != null && !handler.Equals (new DataReceivedHandler (DataReceivedHandlerInternal))) {
-            handler.Invoke ();
+            // A handler failing here, e.g. invoking on a form already gone while the program
+            // exits, ends this call only.
+            try {
+              handler.Invoke ();
+            }
+            catch (Exception e) {
+              FormConsole.WriteLine ("DataReceived handler: {0}", e.Message);
+            }
           }
         }
       }
