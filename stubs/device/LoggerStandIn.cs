@@ -24,21 +24,17 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 
-namespace IXRIMEX.StandIn
-{
+namespace IXRIMEX.StandIn {
 	/// <summary>A position moving along a winding route, with the weather the logger measures.</summary>
-	class Mover
-	{
+	class Mover {
 		public double Lat, Lon, Alt, Heading, Speed;
 		double t, alt0;
 
-		public Mover(double lat, double lon, double alt, double t0)
-		{
+		public Mover(double lat, double lon, double alt, double t0) {
 			Lat = lat; Lon = lon; alt0 = Alt = alt; t = t0; Heading = (t0 * 7) % 360;
 		}
 
-		public void Step(double dt)
-		{
+		public void Step(double dt) {
 			t += dt;
 			Heading = (Heading + dt * 0.8 * Math.Sin(t / 97.0) + 360) % 360;
 			Speed = 8 + 4 * Math.Sin(t / 53.0);
@@ -53,8 +49,7 @@ namespace IXRIMEX.StandIn
 		public double Time { get { return t; } }
 	}
 
-	class Logger
-	{
+	class Logger {
 		enum Mode { Normal, Command, Boot }
 
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
@@ -100,8 +95,7 @@ namespace IXRIMEX.StandIn
 		[DllImport("libc")]
 		static extern int ioctl(int fd, ulong request, out int value);
 
-		Logger(string port, bool boot, string imagePath, bool askPassword)
-		{
+		Logger(string port, bool boot, string imagePath, bool askPassword) {
 			rx = new FileStream(port, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
 			tx = new FileStream(port, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
 			this.imagePath = imagePath;
@@ -113,29 +107,24 @@ namespace IXRIMEX.StandIn
 			GenerateTracks();
 		}
 
-		static void Log(string fmt, params object[] args)
-		{
+		static void Log(string fmt, params object[] args) {
 			Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff ", Inv) + string.Format(Inv, fmt, args));
 		}
 
-		static string F(string fmt, params object[] args)
-		{
+		static string F(string fmt, params object[] args) {
 			return string.Format(Inv, fmt, args);
 		}
 
-		static int Main(string[] args)
-		{
+		static int Main(string[] args) {
 			string port = null, image = Path.Combine(Path.GetTempPath(), "logger-firmware.bin");
 			bool boot = false, password = false;
-			for (int i = 0; i < args.Length; i++)
-			{
+			for (int i = 0; i < args.Length; i++) {
 				if (args[i] == "-boot") boot = true;
 				else if (args[i] == "-password") password = true;
 				else if (args[i] == "-image" && i + 1 < args.Length) image = args[++i];
 				else port = args[i];
 			}
-			if (port == null)
-			{
+			if (port == null) {
 				Console.Error.WriteLine("usage: LoggerStandIn DEVICE-END [-boot] [-image FILE] [-password]");
 				return 2;
 			}
@@ -148,26 +137,21 @@ namespace IXRIMEX.StandIn
 
 		#region Serial line
 
-		void Send(string s)
-		{
+		void Send(string s) {
 			SendBytes(Encoding.ASCII.GetBytes(s + "\r\n"));
 		}
 
-		void SendBytes(params byte[] data)
-		{
-			lock (txLock)
-			{
+		void SendBytes(params byte[] data) {
+			lock (txLock) {
 				tx.Write(data, 0, data.Length);
 				tx.Flush();
 			}
 		}
 
 		/// <summary>False while the output queue backs up, i.e. nobody reads the other end.</summary>
-		bool Listening()
-		{
+		bool Listening() {
 			int queued;
-			try
-			{
+			try {
 				if (ioctl(tx.SafeFileHandle.DangerousGetHandle().ToInt32(), 0x5411 /* TIOCOUTQ */, out queued) == 0)
 					return queued < 2048;
 			}
@@ -175,28 +159,22 @@ namespace IXRIMEX.StandIn
 			return true;
 		}
 
-		void Receive()
-		{
+		void Receive() {
 			byte[] buf = new byte[4096];
-			for (;;)
-			{
+			for (;;) {
 				int n;
-				try
-				{
+				try {
 					n = rx.Read(buf, 0, buf.Length);
 				}
-				catch (IOException e)
-				{
+				catch (IOException e) {
 					Log("serial line closed: {0}", e.Message);
 					return;
 				}
-				if (n <= 0)
-				{
+				if (n <= 0) {
 					Thread.Sleep(50);
 					continue;
 				}
-				lock (stateLock)
-				{
+				lock (stateLock) {
 					for (int i = 0; i < n; i++)
 						Feed(buf[i]);
 				}
@@ -204,22 +182,18 @@ namespace IXRIMEX.StandIn
 		}
 
 		/// <summary>Splits the input into text lines and UBX frames (or XModem packets in boot mode).</summary>
-		void Feed(byte b)
-		{
-			if (mode == Mode.Boot)
-			{
+		void Feed(byte b) {
+			if (mode == Mode.Boot) {
 				BootFeed(b);
 				return;
 			}
-			if (ubx != null)
-			{
+			if (ubx != null) {
 				ubx.Add(b);
 				if (ubx.Count == 2 && b != 0x62)
 					ubx = null;
 				else if (ubx.Count >= 6 && (ubx[4] | ubx[5] << 8) > 4096)
 					ubx = null;
-				else if (ubx.Count >= 6 && ubx.Count == 8 + (ubx[4] | ubx[5] << 8))
-				{
+				else if (ubx.Count >= 6 && ubx.Count == 8 + (ubx[4] | ubx[5] << 8)) {
 					HandleUbx(ubx.ToArray());
 					ubx = null;
 				}
@@ -227,12 +201,10 @@ namespace IXRIMEX.StandIn
 			}
 			if (b == 0xB5)
 				ubx = new List<byte> { b };
-			else if (b == '\n')
-			{
+			else if (b == '\n') {
 				HandleLine(Encoding.ASCII.GetString(line.ToArray()).Replace("\r", ""));
 				line.Clear();
-			}
-			else if (line.Count < 1024)
+			} else if (line.Count < 1024)
 				line.Add(b);
 		}
 
@@ -240,42 +212,35 @@ namespace IXRIMEX.StandIn
 
 		#region Normal mode: NMEA stream, polls, screen dump
 
-		void Stream()
-		{
+		void Stream() {
 			DateTime last = DateTime.UtcNow;
 			nextTxt = last;
-			for (;;)
-			{
+			for (;;) {
 				Thread.Sleep(1000 - DateTime.UtcNow.Millisecond);
 				DateTime now = DateTime.UtcNow;
 				StringBuilder sb = new StringBuilder();
-				lock (stateLock)
-				{
+				lock (stateLock) {
 					gps.Step((now - last).TotalSeconds);
 					last = now;
-					if (mode == Mode.Command && now - lastCommand > TimeSpan.FromSeconds(30))
-					{
+					if (mode == Mode.Command && now - lastCommand > TimeSpan.FromSeconds(30)) {
 						mode = Mode.Normal;
 						Log("no command for 30 s, back to normal mode");
 					}
-					if (mode == Mode.Boot)
-					{
+					if (mode == Mode.Boot) {
 						BootTick(now);
 						continue;
 					}
 					if (mode != Mode.Normal)
 						continue;
 					bool fix = now >= noFixUntil;
-					if (fix && now >= nextLogPoint)
-					{
+					if (fix && now >= nextLogPoint) {
 						AppendPoint(gps, now, newTrack, false);
 						newTrack = false;
 						nextLogPoint = now.AddSeconds(Math.Max(1, logSettings[13]));
 					}
 					if (!Listening())
 						continue;
-					if (now >= nextTxt)
-					{
+					if (now >= nextTxt) {
 						sb.Append(Nmea("GPTXT,01,01,02,ANTSTATUS=OK")).Append("\r\n");
 						nextTxt = now.AddMinutes(1);
 					}
@@ -289,33 +254,28 @@ namespace IXRIMEX.StandIn
 			}
 		}
 
-		static double BaroAltitude(double hPa)
-		{
+		static double BaroAltitude(double hPa) {
 			return (1 - Math.Pow(hPa / 1013.25, 1 / 5.25588)) / 2.25577e-5;
 		}
 
-		static string Nmea(string body)
-		{
+		static string Nmea(string body) {
 			byte cs = 0;
 			foreach (char c in body)
 				cs ^= (byte)c;
 			return F("${0}*{1:X2}", body, cs);
 		}
 
-		static string NmeaCoord(double v, bool lat)
-		{
+		static string NmeaCoord(double v, bool lat) {
 			double a = Math.Abs(v);
 			int deg = (int)a;
 			return F(lat ? "{0:00}{1:00.0000},{2}" : "{0:000}{1:00.0000},{2}", deg, Math.Min((a - deg) * 60, 59.9999), lat ? (v < 0 ? "S" : "N") : (v < 0 ? "W" : "E"));
 		}
 
 		/// <summary>Satellites in view: PRN, elevation, azimuth, SNR, moving slowly with time.</summary>
-		List<int[]> Satellites(DateTime now)
-		{
+		List<int[]> Satellites(DateTime now) {
 			List<int[]> sats = new List<int[]>();
 			double t = (now - new DateTime(2000, 1, 1)).TotalSeconds;
-			for (int i = 0; i < Prns.Length; i++)
-			{
+			for (int i = 0; i < Prns.Length; i++) {
 				int el = (int)(90 * Math.Sin(i * 1.7 + t / 1800.0));
 				if (el < 3)
 					continue;
@@ -326,8 +286,7 @@ namespace IXRIMEX.StandIn
 		}
 
 		/// <summary>One NMEA sentence (with CR LF, GSV all pages) of the current position.</summary>
-		string Sentence(string id, DateTime now)
-		{
+		string Sentence(string id, DateTime now) {
 			bool fix = now >= noFixUntil;
 			string time = now.ToString("HHmmss.00", Inv);
 			string pos = fix ? NmeaCoord(gps.Lat, true) + "," + NmeaCoord(gps.Lon, false) : ",,,";
@@ -336,8 +295,7 @@ namespace IXRIMEX.StandIn
 			double hdop = used.Count > 0 ? 0.8 + 4.0 / used.Count : 99.99, vdop = used.Count > 0 ? 1.1 + 5.0 / used.Count : 99.99;
 			double kn = gps.Speed * 3600 / 1852, err = hdop * 2.5;
 			string body;
-			switch (id)
-			{
+			switch (id) {
 			case "RMC":
 				body = fix ? F("GPRMC,{0},A,{1},{2:0.000},{3:0.00},{4:ddMMyy},,,A", time, pos, kn, gps.Heading, now)
 					: F("GPRMC,{0},V,,,,,,,{1:ddMMyy},,,N", time, now);
@@ -357,8 +315,7 @@ namespace IXRIMEX.StandIn
 			case "GSV":
 				StringBuilder sb = new StringBuilder();
 				int pages = Math.Max(1, (sats.Count + 3) / 4);
-				for (int p = 0; p < pages; p++)
-				{
+				for (int p = 0; p < pages; p++) {
 					StringBuilder s = new StringBuilder(F("GPGSV,{0},{1},{2:00}", pages, p + 1, sats.Count));
 					for (int i = p * 4; i < Math.Min(sats.Count, p * 4 + 4); i++)
 						s.Append(F(",{0:00},{1:00},{2:000},{3}", sats[i][0], sats[i][1], sats[i][2], fix || i % 2 == 0 ? sats[i][3].ToString("00", Inv) : ""));
@@ -390,35 +347,29 @@ namespace IXRIMEX.StandIn
 			return Nmea(body) + "\r\n";
 		}
 
-		void HandleLine(string s)
-		{
+		void HandleLine(string s) {
 			if (s.Length == 0)
 				return;
-			if (s.StartsWith("@AL"))
-			{
+			if (s.StartsWith("@AL")) {
 				Command(s);
 				return;
 			}
 			if (mode != Mode.Normal)
 				return;
-			if (s == "[CatchScreen]")
-			{
+			if (s == "[CatchScreen]") {
 				ScreenDump();
 				return;
 			}
 			int star = s.IndexOf('*');
-			if (!s.StartsWith("$") || star < 0 || Nmea(s.Substring(1, star - 1)) != s.ToUpperInvariant())
-			{
+			if (!s.StartsWith("$") || star < 0 || Nmea(s.Substring(1, star - 1)) != s.ToUpperInvariant()) {
 				Log("ignored: {0}", s);
 				return;
 			}
 			string[] f = s.Substring(1, star - 1).Split(',');
-			if (f[0] == "EIGPQ" && f.Length > 1 && Array.IndexOf(NmeaIds, f[1]) >= 0)
-			{
+			if (f[0] == "EIGPQ" && f.Length > 1 && Array.IndexOf(NmeaIds, f[1]) >= 0) {
 				Log("NMEA poll {0}", f[1]);
 				SendBytes(Encoding.ASCII.GetBytes(Sentence(f[1], DateTime.UtcNow)));
-			}
-			else
+			} else
 				Log("accepted: {0}", s);
 		}
 
@@ -436,8 +387,7 @@ namespace IXRIMEX.StandIn
 		};
 
 		/// <summary>Draws the logger's 120x160 screen in four grey levels (0 white .. 3 black).</summary>
-		byte[,] DrawScreen(DateTime now)
-		{
+		byte[,] DrawScreen(DateTime now) {
 			byte[,] px = new byte[160, 120];
 			Action<int, int, int, int, byte> box = (x0, y0, w, h, c) => {
 				for (int y = y0; y < y0 + h; y++)
@@ -445,8 +395,7 @@ namespace IXRIMEX.StandIn
 						px[y, x] = c;
 			};
 			Action<int, int, string, byte> text = (x0, y0, s, c) => {
-				foreach (char ch in s)
-				{
+				foreach (char ch in s) {
 					string g;
 					if (Font.TryGetValue(char.ToUpperInvariant(ch), out g))
 						for (int r = 0; r < 5; r++)
@@ -468,8 +417,7 @@ namespace IXRIMEX.StandIn
 			text(4, 62, F("{0:0.0}KM/H", gps.Speed * 3.6), 2);
 			text(4, 76, F("{0:0}C {1:0}HPA", gps.TempC, gps.Pressure), 2);
 			text(4, 90, F("LOG {0}", (logEnd >= logStart ? logEnd - logStart : LogAreaEnd - logStart + logEnd - LogAreaStart) / 16), 3);
-			for (int i = 0; i < sats.Count; i++)
-			{
+			for (int i = 0; i < sats.Count; i++) {
 				int h = Math.Min(40, sats[i][3] - 10);
 				box(6 + i * 9, 152 - h, 7, h, (byte)(fix && sats[i][1] >= 10 ? 3 : 1));
 				box(6 + i * 9, 153, 7, 2, 2);
@@ -478,17 +426,14 @@ namespace IXRIMEX.StandIn
 		}
 
 		/// <summary>Sends the screen as 4800 lines "#PXXYYMM": pass 1 and 2 bits of 8 pixels each.</summary>
-		void ScreenDump()
-		{
+		void ScreenDump() {
 			byte[,] px = DrawScreen(DateTime.UtcNow);
 			StringBuilder sb = new StringBuilder();
 			for (int pass = 1; pass <= 2; pass++)
 				for (int y = 0; y < 160; y++)
-					for (int x = 0; x < 15; x++)
-					{
+					for (int x = 0; x < 15; x++) {
 						int map = 0;
-						for (int i = 0; i < 8; i++)
-						{
+						for (int i = 0; i < 8; i++) {
 							byte c = px[y, x * 8 + i];
 							if (pass == 1 ? (c == 1 || c == 3) : (c >= 2))
 								map |= 0x80 >> i;
@@ -503,15 +448,13 @@ namespace IXRIMEX.StandIn
 
 		#region UBX
 
-		void SendUbx(byte cls, byte id, byte[] payload)
-		{
+		void SendUbx(byte cls, byte id, byte[] payload) {
 			byte[] f = new byte[8 + payload.Length];
 			f[0] = 0xB5; f[1] = 0x62; f[2] = cls; f[3] = id;
 			f[4] = (byte)payload.Length; f[5] = (byte)(payload.Length >> 8);
 			Array.Copy(payload, 0, f, 6, payload.Length);
 			byte a = 0, b = 0;
-			for (int i = 2; i < f.Length - 2; i++)
-			{
+			for (int i = 2; i < f.Length - 2; i++) {
 				a += f[i];
 				b += a;
 			}
@@ -520,28 +463,23 @@ namespace IXRIMEX.StandIn
 			SendBytes(f);
 		}
 
-		void Ack(byte cls, byte id, bool ok)
-		{
+		void Ack(byte cls, byte id, bool ok) {
 			SendUbx(0x05, (byte)(ok ? 0x01 : 0x00), new byte[] { cls, id });
 		}
 
-		void HandleUbx(byte[] f)
-		{
+		void HandleUbx(byte[] f) {
 			byte cls = f[2], id = f[3], a = 0, b = 0;
-			for (int i = 2; i < f.Length - 2; i++)
-			{
+			for (int i = 2; i < f.Length - 2; i++) {
 				a += f[i];
 				b += a;
 			}
-			if (a != f[f.Length - 2] || b != f[f.Length - 1])
-			{
+			if (a != f[f.Length - 2] || b != f[f.Length - 1]) {
 				Log("UBX {0:X2} {1:X2}: bad checksum, ignored", cls, id);
 				return;
 			}
 			byte[] p = new byte[f.Length - 8];
 			Array.Copy(f, 6, p, 0, p.Length);
-			if (cls == 0x0B)
-			{
+			if (cls == 0x0B) {
 				aidFrames++;
 				if (id == 0x01) aidIni++;
 				else if (id == 0x30) aidAlm++;
@@ -549,23 +487,18 @@ namespace IXRIMEX.StandIn
 				Log("AssistNow: {0} frames (INI {1}, ALM {2}, EPH {3})", aidFrames, aidIni, aidAlm, aidEph);
 				return;
 			}
-			if (cls != 0x06)
-			{
+			if (cls != 0x06) {
 				Log("UBX {0:X2} {1:X2}: ignored", cls, id);
 				return;
 			}
-			switch (id)
-			{
+			switch (id) {
 			case 0x01: // CFG-MSG: poll (2 bytes) or rates (3 or 6 bytes) of an NMEA message
 				if (p.Length < 2 || p[0] != 0xF0 || p[1] >= NmeaIds.Length || p.Length > 8)
 					break;
-				if (p.Length == 2)
-				{
+				if (p.Length == 2) {
 					byte r = (byte)(nmeaOn[p[1]] ? 1 : 0);
 					SendUbx(0x06, 0x01, new byte[] { 0xF0, p[1], 0, r, 0, r });
-				}
-				else
-				{
+				} else {
 					nmeaOn[p[1]] = Array.FindIndex(p, 2, x => x != 0) >= 0;
 					Log("CFG-MSG: {0} {1}", NmeaIds[p[1]], nmeaOn[p[1]] ? "on" : "off");
 				}
@@ -574,13 +507,11 @@ namespace IXRIMEX.StandIn
 			case 0x09: // CFG-CFG: clear, save, load masks
 				if (p.Length < 12)
 					break;
-				if (BitConverter.ToUInt32(p, 4) != 0)
-				{
+				if (BitConverter.ToUInt32(p, 4) != 0) {
 					savedNmea = (bool[])nmeaOn.Clone(); savedSbas = (byte[])sbas.Clone(); savedNav2 = (byte[])nav2.Clone();
 					Log("CFG-CFG: configuration saved ({0})", ++saves);
 				}
-				if (BitConverter.ToUInt32(p, 8) != 0 && savedNmea != null)
-				{
+				if (BitConverter.ToUInt32(p, 8) != 0 && savedNmea != null) {
 					nmeaOn = (bool[])savedNmea.Clone(); sbas = (byte[])savedSbas.Clone(); nav2 = (byte[])savedNav2.Clone();
 					Log("CFG-CFG: configuration loaded");
 				}
@@ -599,17 +530,13 @@ namespace IXRIMEX.StandIn
 			case 0x16: // CFG-SBAS
 			case 0x1A: // CFG-NAV2
 				int size = id == 0x16 ? 8 : 40;
-				if (p.Length == 0)
-				{
+				if (p.Length == 0) {
 					SendUbx(cls, id, id == 0x16 ? sbas : nav2);
 					Log("{0} read", id == 0x16 ? "CFG-SBAS" : "CFG-NAV2");
-				}
-				else if (p.Length == size)
-				{
+				} else if (p.Length == size) {
 					if (id == 0x16) sbas = p; else nav2 = p;
 					Log("{0} written: {1}", id == 0x16 ? "CFG-SBAS" : "CFG-NAV2", BitConverter.ToString(p));
-				}
-				else
+				} else
 					break;
 				Ack(cls, id, true);
 				return;
@@ -622,14 +549,11 @@ namespace IXRIMEX.StandIn
 
 		#region Command mode
 
-		void Command(string s)
-		{
+		void Command(string s) {
 			DateTime now = DateTime.UtcNow;
 			string[] f = s.Split(',');
-			if (s == "@AL" || (f.Length == 2 && f[1].StartsWith("1")))
-			{
-				if (askPassword && (f.Length == 2 ? f[1] != "10000" : mode != Mode.Command))
-				{
+			if (s == "@AL" || (f.Length == 2 && f[1].StartsWith("1"))) {
+				if (askPassword && (f.Length == 2 ? f[1] != "10000" : mode != Mode.Command)) {
 					Send("@AL,PasswordError");
 					return;
 				}
@@ -641,32 +565,26 @@ namespace IXRIMEX.StandIn
 				Send("@AL,LoginOK");
 				return;
 			}
-			if (mode != Mode.Command)
-			{
+			if (mode != Mode.Command) {
 				if (s == "@AL,2,2")
 					Send("@AL,2,2,OK");
 				return;
 			}
 			lastCommand = now;
 			Log("command: {0}", s.Length > 60 ? s.Substring(0, 60) + "..." : s);
-			if (f.Length < 3)
-			{
+			if (f.Length < 3) {
 				Send(s + ",err_cmd");
 				return;
 			}
 			string reg = f[1] + "," + f[2];
 			string arg = f.Length > 3 ? s.Substring(f[0].Length + f[1].Length + f[2].Length + 3) : null;
 			int n;
-			switch (reg)
-			{
+			switch (reg) {
 			case "2,2":
-				if (maskPending)
-				{
+				if (maskPending) {
 					maskPending = false;
 					Send("@AL,2,3,OK");
-				}
-				else
-				{
+				} else {
 					mode = Mode.Normal;
 					Log("back to normal mode");
 					Send("@AL,2,2,OK");
@@ -693,8 +611,7 @@ namespace IXRIMEX.StandIn
 			case "7,2":
 				if (arg == null)
 					Send(s + "," + (reg == "7,1" ? name : info));
-				else
-				{
+				else {
 					if (reg == "7,1") name = arg; else info = arg;
 					Send(s + "," + arg);
 				}
@@ -717,12 +634,10 @@ namespace IXRIMEX.StandIn
 				return;
 			}
 			int v;
-			if (f[1] == "6" && int.TryParse(f[2], out n) && n >= 1 && n <= 14 && n != 8 && (arg == null || int.TryParse(arg, NumberStyles.Integer, Inv, out v)))
-			{
+			if (f[1] == "6" && int.TryParse(f[2], out n) && n >= 1 && n <= 14 && n != 8 && (arg == null || int.TryParse(arg, NumberStyles.Integer, Inv, out v))) {
 				if (arg == null)
 					Send(s + "," + logSettings[n]);
-				else
-				{
+				else {
 					logSettings[n] = int.Parse(arg, Inv);
 					Send(s + "," + arg);
 				}
@@ -732,15 +647,13 @@ namespace IXRIMEX.StandIn
 		}
 
 		/// <summary>@AL,10,1,symbol,lat,lon,alt,name: stored in the next free slot (alt may be "523,4").</summary>
-		void PoiWrite(string s, string[] f)
-		{
+		void PoiWrite(string s, string[] f) {
 			int slot = Array.IndexOf(pois, null), sym;
 			double lat, lon, alt;
 			string altText = f.Length >= 8 ? string.Join(".", f, 6, f.Length - 7) : "";
 			if (slot < 0 || f.Length < 8 || !int.TryParse(f[3], out sym)
 				|| !double.TryParse(f[4], NumberStyles.Float, Inv, out lat) || !double.TryParse(f[5], NumberStyles.Float, Inv, out lon)
-				|| !double.TryParse(altText, NumberStyles.Float, Inv, out alt))
-			{
+				|| !double.TryParse(altText, NumberStyles.Float, Inv, out alt)) {
 				Send(s + (slot < 0 ? ",err_full" : ",err_arg"));
 				return;
 			}
@@ -750,11 +663,9 @@ namespace IXRIMEX.StandIn
 		}
 
 		/// <summary>@AL,5,3,addr: up to 4096 raw bytes of the log from addr, then @AL,CS,xx,addr.</summary>
-		void SendBlock(int addr, string cmd)
-		{
+		void SendBlock(int addr, string cmd) {
 			bool used = logStart <= logEnd ? addr >= logStart && addr < logEnd : addr >= logStart || addr < logEnd;
-			if (!used || addr < LogAreaStart || addr >= LogAreaEnd || addr % 16 != 0)
-			{
+			if (!used || addr < LogAreaStart || addr >= LogAreaEnd || addr % 16 != 0) {
 				Send(cmd + ",err_arg");
 				return;
 			}
@@ -764,16 +675,14 @@ namespace IXRIMEX.StandIn
 				cs ^= mem[i];
 			byte[] block = new byte[count];
 			Array.Copy(mem, addr, block, 0, count);
-			lock (txLock)
-			{
+			lock (txLock) {
 				SendBytes(block);
 				Send(F("@AL,CS,{0:X2},{1}", cs, addr));
 			}
 		}
 
 		/// <summary>Writes one 16-byte record at logEnd (see FileTK.TrackDecode), dropping the oldest when full.</summary>
-		void AppendPoint(Mover m, DateTime t, bool start, bool waypoint)
-		{
+		void AppendPoint(Mover m, DateTime t, bool start, bool waypoint) {
 			int temp = Math.Max(0, Math.Min(31, (int)Math.Round((m.TempC + 10) / 2)));
 			int pres = Math.Max(0, Math.Min(511, (int)Math.Round(m.Pressure - 589)));
 			ushort flags = (ushort)((start ? 1 : 0) | (waypoint ? 2 : 0) | temp << 2 | pres << 7);
@@ -789,15 +698,12 @@ namespace IXRIMEX.StandIn
 		}
 
 		/// <summary>Three recorded tracks of 500 points (5 s apart) on the last three days.</summary>
-		void GenerateTracks()
-		{
+		void GenerateTracks() {
 			DateTime day = DateTime.UtcNow.Date;
-			for (int k = 3; k >= 1; k--)
-			{
+			for (int k = 3; k >= 1; k--) {
 				Mover m = new Mover(47.3769 + 0.02 * k, 8.5417 - 0.03 * k, 400 + 60 * k, 1000 * k);
 				DateTime t = day.AddDays(-k).AddHours(7 + k);
-				for (int i = 0; i < 500; i++, t = t.AddSeconds(5))
-				{
+				for (int i = 0; i < 500; i++, t = t.AddSeconds(5)) {
 					m.Step(5);
 					AppendPoint(m, t, i == 0, i % 125 == 124);
 				}
@@ -808,11 +714,9 @@ namespace IXRIMEX.StandIn
 
 		#region Bootloader (XModem-CRC receiver)
 
-		static ushort Crc16(byte[] buf, int start, int count)
-		{
+		static ushort Crc16(byte[] buf, int start, int count) {
 			ushort crc = 0;
-			for (int i = start; i < start + count; i++)
-			{
+			for (int i = start; i < start + count; i++) {
 				crc ^= (ushort)(buf[i] << 8);
 				for (int j = 0; j < 8; j++)
 					crc = (crc & 0x8000) != 0 ? (ushort)(crc << 1 ^ 0x1021) : (ushort)(crc << 1);
@@ -820,18 +724,13 @@ namespace IXRIMEX.StandIn
 			return crc;
 		}
 
-		void BootFeed(byte b)
-		{
+		void BootFeed(byte b) {
 			lastRx = DateTime.UtcNow;
-			if (packet == null)
-			{
-				if (b == SOH)
-				{
+			if (packet == null) {
+				if (b == SOH) {
 					uploadStarted = true;
 					packet = new List<byte> { b };
-				}
-				else if (b == EOT && uploadStarted)
-				{
+				} else if (b == EOT && uploadStarted) {
 					SendBytes(ACK);
 					BootFinish();
 				}
@@ -842,54 +741,42 @@ namespace IXRIMEX.StandIn
 				return;
 			byte[] p = packet.ToArray();
 			packet = null;
-			if (p[2] != (byte)~p[1] || Crc16(p, 3, 128) != (p[131] << 8 | p[132]))
-			{
+			if (p[2] != (byte)~p[1] || Crc16(p, 3, 128) != (p[131] << 8 | p[132])) {
 				badPackets++;
 				Log("XModem: packet {0} damaged, NAK", p[1]);
 				SendBytes(NAK);
-			}
-			else if (p[1] == (byte)(expectSeq - 1) && expectSeq > 1)
+			} else if (p[1] == (byte)(expectSeq - 1) && expectSeq > 1)
 				SendBytes(ACK);
-			else if (p[1] != (byte)expectSeq)
-			{
+			else if (p[1] != (byte)expectSeq) {
 				Log("XModem: packet {0} out of sequence (expected {1}), NAK", p[1], (byte)expectSeq);
 				SendBytes(NAK);
-			}
-			else
-			{
+			} else {
 				image.AddRange(new ArraySegment<byte>(p, 3, 128));
 				expectSeq++;
 				SendBytes(ACK);
 			}
 		}
 
-		void BootTick(DateTime now)
-		{
-			if (restartAt != DateTime.MaxValue)
-			{
+		void BootTick(DateTime now) {
+			if (restartAt != DateTime.MaxValue) {
 				if (now < restartAt)
 					return;
 				restartAt = DateTime.MaxValue;
 				mode = Mode.Normal;
 				nextTxt = now;
 				Log("restarted in normal mode");
-			}
-			else if (!uploadStarted)
+			} else if (!uploadStarted)
 				SendBytes((byte)'C');
-			else if (packet != null && now - lastRx > TimeSpan.FromSeconds(1))
-			{
+			else if (packet != null && now - lastRx > TimeSpan.FromSeconds(1)) {
 				packet = null;
 				SendBytes(NAK);
-			}
-			else if (now - lastRx > TimeSpan.FromSeconds(10))
-			{
+			} else if (now - lastRx > TimeSpan.FromSeconds(10)) {
 				Log("XModem: upload timed out after {0} packets, waiting again", expectSeq - 1);
 				BootReset();
 			}
 		}
 
-		void BootReset()
-		{
+		void BootReset() {
 			packet = null;
 			image.Clear();
 			expectSeq = 1;
@@ -898,13 +785,11 @@ namespace IXRIMEX.StandIn
 		}
 
 		/// <summary>Checks the upload, saves the image without the last packet's 0xFF padding and restarts in normal mode 10 s later.</summary>
-		void BootFinish()
-		{
+		void BootFinish() {
 			int packets = expectSeq - 1, len = image.Count;
 			while (len > 0 && len > image.Count - 128 && image[len - 1] == 0xFF)
 				len--;
-			if (packets == 0 || len == 0)
-			{
+			if (packets == 0 || len == 0) {
 				Log("firmware upload rejected: no data");
 				BootReset();
 				return;
