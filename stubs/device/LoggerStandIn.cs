@@ -554,7 +554,8 @@ namespace IXRIMEX.StandIn {
 			string[] f = s.Split(',');
 			if (s == "@AL" || (f.Length == 2 && f[1].StartsWith("1"))) {
 				if (askPassword && (f.Length == 2 ? f[1] != "10000" : mode != Mode.Command)) {
-					Send("@AL,PasswordError");
+					Log("login refused: password");
+				Send("@AL,PasswordError");
 					return;
 				}
 				// A login from normal mode expects the mask (@AL,2,2) next; in command mode @AL only aborts.

@@ -19,17 +19,17 @@ public sealed class DeviceFixture : IDisposable
 	readonly Process proc;
 	readonly List<string> output = new List<string>();
 
-	public DeviceFixture() : this(false, null) { }
+	public DeviceFixture() : this("", "") { }
 
-	internal DeviceFixture(bool boot, string image)
+	/// <summary>A stand-in of its own (links named after tag) with start.sh options.</summary>
+	internal DeviceFixture(string tag, string options)
 	{
 		string dir = AppDomain.CurrentDomain.BaseDirectory;
 		while (!File.Exists(Path.Combine(dir, "stubs/device/start.sh")))
 			dir = Path.GetDirectoryName(dir);
-		string name = "/tmp/ixrimex-test-" + Process.GetCurrentProcess().Id + (boot ? "-boot" : "");
+		string name = "/tmp/ixrimex-test-" + Process.GetCurrentProcess().Id + tag;
 		Port = name + "-port";
-		string args = string.Format("{0} --port {1} --dev {2}-dev", Path.Combine(dir, "stubs/device/start.sh"), Port, name)
-			+ (boot ? " --boot --image " + image : "");
+		string args = string.Format("{0} --port {1} --dev {2}-dev {3}", Path.Combine(dir, "stubs/device/start.sh"), Port, name, options);
 		proc = new Process { StartInfo = new ProcessStartInfo("bash", args) { UseShellExecute = false, RedirectStandardOutput = true } };
 		proc.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.Add(e.Data); };
 		proc.Start();
@@ -108,6 +108,23 @@ public class DeviceTests : IClassFixture<DeviceFixture>
 		finally {
 			Process.Start("kill", "-TERM " + socat.Id).WaitForExit();
 			socat.WaitForExit(2000);
+		}
+	}
+
+	[Fact]
+	public void LoginRetriesWithPasswordAfterPasswordError()
+	{
+		using (DeviceFixture locked = new DeviceFixture("-pw", "--password")) {
+			EvmeTixDevice dev = new EvmeTixDevice();
+			dev.SerDevice.SetComPort(locked.Port, 57600);
+			Assert.True(dev.Open());
+			try {
+				Assert.NotNull(dev.ReadDeviceInfo());
+				Assert.NotNull(locked.WaitFor("login refused: password", 0));
+			}
+			finally {
+				dev.Close();
+			}
 		}
 	}
 
@@ -327,7 +344,7 @@ public class DeviceTests : IClassFixture<DeviceFixture>
 		new Random(7).NextBytes(fw);
 		fw[fw.Length - 1] = 0x5A;
 		File.WriteAllBytes(file, fw);
-		using (DeviceFixture boot = new DeviceFixture(true, image)) {
+		using (DeviceFixture boot = new DeviceFixture("-boot", "--boot --image " + image)) {
 			Type t = typeof(EvmeTixDevice).Assembly.GetType("IXRIMEX.EvmetixFirmwareUpdate");
 			object upd = Activator.CreateInstance(t, true);
 			MethodInfo charReceived = t.GetMethod("FwUpdateCharReceived");
