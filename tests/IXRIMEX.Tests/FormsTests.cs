@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using IXRIMEX;
+using Xunit;
+
+public class FormsTests
+{
+	static T Ctl<T>(Control form, string name) where T : Control
+	{
+		return (T)form.Controls.Find(name, true)[0];
+	}
+
+	static object Call(object o, string method, params object[] args)
+	{
+		return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).Invoke(o, args);
+	}
+
+	static string Nmea(string body)
+	{
+		int cs = 0;
+		foreach (char c in body)
+			cs ^= c;
+		return "$" + body + "*" + cs.ToString("X2");
+	}
+
+	static void Click(object form, string handler)
+	{
+		Call(form, handler, form, EventArgs.Empty);
+	}
+
+	[Fact]
+	public void UtmCalculatorConvertsPositionAndRejectsInvalidText()
+	{
+		using (UtmCalcForm f = new UtmCalcForm()) {
+			Ctl<TextBox>(f, "tbInput").Text = "47.5:8.25";
+			Click(f, "BtnConvert_Click");
+			Assert.Equal("Converted.", Ctl<Label>(f, "labStatus").Text);
+			List<TextBox> results = f.Controls.OfType<TextBox>().Where(tb => tb.ReadOnly).ToList();
+			Assert.Contains(results, tb => tb.Text == "32T 0443516 5261003");
+			Assert.Contains(results, tb => tb.Text == "32T MT 43515 61002");
+			Assert.Contains(results, tb => tb.Text.StartsWith("47.50000") && tb.Text.Contains(":8.25001"));
+
+			Ctl<TextBox>(f, "tbInput").Text = "95x:abc";
+			Click(f, "BtnConvert_Click");
+			Assert.Equal(Color.Red, Ctl<Label>(f, "labStatus").ForeColor);
+			Assert.All(results, tb => Assert.Equal("", tb.Text));
+		}
+	}
+
+	[Fact]
+	public void OptionsSurviveSaveAndRead()
+	{
+		string file = Path.GetTempFileName();
+		try {
+			using (OptionsForm f = new OptionsForm()) {
+				Ctl<ComboBox>(f, "cbLanguage").SelectedIndex = 1;
+				Ctl<TextBox>(f, "tbBaseDir").Text = "/tmp/ixrimex-data";
+				Ctl<CheckBox>(f, "cbUseGoogleMaps").Checked = false;
+				Ctl<TextBox>(f, "tbGpsBabelPath").Text = "/usr/bin/gpsbabel";
+				Ctl<TextBox>(f, "tbDefinitions").Lines = new[] { "NMEA|.nmea|-i nmea -f {0} -o gpx -F {1}", "" };
+				Ctl<NumericUpDown>(f, "nudReadTimeout").Value = 12;
+				Click(f, "BtnOK_Click");
+			}
+			Assert.True(OptionManager.SaveTo(file));
+			OptionManager.SetVal("Main", "Language", "en");
+			OptionManager.SetVal("TrackForm", "DeviceReadTimeout", 5);
+			Assert.True(OptionManager.ReadFrom(file));
+
+			Assert.Equal("de", OptionManager.GetVal("Main", "Language", ""));
+			Assert.Equal("/tmp/ixrimex-data", OptionManager.GetVal("Main", "BaseDir", ""));
+			Assert.False(OptionManager.GetVal("Main", "UseGoogleMaps", true));
+			Assert.Equal("/usr/bin/gpsbabel", OptionManager.GetVal("TrackForm", "GpsBabelPath", ""));
+			Assert.Equal(new List<string> { "NMEA|.nmea|-i nmea -f {0} -o gpx -F {1}" }, OptionManager.GetVal("TrackForm", "GPSbabelDefinitions", new List<string>()));
+			Assert.Equal(12, OptionManager.GetVal("TrackForm", "DeviceReadTimeout", 5));
+			using (OptionsForm f = new OptionsForm())
+				Assert.Equal(1, Ctl<ComboBox>(f, "cbLanguage").SelectedIndex);
+		}
+		finally {
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void DeviceWindowsReportMissingDevice()
+	{
+		EvmeTixDevice dev = new EvmeTixDevice();
+		Form[] forms = { new LogForm(dev), new NavSetForm(dev), new SbasForm(dev), new PoiForm(dev) };
+		foreach (Form f in forms) {
+			Click(f, "BtnRead_Click");
+			Click(f, "BtnWrite_Click");
+			Label status = Ctl<Label>(f, "labStatus");
+			Assert.StartsWith("No device connected.", status.Text);
+			Assert.Equal(Color.Red, status.ForeColor);
+			Assert.False(Ctl<Button>(f, "btnRead").Enabled);
+			f.Dispose();
+		}
+
+		using (CommandTool cmd = new CommandTool(dev)) {
+			Click(cmd, "BtnSend_Click");
+			Assert.StartsWith("No device connected.", Ctl<Label>(cmd, "labMode").Text);
+			Assert.False(Ctl<Button>(cmd, "btnSend").Enabled);
+			Assert.Equal("", Ctl<TextBox>(cmd, "tbOutput").Text);
+		}
+	}
+
+	[Fact]
+	public void FirmwareUpdateReportsPortWithoutBootloader()
+	{
+		using (FirmwareUpdateForm f = new FirmwareUpdateForm()) {
+			ComboBox port = Ctl<ComboBox>(f, "cbPort");
+			port.Items.Add("/dev/ixrimex-no-such-port");
+			port.SelectedItem = "/dev/ixrimex-no-such-port";
+			Click(f, "BtnConnect_Click");
+			Assert.Equal(Color.Red, Ctl<Label>(f, "labState").ForeColor);
+			Assert.False(Ctl<Button>(f, "btnStart").Enabled);
+		}
+	}
+
+	[Fact]
+	public void WaypointToolEditsListAndReadsFilesByExtension()
+	{
+		using (PoiForm f = new PoiForm(new EvmeTixDevice())) {
+			Ctl<TextBox>(f, "tbName").Text = "Summit";
+			Ctl<TextBox>(f, "tbPos").Text = "47.5:8.25";
+			Ctl<NumericUpDown>(f, "nudAlt").Value = 1200;
+			Call(f, "AddOrUpdate", false);
+			Ctl<TextBox>(f, "tbPos").Text = "no position";
+			Call(f, "AddOrUpdate", false);
+			Assert.Equal(Color.Red, Ctl<Label>(f, "labStatus").ForeColor);
+			ListView lv = Ctl<ListView>(f, "lvPois");
+			Assert.Single(lv.Items);
+			Assert.Equal("Summit", lv.Items[0].SubItems[1].Text);
+			Assert.Equal("1200", lv.Items[0].SubItems[4].Text);
+		}
+
+		TKPoi poi = new TKPoi { name = "Lake", pos = new Position(46.5, 7.25), altitude = 560, symbol = 3 };
+		string dir = Path.Combine(Path.GetTempPath(), "ixrimex-poi");
+		Directory.CreateDirectory(dir);
+		string tk4 = Path.Combine(dir, "w.tk4"), gpx = Path.Combine(dir, "w.gpx");
+		using (Stream s = File.Create(tk4))
+			FileTK4.Encode(s, new List<TKPoi> { poi }, true);
+		using (Stream s = File.Create(gpx))
+			FileGPX.SaveWaypoints(s, new List<TKPoi> { poi });
+		MethodInfo read = typeof(PoiForm).GetMethod("ReadWaypoints", BindingFlags.Static | BindingFlags.NonPublic);
+		foreach (string file in new[] { tk4, gpx }) {
+			List<TKPoi> back = (List<TKPoi>)read.Invoke(null, new object[] { file });
+			Assert.Single(back);
+			Assert.Equal("Lake", back[0].name);
+			Assert.Equal(7.25, back[0].pos.LngDeg(), 5);
+			Assert.Equal(3, back[0].symbol);
+		}
+		Assert.Null(read.Invoke(null, new object[] { Path.Combine(dir, "missing.gpx") }));
+		Directory.Delete(dir, true);
+	}
+
+	[Fact]
+	public void NmeaDetailWindowShowsSentenceFields()
+	{
+		MainForm.TvNmeaEntry entry = new MainForm.TvNmeaEntry("GPRMC", Nmea("GPRMC,123519,A,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W"));
+		using (NmeaDetailForm f = new NmeaDetailForm(entry)) {
+			Assert.Equal("GPRMC", f.Text);
+			ListView lv = Ctl<ListView>(f, "lvDetails");
+			Assert.Equal("123519", lv.Items[0].SubItems[1].Text);
+			entry.msg = Nmea("GPRMC,123520,V,4807.040,N,01131.000,E,022.4,084.4,230394,003.1,W");
+			f.Display();
+			Assert.Equal("123520", lv.Items[0].SubItems[1].Text);
+			Assert.Equal("V", lv.Items[1].SubItems[1].Text);
+		}
+	}
+}
