@@ -296,7 +296,7 @@ namespace IXRIMEX {
             }
           case TrackColType.Date:
             {
-              hasDate = true;
+              hasDate = GetDate(item, out date);
               break;
             }
           case TrackColType.DateTime:
@@ -430,7 +430,7 @@ namespace IXRIMEX {
               TimeSpan ts;
               if (GetTime(item, out ts)) {
                 // apply time offset
-                if(!opts.useTimeUTC) { date = date.Subtract(opts.useTimeOffset); }
+                if(!opts.useTimeUTC) { ts = ts.Subtract(opts.useTimeOffset); }
                 // The time of day is held until after the loop, where it is added to the date if
                 // no full DateTime column was read.
                 time = ts;

@@ -351,56 +351,56 @@ namespace IXRIMEX
             {
                 // Each missing key falls back to the same value SetDefaults uses, so an empty
                 // section gives the default settings.
-                pictureWidth = OptionManager.GetVal(section, "PictureWidth", 480);
-                tilt = OptionManager.GetVal(section, "Tilt", 0);
-                altitude = OptionManager.GetVal(section, "Altitude", 1000);
-                resizePictures = OptionManager.GetVal(section, "ResizePictures", true);
-                posFormat = CoordFormat.FromOptionName(OptionManager.GetVal(section, "PosFormat", CoordFormat.DegMinSec.ToOptionName()));
-                simpleTrackpointTitles = OptionManager.GetVal(section, "SimpleTrackpointTitles", false);
-                anonDescription = OptionManager.GetVal(section, "AnonymousDescription", false);
-                trackLineWidth = OptionManager.GetVal(section, "TrackLineWidth", 5);
-                trackColor= OptionManager.GetVal(section, "TrackColor", "cc3388");
-                initialNormalTrack = OptionManager.GetVal(section, "InitialNormalTrack", true);
-                incSpeedTrack = OptionManager.GetVal(section, "IncSpeedTrack", true);
-                incKmPosts = OptionManager.GetVal(section, "IncKmPosts", true);
-                incMiPosts = OptionManager.GetVal(section, "IncMiPosts", true);
-                incTimePosts = OptionManager.GetVal(section, "IncTimePosts", true);
-                incAltAboveTrack = OptionManager.GetVal(section, "IncAltAboveTrack", true);
-                incSpeedAboveTrack = OptionManager.GetVal(section, "IncSpeedAboveTrack", true);
-                incPdopAboveTrack = OptionManager.GetVal(section, "IncPdopAboveTrack", false);
-                incHdopAboveTrack = OptionManager.GetVal(section, "IncHdopAboveTrack", false);
-                incVdopAboveTrack = OptionManager.GetVal(section, "IncVdopAboveTrack", false);
-                incSivAboveTrack = OptionManager.GetVal(section, "IncSivAboveTrack", false);
-                incSiuAboveTrack = OptionManager.GetVal(section, "IncSiuAboveTrack", false);
-                incHeartRateAboveTrack = OptionManager.GetVal(section, "IncHeartRateAboveTrack", false);
-                pdopAboveTrackMin = OptionManager.GetVal(section, "PdopAboveTrackMin", 99);
-                pdopAboveTrackMax = OptionManager.GetVal(section, "PdopAboveTrackMax", 0);
-                hdopAboveTrackMin = OptionManager.GetVal(section, "HdopAboveTrackMin", 99);
-                hdopAboveTrackMax = OptionManager.GetVal(section, "HdopAboveTrackMax", 0);
-                vdopAboveTrackMin = OptionManager.GetVal(section, "VdopAboveTrackMin", 99);
-                vdopAboveTrackMax = OptionManager.GetVal(section, "VdopAboveTrackMax", 0);
-                sivAboveTrackMin = OptionManager.GetVal(section, "SivAboveTrackMin", 0);
-                sivAboveTrackMax = OptionManager.GetVal(section, "SivAboveTrackMax", 12);
-                siuAboveTrackMin = OptionManager.GetVal(section, "SiuAboveTrackMin", 0);
-                siuAboveTrackMax = OptionManager.GetVal(section, "SiuAboveTrackMax", 12);
-                heartRateAboveTrackMin = OptionManager.GetVal(section, "HeartRateAboveTrackMin", 0);
-                heartRateAboveTrackMax = OptionManager.GetVal(section, "HeartRateAboveTrackMax", 200);
-                altAboveTrackMeters = OptionManager.GetVal(section, "AltAboveTrackMeters", 100);
-                speedAboveTrackMeters = OptionManager.GetVal(section, "SpeedAboveTrackMeters", 100);
-                pdopAboveTrackMeters = OptionManager.GetVal(section, "PdopAboveTrackMeters", 100);
-                hdopAboveTrackMeters = OptionManager.GetVal(section, "HdopAboveTrackMeters", 100);
-                vdopAboveTrackMeters = OptionManager.GetVal(section, "VdopAboveTrackMeters", 100);
-                sivAboveTrackMeters = OptionManager.GetVal(section, "SivAboveTrackMeters", 100);
-                siuAboveTrackMeters = OptionManager.GetVal(section, "SiuAboveTrackMeters", 100);
-                heartRateAboveTrackMeters = OptionManager.GetVal(section, "HeartRateAboveTrackMeters", 100);
-                timePostMinutes = OptionManager.GetVal(section, "TimePostsMinutes", 10);
-                kmPostsKilometers = OptionManager.GetVal(section, "KmPostsKilometers", 1);
-                miPostsMiles = OptionManager.GetVal(section, "MiPostsMiles", 1);
+                pictureWidth = om.GetValue(section, "PictureWidth", 480);
+                tilt = om.GetValue(section, "Tilt", 0);
+                altitude = om.GetValue(section, "Altitude", 1000);
+                resizePictures = om.GetValue(section, "ResizePictures", true);
+                posFormat = CoordFormat.FromOptionName(om.GetValue(section, "PosFormat", CoordFormat.DegMinSec.ToOptionName()));
+                simpleTrackpointTitles = om.GetValue(section, "SimpleTrackpointTitles", false);
+                anonDescription = om.GetValue(section, "AnonymousDescription", false);
+                trackLineWidth = om.GetValue(section, "TrackLineWidth", 5);
+                trackColor= om.GetValue(section, "TrackColor", "cc3388");
+                initialNormalTrack = om.GetValue(section, "InitialNormalTrack", true);
+                incSpeedTrack = om.GetValue(section, "IncSpeedTrack", true);
+                incKmPosts = om.GetValue(section, "IncKmPosts", true);
+                incMiPosts = om.GetValue(section, "IncMiPosts", true);
+                incTimePosts = om.GetValue(section, "IncTimePosts", true);
+                incAltAboveTrack = om.GetValue(section, "IncAltAboveTrack", true);
+                incSpeedAboveTrack = om.GetValue(section, "IncSpeedAboveTrack", true);
+                incPdopAboveTrack = om.GetValue(section, "IncPdopAboveTrack", false);
+                incHdopAboveTrack = om.GetValue(section, "IncHdopAboveTrack", false);
+                incVdopAboveTrack = om.GetValue(section, "IncVdopAboveTrack", false);
+                incSivAboveTrack = om.GetValue(section, "IncSivAboveTrack", false);
+                incSiuAboveTrack = om.GetValue(section, "IncSiuAboveTrack", false);
+                incHeartRateAboveTrack = om.GetValue(section, "IncHeartRateAboveTrack", false);
+                pdopAboveTrackMin = om.GetValue(section, "PdopAboveTrackMin", 99);
+                pdopAboveTrackMax = om.GetValue(section, "PdopAboveTrackMax", 0);
+                hdopAboveTrackMin = om.GetValue(section, "HdopAboveTrackMin", 99);
+                hdopAboveTrackMax = om.GetValue(section, "HdopAboveTrackMax", 0);
+                vdopAboveTrackMin = om.GetValue(section, "VdopAboveTrackMin", 99);
+                vdopAboveTrackMax = om.GetValue(section, "VdopAboveTrackMax", 0);
+                sivAboveTrackMin = om.GetValue(section, "SivAboveTrackMin", 0);
+                sivAboveTrackMax = om.GetValue(section, "SivAboveTrackMax", 12);
+                siuAboveTrackMin = om.GetValue(section, "SiuAboveTrackMin", 0);
+                siuAboveTrackMax = om.GetValue(section, "SiuAboveTrackMax", 12);
+                heartRateAboveTrackMin = om.GetValue(section, "HeartRateAboveTrackMin", 0);
+                heartRateAboveTrackMax = om.GetValue(section, "HeartRateAboveTrackMax", 200);
+                altAboveTrackMeters = om.GetValue(section, "AltAboveTrackMeters", 100);
+                speedAboveTrackMeters = om.GetValue(section, "SpeedAboveTrackMeters", 100);
+                pdopAboveTrackMeters = om.GetValue(section, "PdopAboveTrackMeters", 100);
+                hdopAboveTrackMeters = om.GetValue(section, "HdopAboveTrackMeters", 100);
+                vdopAboveTrackMeters = om.GetValue(section, "VdopAboveTrackMeters", 100);
+                sivAboveTrackMeters = om.GetValue(section, "SivAboveTrackMeters", 100);
+                siuAboveTrackMeters = om.GetValue(section, "SiuAboveTrackMeters", 100);
+                heartRateAboveTrackMeters = om.GetValue(section, "HeartRateAboveTrackMeters", 100);
+                timePostMinutes = om.GetValue(section, "TimePostsMinutes", 10);
+                kmPostsKilometers = om.GetValue(section, "KmPostsKilometers", 1);
+                miPostsMiles = om.GetValue(section, "MiPostsMiles", 1);
                 // An empty stored string counts as missing and brings back the default limits.
                 // Each entry is parsed with the invariant culture, so a non-numeric entry throws
                 // FormatException out of this method after the list has been cleared.
                 string limstr = "20;40;60;80;100;120";
-                string strLimits = OptionManager.GetVal(section, "SpeedTrackLimits".ToString(), limstr);
+                string strLimits = om.GetValue(section, "SpeedTrackLimits".ToString(), limstr);
                 if (strLimits.Equals(string.Empty))
                     strLimits = limstr;
                 sptrLimits.Clear();
@@ -412,7 +412,7 @@ namespace IXRIMEX
                 // The colour default lists six entries because the seventh is appended separately
                 // from SpeedTrackDefColor below, giving the seven colours SetDefaults creates.
                 string colorstr = "D400FF;0008FF;00D0FF;00FF00;FFE100;FF5900";
-                string strColors = OptionManager.GetVal(section, "SpeedTrackColors", colorstr);
+                string strColors = om.GetValue(section, "SpeedTrackColors", colorstr);
                 if (strColors.Equals(string.Empty))
                     strColors = colorstr;
                 sptrColors.Clear();
@@ -423,9 +423,9 @@ namespace IXRIMEX
 
                 // Appended after the split list so the default colour always ends up last, the
                 // slot used for speeds above every limit.
-                string defcolor = OptionManager.GetVal(section, "SpeedTrackDefColor", "FF0000");
+                string defcolor = om.GetValue(section, "SpeedTrackDefColor", "FF0000");
                 sptrColors.Add(defcolor);
-                sptrLineWidth = OptionManager.GetVal(section, "SpeedTrackLineWidth", 5);
+                sptrLineWidth = om.GetValue(section, "SpeedTrackLineWidth", 5);
             }
 
             //-------------------------------------------------------------------------
@@ -1851,8 +1851,7 @@ namespace IXRIMEX
                     double lat = XmlConvert.ToDouble(arr[1]);
                     double alt = XmlConvert.ToDouble(arr[2]);
 
-                    // Position receives longitude first, in the order the KML text gives them.
-                    poi.pos = new Position(lon, lat);
+                    poi.pos = new Position(lat, lon);
                     poi.altitude = alt;
                 }
                 catch
