@@ -5,8 +5,8 @@
  * warning. Sentences are grouped by fix: RMC and GGA carry the time of day and start a new fix
  * when it changes, while GSA and GSV belong to the fix they follow. An RMC with status A gives
  * the point's time, position and speed; GGA, GSA and GSV add altitude, geoid, DOPs, satellites
- * and the fix mode. Encode writes RMC, GGA, GSA when a DOP is known and GSV when the satellites
- * in view are known, one group per point.
+ * and the fix mode. Encode writes GGA, GSA when a DOP is known, GSV when the satellites in view
+ * are known, and RMC, one group per point.
  */
 using System;
 using System.Collections.Generic;
@@ -231,11 +231,6 @@ namespace IXRIMEX
 					double lng = tp.Pos.Lng().TotalDegrees;
 					string pos = Inv("{0},{1},{2},{3}", NMEA.LatStr(Math.Abs(lat)), lat < 0 ? "S" : "N", NMEA.LngStr(Math.Abs(lng)), lng < 0 ? "W" : "E");
 
-					sw.WriteLine(NMEA.CreatePacket(Inv("GPRMC,{0},A,{1},{2},{3},{4},,,A", time, pos,
-						tp.Valid(TrackPoint.TpAttributes.SpeedOrig) ? Inv("{0:0.000}", tp.SpeedOrig / 1.852) : "",
-						tp.Valid(TrackPoint.TpAttributes.Course) ? Inv("{0:0.00}", tp.Course) : "",
-						tp.DateTime.ToString("ddMMyy", CultureInfo.InvariantCulture))));
-
 					TrackPoint.TpFixMode fm = tp.Valid(TrackPoint.TpAttributes.FixMode) ? tp.FixMode : TrackPoint.TpFixMode.Unknown;
 					int quality = (fm == TrackPoint.TpFixMode.NoFix) ? 0 : (fm == TrackPoint.TpFixMode.DGPS) ? 2 : (fm == TrackPoint.TpFixMode.PPS) ? 3 : 1;
 					sw.WriteLine(NMEA.CreatePacket(Inv("GPGGA,{0},{1},{2},{3},{4},{5},M,{6},M,,", time, pos, quality,
@@ -257,6 +252,11 @@ namespace IXRIMEX
 					}
 					if (tp.Valid(TrackPoint.TpAttributes.SatsInView))
 						sw.WriteLine(NMEA.CreatePacket(Inv("GPGSV,1,1,{0:00}", tp.SatsInView)));
+					// RMC last, as receivers that start a fix with GGA send it
+					sw.WriteLine(NMEA.CreatePacket(Inv("GPRMC,{0},A,{1},{2},{3},{4},,,A", time, pos,
+						tp.Valid(TrackPoint.TpAttributes.SpeedOrig) ? Inv("{0:0.000}", tp.SpeedOrig / 1.852) : "",
+						tp.Valid(TrackPoint.TpAttributes.Course) ? Inv("{0:0.00}", tp.Course) : "",
+						tp.DateTime.ToString("ddMMyy", CultureInfo.InvariantCulture))));
 				}
 			}
 			sw.Flush();
