@@ -3,11 +3,12 @@
  * the line (e.g. an @AL command) and waits for the reply that echoes it, "NMEA" wraps the text
  * into a checksummed $...*hh sentence and writes it, "UBX send" sends class, id and a hex payload
  * and waits for the acknowledgement, and "UBX poll" sends them and shows the payload of the first
- * answer with the same class and id. Every command and reply goes to the output box. Lines the
- * device sends on its own are shown too: the tool pushes its own data handler while it is open,
- * and every exchange runs with the port's internal handler pushed on top, so the replies reach the
- * waiting call. Command mode can be entered and left by hand; a command mode entered here is left
- * when the tool closes. Without an open device every control but Close is disabled.
+ * answer with the same class and id (a configuration poll also reads its acknowledgement). Every
+ * command and reply goes to the output box. Lines the device sends on its own are shown too: the
+ * tool pushes its own data handler while it is open, and every exchange runs with the port's
+ * internal handler pushed on top, so the replies reach the waiting call. Command mode can be
+ * entered and left by hand; a command mode entered here is left when the tool closes. Without an
+ * open device every control but Close is disabled.
  */
 using System;
 using System.Drawing;
@@ -319,8 +320,11 @@ namespace IXRIMEX
 						break;
 					default:
 						Output(String.Format("> UBX {0:X2} {1:X2} [{2}]", clsId[0], clsId[1], ToHex(payload)));
+						// A configuration message (class 06) polled without payload is acknowledged
+						// after its data; UbxPoll reads that acknowledgement too.
 						byte[] reply;
-						if (evmetix.UbxRequest(clsId[0], clsId[1], payload, out reply))
+						bool ok = clsId[0] == 0x06 && payload.Length == 0 ? evmetix.UbxPoll(clsId[0], clsId[1], out reply) : evmetix.UbxRequest(clsId[0], clsId[1], payload, out reply);
+						if (ok)
 							Output(String.Format("< UBX {0:X2} {1:X2} [{2}]", clsId[0], clsId[1], ToHex(reply)));
 						else
 							Output(Lang.LocStr(cls, "< (no answer)", "< (no answer)"));

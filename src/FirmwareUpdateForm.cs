@@ -218,7 +218,9 @@ namespace IXRIMEX
 		}
 
 		/// <summary>
-		/// Runs on the serial thread and passes every received byte to the state machine.
+		/// Runs on the serial thread and passes every received byte to the state machine until the
+		/// attempt has ended; later bytes (e.g. the restarted device's output) are dropped, because
+		/// the state machine would take them for a new handshake and overwrite the result.
 		/// </summary>
 		private void DataHandler()
 		{
@@ -228,7 +230,8 @@ namespace IXRIMEX
 				return;
 			byte[] b;
 			while ((b = s.ReadBytes(1, TimeSpan.Zero)) != null)
-				f.FwUpdateCharReceived((char)b[0]);
+				if (f.curState <= EvmetixFirmwareUpdate.State.InProgress)
+					f.FwUpdateCharReceived((char)b[0]);
 		}
 
 		private void Disconnect()
@@ -241,6 +244,7 @@ namespace IXRIMEX
 		private void BtnConnect_Click(object sender, EventArgs e)
 		{
 			Disconnect();
+			pbProgress.Value = 0;
 			if (cbPort.SelectedItem == null)
 			{
 				ShowState(Lang.LocStr(cls, "ERROR: no serial port found!", "ERROR: no serial port found!"), true);

@@ -37,8 +37,6 @@ namespace IXRIMEX
 			// 
 			// NmeaDetailForm
 			// 
-			AutoScaleDimensions = new SizeF(6F, 13F);
-			AutoScaleMode = AutoScaleMode.Font;
 			ClientSize = new Size(520, 360);
 			Controls.Add(nmeaRMC);
 			Name = "NmeaDetailForm";
