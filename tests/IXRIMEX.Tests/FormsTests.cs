@@ -55,7 +55,9 @@ public class FormsTests
 	[Fact]
 	public void OptionsSurviveSaveAndRead()
 	{
-		string file = Path.GetTempFileName();
+		string file = Path.GetTempFileName(), backup = Path.GetTempFileName();
+		OptionManager.SetVal("FormsTests", "Backup", true);
+		Assert.True(OptionManager.SaveTo(backup));
 		try {
 			using (OptionsForm f = new OptionsForm()) {
 				Ctl<ComboBox>(f, "cbLanguage").SelectedIndex = 1;
@@ -81,7 +83,10 @@ public class FormsTests
 				Assert.Equal(1, Ctl<ComboBox>(f, "cbLanguage").SelectedIndex);
 		}
 		finally {
+			OptionManager.ReadFrom(backup);
+			OptionManager.SetVal("FormsTests", "Backup", null);
 			File.Delete(file);
+			File.Delete(backup);
 		}
 	}
 
