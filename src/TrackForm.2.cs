@@ -265,7 +265,7 @@ namespace IXRIMEX {
 				this.Cursor = Cursors.WaitCursor;
 				Application.DoEvents();
 
-				if (args.filterType == FilterForm.FilterType.Standard) {
+				if (args.filterType == FilterForm.FilterType.Select) {
 					tsStatusText.Text = Lang.LocStr(cls, "Selecting trackpoints by filter...", "Selecting trackpoints by filter...");
 					Application.DoEvents();
 

@@ -526,7 +526,7 @@ namespace IXRIMEX
 		private void ZgSetTrack( ZedGraphControl zgc, Track track, List<ZgOption> options )
 		{
 			// With no options, default altitude and pressure entries are added to curOptions; both
-			// use paneID -1, so they share one pane with pressure on the right axis.
+			// use paneID 10, so they share one pane with pressure on the right axis.
 			if (options.Count <= 0)
 			{
 				curOptions.Add( new ZgOption( Lang.LocStr( cls, "Altitude (m)", "Altitude (m)" ), TrackColType.Altitude, Color.Red, false, 10, -1 ) );
