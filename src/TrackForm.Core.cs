@@ -54,6 +54,8 @@ namespace IXRIMEX
 				if (slopeOpts.method != SlopeMode.Disabled) track.SlopeCalc( slopeOpts );
 				dgvTrack.RowCount = track.Count;
 			}
+			dgvTrack.ClearSelection();
+			dgvTrack.AutoResizeColumns( DataGridViewAutoSizeColumnsMode.DisplayedCells );
 			dgvTrack.Invalidate();
 			trDisplay.SetTrack( track );
 			ZgSetTrack( track );
@@ -350,7 +352,7 @@ namespace IXRIMEX
 
 		private void dgvTrack_SelectionChanged( object sender, EventArgs e )
 		{
-			if (dgvUpdateLevel <= 0) DgvSelectionChanged();
+			if (dgvUpdateLevel <= 0 && !Disposing) DgvSelectionChanged();
 		}
 
 		#endregion
@@ -425,14 +427,21 @@ namespace IXRIMEX
 				dlg.SetRefAltitude( -1, Double.NaN );
 			if (dlg.ShowDialog( this ) != DialogResult.OK) return;
 
-			List<TrackPoint> tps = dlg.AdjustType == AltAdjustType.Track ? curTrack.TrackPoints : sel;
-			double delta = sel.Count > 0 ? dlg.AbsAltitude - sel[0].Altitude : 0;
+			ChangeAltitudes( dlg.AdjustType == AltAdjustType.Track ? curTrack.TrackPoints : sel, dlg.AdjustMode, dlg.AbsAltitude, sel.Count > 0 ? sel[0].Altitude : 0 );
+		}
+
+		/// <summary>
+		/// Applies an altitude change to the given points of the current track: the new altitude,
+		/// the shift of the reference altitude to it, or the geoid height taken off or added.
+		/// </summary>
+		private void ChangeAltitudes( List<TrackPoint> tps, AltAdjustMode mode, double newAlt, double refAlt )
+		{
 			foreach (TrackPoint tp in tps)
 			{
-				switch (dlg.AdjustMode)
+				switch (mode)
 				{
-					case AltAdjustMode.Absolute: tp.Altitude = dlg.AbsAltitude; break;
-					case AltAdjustMode.Delta: if (tp.Valid( TrackPoint.TpAttributes.Altitude )) tp.Altitude += delta; break;
+					case AltAdjustMode.Absolute: tp.Altitude = newAlt; break;
+					case AltAdjustMode.Delta: if (tp.Valid( TrackPoint.TpAttributes.Altitude )) tp.Altitude += newAlt - refAlt; break;
 					case AltAdjustMode.WGS84ToMSL: if (tp.Valid( TrackPoint.TpAttributes.Altitude | TrackPoint.TpAttributes.Geoid )) tp.Altitude -= tp.Geoid; break;
 					case AltAdjustMode.MSLToWGS84: if (tp.Valid( TrackPoint.TpAttributes.Altitude | TrackPoint.TpAttributes.Geoid )) tp.Altitude += tp.Geoid; break;
 				}
