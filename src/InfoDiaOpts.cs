@@ -37,7 +37,7 @@ namespace IXRIMEX
             dict.Add(Lang.LocStr(cls, "VDOP", "VDOP"), TrackColType.VDOP);
             dict.Add(Lang.LocStr(cls, "HeartRate", "HeartRate"), TrackColType.HeartRate);
             dict.Add(Lang.LocStr(cls, "Slope [%]", "Slope [%]"), TrackColType.Slope);
-            dict.Add(Lang.LocStr(cls, "Speed Orig. (km/h)", "Speed Orig. (km/h)"), TrackColType.SpeedRel);
+            dict.Add(Lang.LocStr(cls, "Speed Orig. (km/h)", "Speed Orig. (km/h)"), TrackColType.SpeedOrig);
 
             // Combo entries come from the dictionary's keys, and index 0 is selected so Add has a
             // label selected from the start.

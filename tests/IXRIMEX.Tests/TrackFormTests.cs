@@ -84,6 +84,25 @@ public class TrackFormTests
 	}
 
 	[Fact]
+	public void SaveWritesChangesToLoadedFile()
+	{
+		string fn = Path.Combine(Path.GetTempPath(), "trackform-save.tk1");
+		TrackSet ts = CoreTests.MakeSet(5);
+		ts.Filename = fn;
+		ts.Format = TrackFormat.TK1;
+		using (TrackForm f = Open(ts)) {
+			Select(f, 2);
+			Call(f, "DgvDeleteSelectedTP");
+			Assert.True(((Button)Field(f, "btnFileSave")).Enabled);
+			Call(f, "BtnFileSave_Click", null, EventArgs.Empty);
+			Assert.False((bool)Field(f, "fileSaveNeeded"));
+			f.Close();
+		}
+		Assert.Equal(4, FileTK.Decode(fn)[0].Count);
+		File.Delete(fn);
+	}
+
+	[Fact]
 	public void FilterFindNextAndDouglasPeuckerSelectRows()
 	{
 		using (TrackForm f = Open(CoreTests.MakeSet(9))) {      // altitudes 400, 410, 420, 400, ...
