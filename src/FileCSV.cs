@@ -296,7 +296,8 @@ namespace IXRIMEX {
             }
           case TrackColType.Date:
             {
-              hasDate = GetDate(item, out date);
+              // A Date/Time column read before keeps its full value.
+              if (!hasDateTime) { hasDate = GetDate(item, out date); }
               break;
             }
           case TrackColType.DateTime:
