@@ -1,8 +1,8 @@
 /*
  * Edits the program options that other screens read and no other screen sets: the interface
  * language, the base data folder (its subfolders are rebuilt from it at the next start), the map
- * view of the track tool, the GPSBabel program with its import definitions, and the device read
- * timeout and automatic saving of downloaded logs. OK writes them into the OptionManager, which the
+ * view of the track tool and the GPSBabel program (the track tool's own options hold its import
+ * definitions and device settings). OK writes them into the OptionManager, which the
  * program saves on exit; language and data folder take effect after a restart.
  */
 using System;
@@ -30,11 +30,6 @@ namespace IXRIMEX
 		private Label labGpsBabel;
 		private TextBox tbGpsBabelPath;
 		private Button btnGpsBabel;
-		private Label labDefinitions;
-		private TextBox tbDefinitions;
-		private Label labReadTimeout;
-		private NumericUpDown nudReadTimeout;
-		private CheckBox cbAutoSave;
 		private Label labRestart;
 		private Button btnOK;
 		private Button btnCancel;
@@ -49,9 +44,6 @@ namespace IXRIMEX
 			tbBaseDir.Text = OptionManager.GetVal("Main", "BaseDir", "");
 			cbUseGoogleMaps.Checked = OptionManager.GetVal("Main", "UseGoogleMaps", true);
 			tbGpsBabelPath.Text = OptionManager.GetVal("TrackForm", "GpsBabelPath", "");
-			tbDefinitions.Lines = OptionManager.GetVal("TrackForm", "GPSbabelDefinitions", new List<string>()).ToArray();
-			nudReadTimeout.Value = Math.Max(nudReadTimeout.Minimum, Math.Min(nudReadTimeout.Maximum, OptionManager.GetVal("TrackForm", "DeviceReadTimeout", 5)));
-			cbAutoSave.Checked = OptionManager.GetVal("TrackForm", "AutoSaveDeviceData", true);
 		}
 
 		private void InitializeComponent()
@@ -65,15 +57,9 @@ namespace IXRIMEX
 			labGpsBabel = new Label();
 			tbGpsBabelPath = new TextBox();
 			btnGpsBabel = new Button();
-			labDefinitions = new Label();
-			tbDefinitions = new TextBox();
-			labReadTimeout = new Label();
-			nudReadTimeout = new NumericUpDown();
-			cbAutoSave = new CheckBox();
 			labRestart = new Label();
 			btnOK = new Button();
 			btnCancel = new Button();
-			((System.ComponentModel.ISupportInitialize)nudReadTimeout).BeginInit();
 			SuspendLayout();
 			// 
 			// labLanguage
@@ -145,72 +131,30 @@ namespace IXRIMEX
 			btnGpsBabel.Text = "...";
 			btnGpsBabel.Click += new EventHandler(BtnGpsBabel_Click);
 			// 
-			// labDefinitions
-			// 
-			labDefinitions.Location = new Point(12, 128);
-			labDefinitions.Name = "labDefinitions";
-			labDefinitions.Size = new Size(140, 45);
-			labDefinitions.Text = Lang.LocStr(cls, "GPSBabel formats (name|.ext|arguments {0} {1})", "GPSBabel formats (name|.ext|arguments {0} {1})");
-			// 
-			// tbDefinitions
-			// 
-			tbDefinitions.Location = new Point(158, 126);
-			tbDefinitions.Multiline = true;
-			tbDefinitions.Name = "tbDefinitions";
-			tbDefinitions.ScrollBars = ScrollBars.Both;
-			tbDefinitions.Size = new Size(366, 110);
-			tbDefinitions.TabIndex = 6;
-			tbDefinitions.WordWrap = false;
-			// 
-			// labReadTimeout
-			// 
-			labReadTimeout.Location = new Point(12, 247);
-			labReadTimeout.Name = "labReadTimeout";
-			labReadTimeout.Size = new Size(140, 20);
-			labReadTimeout.Text = Lang.LocStr(cls, "Log read timeout [s]", "Log read timeout [s]");
-			// 
-			// nudReadTimeout
-			// 
-			nudReadTimeout.Location = new Point(158, 245);
-			nudReadTimeout.Maximum = new decimal(300);
-			nudReadTimeout.Minimum = new decimal(1);
-			nudReadTimeout.Name = "nudReadTimeout";
-			nudReadTimeout.Size = new Size(60, 20);
-			nudReadTimeout.TabIndex = 7;
-			nudReadTimeout.Value = new decimal(5);
-			// 
-			// cbAutoSave
-			// 
-			cbAutoSave.Location = new Point(158, 272);
-			cbAutoSave.Name = "cbAutoSave";
-			cbAutoSave.Size = new Size(366, 20);
-			cbAutoSave.TabIndex = 8;
-			cbAutoSave.Text = Lang.LocStr(cls, "Save logs read from the device automatically", "Save logs read from the device automatically");
-			// 
 			// labRestart
 			// 
 			labRestart.ForeColor = Color.Blue;
-			labRestart.Location = new Point(12, 302);
+			labRestart.Location = new Point(12, 135);
 			labRestart.Name = "labRestart";
 			labRestart.Size = new Size(350, 30);
 			labRestart.Text = Lang.LocStr(cls, "Language and data folder take effect after a restart.", "Language and data folder take effect after a restart.");
 			// 
 			// btnOK
 			// 
-			btnOK.Location = new Point(368, 305);
+			btnOK.Location = new Point(368, 138);
 			btnOK.Name = "btnOK";
 			btnOK.Size = new Size(75, 23);
-			btnOK.TabIndex = 9;
+			btnOK.TabIndex = 6;
 			btnOK.Text = "OK";
 			btnOK.Click += new EventHandler(BtnOK_Click);
 			// 
 			// btnCancel
 			// 
 			btnCancel.DialogResult = DialogResult.Cancel;
-			btnCancel.Location = new Point(449, 305);
+			btnCancel.Location = new Point(449, 138);
 			btnCancel.Name = "btnCancel";
 			btnCancel.Size = new Size(75, 23);
-			btnCancel.TabIndex = 10;
+			btnCancel.TabIndex = 7;
 			btnCancel.Text = Lang.LocStr(cls, "Cancel", "Cancel");
 			// 
 			// OptionsForm
@@ -219,7 +163,7 @@ namespace IXRIMEX
 			CancelButton = btnCancel;
 			AutoScaleDimensions = new SizeF(6F, 13F);
 			AutoScaleMode = AutoScaleMode.Font;
-			ClientSize = new Size(536, 340);
+			ClientSize = new Size(536, 173);
 			Controls.Add(labLanguage);
 			Controls.Add(cbLanguage);
 			Controls.Add(labBaseDir);
@@ -229,11 +173,6 @@ namespace IXRIMEX
 			Controls.Add(labGpsBabel);
 			Controls.Add(tbGpsBabelPath);
 			Controls.Add(btnGpsBabel);
-			Controls.Add(labDefinitions);
-			Controls.Add(tbDefinitions);
-			Controls.Add(labReadTimeout);
-			Controls.Add(nudReadTimeout);
-			Controls.Add(cbAutoSave);
 			Controls.Add(labRestart);
 			Controls.Add(btnOK);
 			Controls.Add(btnCancel);
@@ -245,7 +184,6 @@ namespace IXRIMEX
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterParent;
 			Text = Lang.LocStr(cls, "Options", "Options");
-			((System.ComponentModel.ISupportInitialize)nudReadTimeout).EndInit();
 			ResumeLayout(false);
 			PerformLayout();
 		}
@@ -272,9 +210,7 @@ namespace IXRIMEX
 		}
 
 		/// <summary>
-		/// Stores every option and closes. An empty data folder keeps the stored one; empty
-		/// definition lines are dropped, and an empty list lets the track tool seed its defaults
-		/// again.
+		/// Stores every option and closes. An empty data folder keeps the stored one.
 		/// </summary>
 		private void BtnOK_Click(object sender, EventArgs e)
 		{
@@ -283,13 +219,6 @@ namespace IXRIMEX
 				OptionManager.SetVal("Main", "BaseDir", tbBaseDir.Text.Trim());
 			OptionManager.SetVal("Main", "UseGoogleMaps", cbUseGoogleMaps.Checked);
 			OptionManager.SetVal("TrackForm", "GpsBabelPath", tbGpsBabelPath.Text.Trim());
-			List<string> definitions = new List<string>();
-			foreach (string line in tbDefinitions.Lines)
-				if (line.Trim().Length > 0)
-					definitions.Add(line.Trim());
-			OptionManager.SetVal("TrackForm", "GPSbabelDefinitions", definitions);
-			OptionManager.SetVal("TrackForm", "DeviceReadTimeout", (int)nudReadTimeout.Value);
-			OptionManager.SetVal("TrackForm", "AutoSaveDeviceData", cbAutoSave.Checked);
 
 			DialogResult = DialogResult.OK;
 			Close();

@@ -64,21 +64,17 @@ public class FormsTests
 				Ctl<TextBox>(f, "tbBaseDir").Text = "/tmp/ixrimex-data";
 				Ctl<CheckBox>(f, "cbUseGoogleMaps").Checked = false;
 				Ctl<TextBox>(f, "tbGpsBabelPath").Text = "/usr/bin/gpsbabel";
-				Ctl<TextBox>(f, "tbDefinitions").Lines = new[] { "NMEA|.nmea|-i nmea -f {0} -o gpx -F {1}", "" };
-				Ctl<NumericUpDown>(f, "nudReadTimeout").Value = 12;
 				Click(f, "BtnOK_Click");
 			}
 			Assert.True(OptionManager.SaveTo(file));
 			OptionManager.SetVal("Main", "Language", "en");
-			OptionManager.SetVal("TrackForm", "DeviceReadTimeout", 5);
+			OptionManager.SetVal("TrackForm", "GpsBabelPath", "");
 			Assert.True(OptionManager.ReadFrom(file));
 
 			Assert.Equal("de", OptionManager.GetVal("Main", "Language", ""));
 			Assert.Equal("/tmp/ixrimex-data", OptionManager.GetVal("Main", "BaseDir", ""));
 			Assert.False(OptionManager.GetVal("Main", "UseGoogleMaps", true));
 			Assert.Equal("/usr/bin/gpsbabel", OptionManager.GetVal("TrackForm", "GpsBabelPath", ""));
-			Assert.Equal(new List<string> { "NMEA|.nmea|-i nmea -f {0} -o gpx -F {1}" }, OptionManager.GetVal("TrackForm", "GPSbabelDefinitions", new List<string>()));
-			Assert.Equal(12, OptionManager.GetVal("TrackForm", "DeviceReadTimeout", 5));
 			using (OptionsForm f = new OptionsForm())
 				Assert.Equal(1, Ctl<ComboBox>(f, "cbLanguage").SelectedIndex);
 		}
