@@ -296,7 +296,8 @@ namespace IXRIMEX {
             }
           case TrackColType.Date:
             {
-              hasDate = true;
+              // A Date/Time column read before keeps its full value.
+              if (!hasDateTime) { hasDate = GetDate(item, out date); }
               break;
             }
           case TrackColType.DateTime:
@@ -430,7 +431,7 @@ namespace IXRIMEX {
               TimeSpan ts;
               if (GetTime(item, out ts)) {
                 // apply time offset
-                if(!opts.useTimeUTC) { date = date.Subtract(opts.useTimeOffset); }
+                if(!opts.useTimeUTC) { ts = ts.Subtract(opts.useTimeOffset); }
                 // The time of day is held until after the loop, where it is added to the date if
                 // no full DateTime column was read.
                 time = ts;
