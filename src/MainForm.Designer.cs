@@ -277,7 +277,6 @@ namespace IXRIMEX
             this.tbInfoDevice.BackColor = System.Drawing.SystemColors.ControlLightLight;
             resources.ApplyResources(this.tbInfoDevice, "tbInfoDevice");
             this.tbInfoDevice.Name = "tbInfoDevice";
-            this.tbInfoDevice.ReadOnly = true;
             // 
             // tbInfoInfo
             // 
