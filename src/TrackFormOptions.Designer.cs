@@ -480,6 +480,7 @@ namespace IXRIMEX
 			// 
 			// tbGpsBabelDefs
 			// 
+			tbGpsBabelDefs.AcceptsReturn = true;
 			tbGpsBabelDefs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			tbGpsBabelDefs.Location = new Point(12, 140);
 			tbGpsBabelDefs.Multiline = true;
