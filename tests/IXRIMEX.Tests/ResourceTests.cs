@@ -17,7 +17,12 @@ public class ResourceTests
 	public void FormsWithResxAreCreatedFromTheirResources()
 	{
 		var dev = new EvmeTixDevice();
+		TrackSet ts = CoreTests.MakeSet(3);
 		var make = new Dictionary<string, Func<Control>> {
+			{ "MainForm", () => new MainForm() },
+			{ "PhotoTag", () => new PhotoTag(ts[0], "t.gpx", null, true) },
+			{ "SaveTracksAsFiles", () => new SaveTracksAsFiles(ts) },
+			{ "InfoDiaOpts", () => new InfoDiaOpts() },
 			{ "FilterForm", () => new FilterForm(null) },
 			{ "OptionsFileCsvRead", () => new OptionsFileCsvRead() },
 			{ "PhotoTagExifOption", () => new PhotoTagExifOption() },
@@ -31,6 +36,8 @@ public class ResourceTests
 			{ "FormAssistNow", () => new FormAssistNow(dev) },
 		};
 		var failed = new List<string>();
+		// MainForm sets the UI culture from the saved language.
+		CultureInfo saved = Thread.CurrentThread.CurrentUICulture;
 		foreach (var kv in make) {
 			try {
 				using (Control c = kv.Value()) {
@@ -43,6 +50,7 @@ public class ResourceTests
 				failed.Add(kv.Key + ": " + e.GetType().Name + " " + e.Message);
 			}
 		}
+		Thread.CurrentThread.CurrentUICulture = saved;
 		Assert.Empty(failed);
 	}
 
