@@ -5,8 +5,8 @@
  * warning. Sentences are grouped by fix: RMC and GGA carry the time of day and start a new fix
  * when it changes, while GSA and GSV belong to the fix they follow. An RMC with status A gives
  * the point's time, position and speed; GGA, GSA and GSV add altitude, geoid, DOPs, satellites
- * and the fix mode. Encode writes GGA, GSA when a DOP is known, GSV when the satellites in view
- * are known, and RMC, one group per point.
+ * and the fix mode. Encode writes GGA, GSA when a DOP or the fix mode is known, GSV when the
+ * satellites in view are known, and RMC, one group per point.
  */
 using System;
 using System.Collections.Generic;
@@ -186,8 +186,9 @@ namespace IXRIMEX
 		}
 
 		/// <summary>
-		/// Adds the point of a finished fix if an RMC gave it a position. GGA quality 2 means DGPS;
-		/// otherwise GSA's mode 1/2/3 maps to NoFix/TwoD/ThreeD, and quality 0 alone to NoFix.
+		/// Adds the point of a finished fix if an RMC gave it a position. GGA quality 2 means DGPS
+		/// and 3 PPS; otherwise GSA's mode 1/2/3 maps to NoFix/TwoD/ThreeD, and quality 0 alone to
+		/// NoFix.
 		/// </summary>
 		private static void AddFix(Track track, TrackPoint tp, int quality, int fix)
 		{
@@ -195,6 +196,8 @@ namespace IXRIMEX
 				return;
 			if (quality == 2)
 				tp.FixMode = TrackPoint.TpFixMode.DGPS;
+			else if (quality == 3)
+				tp.FixMode = TrackPoint.TpFixMode.PPS;
 			else if (fix >= 1 && fix <= 3)
 				tp.FixMode = (TrackPoint.TpFixMode)fix;
 			else if (quality == 0)
@@ -239,7 +242,7 @@ namespace IXRIMEX
 						tp.Valid(TrackPoint.TpAttributes.Altitude) ? Inv("{0:0.0##}", tp.Altitude) : "",
 						tp.Valid(TrackPoint.TpAttributes.Geoid) ? Inv("{0:0.0##}", tp.Geoid) : "")));
 
-					if (tp.Valid(TrackPoint.TpAttributes.PDOP | TrackPoint.TpAttributes.HDOP | TrackPoint.TpAttributes.VDOP, TrackPoint.TpAttribsOption.AtLeastOne))
+					if (fm != TrackPoint.TpFixMode.Unknown || tp.Valid(TrackPoint.TpAttributes.PDOP | TrackPoint.TpAttributes.HDOP | TrackPoint.TpAttributes.VDOP, TrackPoint.TpAttribsOption.AtLeastOne))
 					{
 						string[] sats = new string[12];
 						for (int i = 0; i < 12; i++)

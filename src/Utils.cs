@@ -171,13 +171,15 @@ namespace IXRIMEX
         /// <summary>
         /// Cuts the value toward zero at decDigits decimals instead of rounding. For 3.14159 with 2
         /// digits: power = 100, h = 3, the fraction 0.14159 × 100 truncates to 14, and 3 + 14/100 =
-        /// 3.14. For -3.14159 the result is -3.14.
+        /// 3.14. For -3.14159 the result is -3.14. The scaled fraction is first rounded at 6
+        /// decimals, so a binary value just below its decimal (0.29 × 100 = 28.999999999999996)
+        /// keeps its digits: 0.29 stays 0.29.
         /// </summary>
         public static double Truncate(double value, int decDigits)
         {
             double power = Math.Pow(10.0,(double)decDigits);
             double h = (Math.Truncate(value));
-            return h + (Math.Truncate((value - (h)) * power)) / power;
+            return h + (Math.Truncate(Math.Round((value - (h)) * power, 6))) / power;
         }
 
         /// <summary>
