@@ -73,12 +73,12 @@ namespace IXRIMEX
 			readCsvDict[TrackColType.Time].Add("time");
 			readCsvDict[TrackColType.Latitude].AddRange(new string[] { "^lat" });
 			readCsvDict[TrackColType.Longitude].AddRange(new string[] { "^lon", "^lng" });
-			readCsvDict[TrackColType.Altitude].AddRange(new string[] { "alt", "height", "ele" });
+			readCsvDict[TrackColType.Altitude].AddRange(new string[] { "(?<!baro)alt", "height", "ele" });
 			readCsvDict[TrackColType.Name].AddRange(new string[] { "name", "^tag$" });
 			readCsvDict[TrackColType.Waypoint].AddRange(new string[] { "waypoint", "^wp" });
 			readCsvDict[TrackColType.HeartRate].AddRange(new string[] { "heart", "^hr$" });
 			readCsvDict[TrackColType.Temperature].Add("temp");
-			readCsvDict[TrackColType.Pressure].AddRange(new string[] { "press", "baro" });
+			readCsvDict[TrackColType.Pressure].AddRange(new string[] { "press", "baro(?!alt)" });
 			readCsvDict[TrackColType.FixMode].Add("fix");
 			readCsvDict[TrackColType.SatsInView].AddRange(new string[] { "in.?view" });
 			readCsvDict[TrackColType.SatsInUse].AddRange(new string[] { "in.?use" });
