@@ -199,7 +199,7 @@ namespace IXRIMEX
 				TrackStat st = curTrack.GetStat( first, last );
 				tsStatusText.Text = string.Format( Lang.LocStr( cls, "TP {0}-{1} ({2} selected): distance {3:0.000} km, duration {4}, moving {5}, up {6:0} m, down {7:0} m",
 					"TP {0}-{1} ({2} selected): distance {3:0.000} km, duration {4}, moving {5}, up {6:0} m, down {7:0} m" ),
-					first, last, sel.Count, st.Distance / 1000.0, st.Duration, st.MovingTime, st.AltUp, st.AltDown );
+					first, last, sel.Count, st.Distance / 1000.0, st.Duration, TimeSpan.FromSeconds( Math.Round( st.MovingTime.TotalSeconds ) ), st.AltUp, st.AltDown );
 			}
 			UpdateFields();
 		}
