@@ -476,6 +476,11 @@ namespace IXRIMEX
                 {
                     DegToDegMinSec(ivDeg_Deg, ivNeg, out deg, out min, out sec, out neg);
                 }
+                // Seconds rounded to fractionLength carry into the minutes and degrees, so
+                // 8.2499992 gives 8° 15' 00.00" rather than 8° 14' 60.00".
+                sec = Math.Round(sec, fractionLength, MidpointRounding.AwayFromZero);
+                if (sec >= 60) { sec -= 60; min++; }
+                if (min >= 60) { min -= 60; deg++; }
                 // A custom numeric format string is built from fractionLength. For example
                 // negative 47° 5' 3.456" with length 2 gives "-47° 05' 03.46\"": minutes are
                 // padded to two digits by d02, seconds by "00." followed by the zeros. The culture

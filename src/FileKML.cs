@@ -815,7 +815,7 @@ namespace IXRIMEX
                 sw.WriteLine("                ]]>");
                 sw.WriteLine("            </description>");
                 sw.WriteLine("            <name>{0}</name>", name);
-                sw.WriteLine("            <styleUrl>StyleMap_Photo</styleUrl>");
+                sw.WriteLine("            <styleUrl>#StyleMap_Photo</styleUrl>");
                 // KML coordinates run longitude, latitude, altitude, separated by commas without
                 // spaces.
                 sw.WriteLine("            <Point><coordinates>{0},{1},{2}</coordinates></Point>",

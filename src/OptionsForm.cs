@@ -1,9 +1,8 @@
 /*
  * Edits the program options that other screens read and no other screen sets: the interface
- * language, the base data folder (its subfolders are rebuilt from it at the next start), the map
- * view of the track tool and the GPSBabel program (the track tool's own options hold its import
- * definitions and device settings). OK writes them into the OptionManager, which the
- * program saves on exit; language and data folder take effect after a restart.
+ * language, the base data folder (its subfolders are rebuilt from it at the next start) and the
+ * map view of the track tool (the track tool's own options hold the rest). OK writes them into the OptionManager, which
+ * the program saves on exit; language and data folder take effect after a restart.
  */
 using System;
 using System.Collections.Generic;
@@ -27,9 +26,6 @@ namespace IXRIMEX
 		private TextBox tbBaseDir;
 		private Button btnBaseDir;
 		private CheckBox cbUseGoogleMaps;
-		private Label labGpsBabel;
-		private TextBox tbGpsBabelPath;
-		private Button btnGpsBabel;
 		private Label labRestart;
 		private Button btnOK;
 		private Button btnCancel;
@@ -43,7 +39,6 @@ namespace IXRIMEX
 			cbLanguage.SelectedIndex = Math.Max(i, 0);
 			tbBaseDir.Text = OptionManager.GetVal("Main", "BaseDir", "");
 			cbUseGoogleMaps.Checked = OptionManager.GetVal("Main", "UseGoogleMaps", true);
-			tbGpsBabelPath.Text = OptionManager.GetVal("TrackForm", "GpsBabelPath", "");
 		}
 
 		private void InitializeComponent()
@@ -54,9 +49,6 @@ namespace IXRIMEX
 			tbBaseDir = new TextBox();
 			btnBaseDir = new Button();
 			cbUseGoogleMaps = new CheckBox();
-			labGpsBabel = new Label();
-			tbGpsBabelPath = new TextBox();
-			btnGpsBabel = new Button();
 			labRestart = new Label();
 			btnOK = new Button();
 			btnCancel = new Button();
@@ -108,53 +100,30 @@ namespace IXRIMEX
 			cbUseGoogleMaps.TabIndex = 3;
 			cbUseGoogleMaps.Text = Lang.LocStr(cls, "Show tracks on Google Maps (Windows only)", "Show tracks on Google Maps (Windows only)");
 			// 
-			// labGpsBabel
-			// 
-			labGpsBabel.Location = new Point(12, 101);
-			labGpsBabel.Name = "labGpsBabel";
-			labGpsBabel.Size = new Size(140, 20);
-			labGpsBabel.Text = Lang.LocStr(cls, "GPSBabel program", "GPSBabel program");
-			// 
-			// tbGpsBabelPath
-			// 
-			tbGpsBabelPath.Location = new Point(158, 98);
-			tbGpsBabelPath.Name = "tbGpsBabelPath";
-			tbGpsBabelPath.Size = new Size(330, 20);
-			tbGpsBabelPath.TabIndex = 4;
-			// 
-			// btnGpsBabel
-			// 
-			btnGpsBabel.Location = new Point(494, 96);
-			btnGpsBabel.Name = "btnGpsBabel";
-			btnGpsBabel.Size = new Size(30, 23);
-			btnGpsBabel.TabIndex = 5;
-			btnGpsBabel.Text = "...";
-			btnGpsBabel.Click += new EventHandler(BtnGpsBabel_Click);
-			// 
 			// labRestart
 			// 
 			labRestart.ForeColor = Color.Blue;
-			labRestart.Location = new Point(12, 135);
+			labRestart.Location = new Point(12, 107);
 			labRestart.Name = "labRestart";
 			labRestart.Size = new Size(350, 30);
 			labRestart.Text = Lang.LocStr(cls, "Language and data folder take effect after a restart.", "Language and data folder take effect after a restart.");
 			// 
 			// btnOK
 			// 
-			btnOK.Location = new Point(368, 138);
+			btnOK.Location = new Point(368, 110);
 			btnOK.Name = "btnOK";
 			btnOK.Size = new Size(75, 23);
-			btnOK.TabIndex = 6;
+			btnOK.TabIndex = 4;
 			btnOK.Text = "OK";
 			btnOK.Click += new EventHandler(BtnOK_Click);
 			// 
 			// btnCancel
 			// 
 			btnCancel.DialogResult = DialogResult.Cancel;
-			btnCancel.Location = new Point(449, 138);
+			btnCancel.Location = new Point(449, 110);
 			btnCancel.Name = "btnCancel";
 			btnCancel.Size = new Size(75, 23);
-			btnCancel.TabIndex = 7;
+			btnCancel.TabIndex = 5;
 			btnCancel.Text = Lang.LocStr(cls, "Cancel", "Cancel");
 			// 
 			// OptionsForm
@@ -163,16 +132,13 @@ namespace IXRIMEX
 			CancelButton = btnCancel;
 			AutoScaleDimensions = new SizeF(6F, 13F);
 			AutoScaleMode = AutoScaleMode.Font;
-			ClientSize = new Size(536, 173);
+			ClientSize = new Size(536, 145);
 			Controls.Add(labLanguage);
 			Controls.Add(cbLanguage);
 			Controls.Add(labBaseDir);
 			Controls.Add(tbBaseDir);
 			Controls.Add(btnBaseDir);
 			Controls.Add(cbUseGoogleMaps);
-			Controls.Add(labGpsBabel);
-			Controls.Add(tbGpsBabelPath);
-			Controls.Add(btnGpsBabel);
 			Controls.Add(labRestart);
 			Controls.Add(btnOK);
 			Controls.Add(btnCancel);
@@ -198,17 +164,6 @@ namespace IXRIMEX
 			}
 		}
 
-		private void BtnGpsBabel_Click(object sender, EventArgs e)
-		{
-			using (OpenFileDialog dlg = new OpenFileDialog())
-			{
-				dlg.FileName = tbGpsBabelPath.Text;
-				dlg.Filter = Lang.LocStr(cls, "All files", "All files") + " (*.*)|*.*";
-				if (dlg.ShowDialog(this) == DialogResult.OK)
-					tbGpsBabelPath.Text = dlg.FileName;
-			}
-		}
-
 		/// <summary>
 		/// Stores every option and closes. An empty data folder keeps the stored one.
 		/// </summary>
@@ -218,7 +173,6 @@ namespace IXRIMEX
 			if (tbBaseDir.Text.Trim().Length > 0)
 				OptionManager.SetVal("Main", "BaseDir", tbBaseDir.Text.Trim());
 			OptionManager.SetVal("Main", "UseGoogleMaps", cbUseGoogleMaps.Checked);
-			OptionManager.SetVal("TrackForm", "GpsBabelPath", tbGpsBabelPath.Text.Trim());
 
 			DialogResult = DialogResult.OK;
 			Close();

@@ -48,8 +48,6 @@ namespace IXRIMEX
 		private Button btnAdd;
 		private Button btnUpdate;
 		private Button btnDelete;
-		private Button btnUp;
-		private Button btnDown;
 		private ProgressBar pbProgress;
 		private Label labStatus;
 		private Button btnClose;
@@ -95,8 +93,6 @@ namespace IXRIMEX
 			btnAdd = new Button();
 			btnUpdate = new Button();
 			btnDelete = new Button();
-			btnUp = new Button();
-			btnDown = new Button();
 			pbProgress = new ProgressBar();
 			labStatus = new Label();
 			btnClose = new Button();
@@ -201,8 +197,6 @@ namespace IXRIMEX
 			gbEdit.Controls.Add(btnAdd);
 			gbEdit.Controls.Add(btnUpdate);
 			gbEdit.Controls.Add(btnDelete);
-			gbEdit.Controls.Add(btnUp);
-			gbEdit.Controls.Add(btnDown);
 			gbEdit.Location = new Point(12, 300);
 			gbEdit.Name = "gbEdit";
 			gbEdit.Size = new Size(748, 80);
@@ -269,7 +263,7 @@ namespace IXRIMEX
 			nudSymbol.Size = new Size(60, 20);
 			nudSymbol.TabIndex = 3;
 			// 
-			// btnAdd, btnUpdate, btnDelete, btnUp, btnDown
+			// btnAdd, btnUpdate, btnDelete
 			// 
 			btnAdd.Location = new Point(208, 47);
 			btnAdd.Name = "btnAdd";
@@ -289,18 +283,6 @@ namespace IXRIMEX
 			btnDelete.TabIndex = 6;
 			btnDelete.Text = Lang.LocStr(cls, "Delete", "Delete");
 			btnDelete.Click += new EventHandler(BtnDelete_Click);
-			btnUp.Location = new Point(466, 47);
-			btnUp.Name = "btnUp";
-			btnUp.Size = new Size(80, 23);
-			btnUp.TabIndex = 7;
-			btnUp.Text = Lang.LocStr(cls, "Up", "Up");
-			btnUp.Click += (object sender, EventArgs e) => MoveSelected(-1);
-			btnDown.Location = new Point(552, 47);
-			btnDown.Name = "btnDown";
-			btnDown.Size = new Size(80, 23);
-			btnDown.TabIndex = 8;
-			btnDown.Text = Lang.LocStr(cls, "Down", "Down");
-			btnDown.Click += (object sender, EventArgs e) => MoveSelected(1);
 			// 
 			// pbProgress
 			// 
@@ -446,17 +428,6 @@ namespace IXRIMEX
 				return;
 			pois.RemoveAt(i);
 			RefreshList(Math.Min(i, pois.Count - 1));
-		}
-
-		private void MoveSelected(int delta)
-		{
-			int i = SelectedIndex;
-			if (i < 0 || i + delta < 0 || i + delta >= pois.Count)
-				return;
-			TKPoi p = pois[i];
-			pois[i] = pois[i + delta];
-			pois[i + delta] = p;
-			RefreshList(i + delta);
 		}
 
 		/// <summary>

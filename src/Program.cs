@@ -24,6 +24,14 @@ namespace IXRIMEX
 
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
+			// An exception escaping an event handler shows the framework's dialog, as .NET does
+			// by default; Mono would end Application.Run instead.
+			Application.ThreadException += (sender, e) =>
+			{
+				using (ThreadExceptionDialog dlg = new ThreadExceptionDialog(e.Exception))
+					if (dlg.ShowDialog() == DialogResult.Abort)
+						Application.Exit();
+			};
 			Application.Run(new MainForm());
 
 			OptionManager.SaveTo();

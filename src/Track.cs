@@ -750,7 +750,7 @@ namespace IXRIMEX
 			// still return the real neighbours.
 			TrackPoint tpNew = new TrackPoint();
 			
-			tpNew.DateTime  = time;
+			tpNew.DateTime  = utcTime;
 			// Latitude and longitude are interpolated linearly in their raw coordinates, so f =
 			// 0.4 puts the point 40 % of the way from tp1 to tp2. Each other continuous value is
 			// interpolated only when it is valid on both sides; otherwise it is left unset on the
@@ -2043,9 +2043,9 @@ namespace IXRIMEX
 				{
 					if (tpNotMoving == null)
 					{
-						// The run's anchor is the point before the first slow one; at index 0 it
-						// is point 0 itself.
-						tpNotMoving = this.trackPoints[tpIdx > 0 ? tpIdx - 1 : 0];
+						// The run's anchor is the point before the first slow one; at the range's
+						// first point it is that point itself.
+						tpNotMoving = this.trackPoints[tpIdx > st.StartPoint ? tpIdx - 1 : st.StartPoint];
 					}
 					continue ;
 				}
@@ -2082,9 +2082,10 @@ namespace IXRIMEX
 					}
 					tpNotMoving = null;
 				}
-				else
+				// Each point after the range's first adds its own step time to the moving time,
+				// also the one that closes a run.
+				if (tpIdx > st.StartPoint)
 				{
-					// Outside runs, each point adds its own step time to the moving time.
 					st.MovingTime += this.trackPoints[tpIdx].TimeDeltaRel;
 				}
 			}

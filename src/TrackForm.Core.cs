@@ -316,8 +316,12 @@ namespace IXRIMEX
 				case TrackColType.DateTime: e.Value = hasTime ? curTrack.DateTimeUtcToLocalStr( tp.DateTime, false ) : ""; break;
 				case TrackColType.Date: e.Value = hasTime ? curTrack.DateUtcToLocalStr( tp.DateTime, false ) : ""; break;
 				case TrackColType.Time: e.Value = hasTime ? curTrack.TimeUtcToLocalStr( tp.DateTime, false ) : ""; break;
-				case TrackColType.Latitude: e.Value = hasPos ? tp.Pos.LatString( posFormat ) : ""; break;
-				case TrackColType.Longitude: e.Value = hasPos ? tp.Pos.LngString( posFormat ) : ""; break;
+				// UTM and MGRS give the whole position in the Latitude column, as FileCSV writes it.
+				case TrackColType.Latitude:
+					e.Value = !hasPos ? "" : posFormat == CoordFormat.UTM ? new UTM( tp.Pos ).ToString( UTM.UtmFormat.UTM_Spacy )
+						: posFormat == CoordFormat.MGRS ? new UTM( tp.Pos ).ToString( UTM.UtmFormat.MGRS_Spacy ) : tp.Pos.LatString( posFormat );
+					break;
+				case TrackColType.Longitude: e.Value = hasPos && posFormat != CoordFormat.UTM && posFormat != CoordFormat.MGRS ? tp.Pos.LngString( posFormat ) : ""; break;
 				case TrackColType.N_S: e.Value = hasPos ? (tp.Pos.Lat().Neg ? "S" : "N") : ""; break;
 				case TrackColType.E_W: e.Value = hasPos ? (tp.Pos.Lng().Neg ? "W" : "E") : ""; break;
 				case TrackColType.Name: e.Value = tp.Valid( TrackPoint.TpAttributes.Name ) ? tp.Name : ""; break;

@@ -51,16 +51,15 @@ namespace IXRIMEX
 		}
 
 		/// <summary>
-		/// Reads the options; missing entries keep the current values. The grids stay at least 1,
-		/// because the grid walks step by them.
+		/// Reads the options; missing entries keep the current values.
 		/// </summary>
 		public void FromOptions(OptionManager om)
 		{
 			gridMode = (TrackStatGridMode)om.GetValueEnum(section, "GridMode", typeof(TrackStatGridMode), gridMode);
 			useEachPoint = om.GetValue(section, "UseEachPoint", useEachPoint);
 			altThreshold = om.GetValue(section, "AltThreshold", altThreshold);
-			timeGrid = Math.Max(1, om.GetValue(section, "TimeGrid", timeGrid));
-			distGrid = Math.Max(1, om.GetValue(section, "DistGrid", distGrid));
+			timeGrid = om.GetValue(section, "TimeGrid", timeGrid);
+			distGrid = om.GetValue(section, "DistGrid", distGrid);
 			pauseSpeed = om.GetValue(section, "PauseSpeed", pauseSpeed);
 			pauseMinutes = om.GetValue(section, "PauseMinutes", pauseMinutes);
 		}

@@ -36,13 +36,31 @@ mkdir -p "$here/bin"
 [ -n "$buildonly" ] && exit 0
 command -v socat >/dev/null || { echo "socat is missing: apt-get install -y socat" >&2; exit 1; }
 
+# Stands in for the logger's USB driver too: registers the port in Mono's registry (HKLM
+# Hardware\Devicemap\Serialcomm, value \Device\slabser<N> = the port) while it runs. Mono keeps
+# HKLM in /etc/mono/registry, writable by root only; another user points MONO_REGISTRY_PATH (for
+# this script and the program) at a folder of their own, by default ~/.mono/registry.
+if [ -z "${MONO_REGISTRY_PATH:-}" ]; then
+	MONO_REGISTRY_PATH=/etc/mono/registry
+	mkdir -p $MONO_REGISTRY_PATH 2>/dev/null && [ -w $MONO_REGISTRY_PATH ] || MONO_REGISTRY_PATH=$HOME/.mono/registry regenv="MONO_REGISTRY_PATH=$HOME/.mono/registry "
+fi
+reg=$MONO_REGISTRY_PATH/LocalMachine/hardware/devicemap/serialcomm
+n=${port##*[!0-9]}
+# Rewrites the key's values without this port's, adding the value given.
+regset() {
+	mkdir -p "$reg"
+	{ echo "<values>"; grep -Fv -e "<values>" -e "</values>" -e ">$port</value>" "$reg/values.xml" 2>/dev/null || true; [ -n "$1" ] && echo "$1"; echo "</values>"; } >"$reg/values.xml.$$"
+	mv "$reg/values.xml.$$" "$reg/values.xml"
+}
+regset "<value name=\"\\Device\\slabser${n:-$$}\" type=\"string\">$port</value>"
+
 trap 'exit 130' INT TERM
-trap 'kill $sim $pty 2>/dev/null; wait 2>/dev/null' EXIT
+trap 'kill $sim $pty 2>/dev/null; wait 2>/dev/null; regset ""' EXIT
 socat pty,raw,echo=0,link="$port" pty,raw,echo=0,link="$devend" &
 pty=$!
 for i in $(seq 50); do [ -e "$port" ] && [ -e "$devend" ] && break; sleep 0.1; done
 echo "port: $port"
-echo "start the program with: cd $root && LD_PRELOAD=$lib mono src/bin/Release/net48/IXRIMEX.exe"
+echo "start the program with: cd $root && ${regenv:-}MONO_IOMAP=all LD_PRELOAD=$lib mono src/bin/Release/net48/IXRIMEX.exe"
 mono "$exe" "$devend" "${args[@]}" &
 sim=$!
 wait $sim

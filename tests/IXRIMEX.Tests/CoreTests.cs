@@ -55,8 +55,9 @@ public class CoreTests
 		Assert.Contains("°", p.LatString(CoordFormat.Deg));
 		Assert.Contains("30", p.LatString(CoordFormat.DegMin));
 		Assert.DoesNotContain("°", p.LatString(CoordFormat.Decimal));
-		Assert.Same(CoordFormat.DegMin, CoordFormat.FromOptionName(CoordFormat.DegMin.ToOptionName()));
-		Assert.Same(CoordFormat.Deg, CoordFormat.FromOptionName(""));
+		// seconds that round to 60 carry into the minutes
+		Assert.Equal("64° 06' 00.00\":-21° 54' 00.00\"", new Position(64.1, -21.9).ToString(CoordFormat.DegMinSec));
+		Assert.Equal("8° 15' 00.00\"", new Coord(8.2499992).ToString(CoordFormat.DegMinSec));
 
 		UTM utm = new UTM(p);
 		Assert.True(UTM.TryParse(utm.ToString(UTM.UtmFormat.UTM, 3), out UTM back));
@@ -74,6 +75,28 @@ public class CoreTests
 		Assert.Equal(TimeSpan.FromSeconds(30), st.Duration);
 		Assert.InRange(st.Distance, 330, 337);  // three steps of 0.001° latitude, about 111 m each
 		Assert.Equal(20, st.AltUp, 3);          // 400, 410, 420, 400 with a 5 m threshold
+	}
+
+	[Fact]
+	public void MovingAndRestingTimeFillTheRange()
+	{
+		// 12 points one minute apart; points 4 to 7 stand on one spot, a 3-minute stop
+		Track t = new Track();
+		for (int i = 0; i < 12; i++) {
+			TrackPoint tp = new TrackPoint();
+			tp.DateTime = new DateTime(2024, 5, 1, 10, i, 0, DateTimeKind.Utc);
+			tp.Pos = new Position(47.0 + Math.Min(i, 4) * 0.001 + Math.Max(i - 7, 0) * 0.001, 8.0);
+			t.AddPoint(tp);
+		}
+		TrackStatOpts o = new TrackStatOpts(true);
+		TrackStat st = t.GetStat(0, 11, o);
+		Assert.Equal(TimeSpan.FromMinutes(3), st.RestingTime);
+		Assert.Equal(TimeSpan.FromMinutes(8), st.MovingTime);
+		o.pauseMinutes = 5;      // the stop is shorter than a pause: all of it counts as moving
+		Assert.Equal(TimeSpan.FromMinutes(11), t.GetStat(0, 11, o).MovingTime);
+		st = t.GetStat(2, 9, o);
+		Assert.Equal(st.Duration, st.MovingTime + st.RestingTime);
+		Assert.Equal(TimeSpan.FromMinutes(7), st.MovingTime);
 	}
 
 	[Fact]

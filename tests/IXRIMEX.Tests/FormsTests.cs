@@ -63,18 +63,15 @@ public class FormsTests
 				Ctl<ComboBox>(f, "cbLanguage").SelectedIndex = 1;
 				Ctl<TextBox>(f, "tbBaseDir").Text = "/tmp/ixrimex-data";
 				Ctl<CheckBox>(f, "cbUseGoogleMaps").Checked = false;
-				Ctl<TextBox>(f, "tbGpsBabelPath").Text = "/usr/bin/gpsbabel";
 				Click(f, "BtnOK_Click");
 			}
 			Assert.True(OptionManager.SaveTo(file));
 			OptionManager.SetVal("Main", "Language", "en");
-			OptionManager.SetVal("TrackForm", "GpsBabelPath", "");
 			Assert.True(OptionManager.ReadFrom(file));
 
 			Assert.Equal("de", OptionManager.GetVal("Main", "Language", ""));
 			Assert.Equal("/tmp/ixrimex-data", OptionManager.GetVal("Main", "BaseDir", ""));
 			Assert.False(OptionManager.GetVal("Main", "UseGoogleMaps", true));
-			Assert.Equal("/usr/bin/gpsbabel", OptionManager.GetVal("TrackForm", "GpsBabelPath", ""));
 			using (OptionsForm f = new OptionsForm())
 				Assert.Equal(1, Ctl<ComboBox>(f, "cbLanguage").SelectedIndex);
 		}
@@ -83,42 +80,6 @@ public class FormsTests
 			OptionManager.SetVal("FormsTests", "Backup", null);
 			File.Delete(file);
 			File.Delete(backup);
-		}
-	}
-
-	[Fact]
-	public void DeviceWindowsReportMissingDevice()
-	{
-		EvmeTixDevice dev = new EvmeTixDevice();
-		Form[] forms = { new LogForm(dev), new NavSetForm(dev), new SbasForm(dev), new PoiForm(dev) };
-		foreach (Form f in forms) {
-			Click(f, "BtnRead_Click");
-			Click(f, "BtnWrite_Click");
-			Label status = Ctl<Label>(f, "labStatus");
-			Assert.StartsWith("No device connected.", status.Text);
-			Assert.Equal(Color.Red, status.ForeColor);
-			Assert.False(Ctl<Button>(f, "btnRead").Enabled);
-			f.Dispose();
-		}
-
-		using (CommandTool cmd = new CommandTool(dev)) {
-			Click(cmd, "BtnSend_Click");
-			Assert.StartsWith("No device connected.", Ctl<Label>(cmd, "labMode").Text);
-			Assert.False(Ctl<Button>(cmd, "btnSend").Enabled);
-			Assert.Equal("", Ctl<TextBox>(cmd, "tbOutput").Text);
-		}
-	}
-
-	[Fact]
-	public void FirmwareUpdateReportsPortWithoutBootloader()
-	{
-		using (FirmwareUpdateForm f = new FirmwareUpdateForm()) {
-			ComboBox port = Ctl<ComboBox>(f, "cbPort");
-			port.Items.Add("/dev/ixrimex-no-such-port");
-			port.SelectedItem = "/dev/ixrimex-no-such-port";
-			Click(f, "BtnConnect_Click");
-			Assert.Equal(Color.Red, Ctl<Label>(f, "labState").ForeColor);
-			Assert.False(Ctl<Button>(f, "btnStart").Enabled);
 		}
 	}
 

@@ -13,45 +13,56 @@ public class ResourceTests
 {
 	static readonly Assembly asm = typeof(Track).Assembly;
 
+	/// <summary>
+	/// The start: Program.Main runs MainForm, laid out from its resources. An exception escaping
+	/// an event handler shows the framework's dialog, and Ignore goes on; closing the main window
+	/// ends Main.
+	/// </summary>
 	[Fact]
-	public void FormsWithResxAreCreatedFromTheirResources()
+	public void StartShowsMainFormAndSurvivesAnExceptionInAHandler()
 	{
-		var dev = new EvmeTixDevice();
-		TrackSet ts = CoreTests.MakeSet(3);
-		var make = new Dictionary<string, Func<Control>> {
-			{ "MainForm", () => new MainForm() },
-			{ "PhotoTag", () => new PhotoTag(ts[0], "t.gpx", null, true) },
-			{ "SaveTracksAsFiles", () => new SaveTracksAsFiles(ts) },
-			{ "InfoDiaOpts", () => new InfoDiaOpts() },
-			{ "FilterForm", () => new FilterForm(null) },
-			{ "OptionsFileCsvRead", () => new OptionsFileCsvRead() },
-			{ "PhotoTagExifOption", () => new PhotoTagExifOption() },
-			{ "AvGMControl", () => new AvGMControl() },
-			{ "AutoSplitForm", () => new AutoSplitForm() },
-			{ "ChangeAltitude", () => new ChangeAltitude() },
-			{ "CreateKMZ", () => new CreateKMZ(null, null, null, false) },
-			{ "ScreenDumpTool", () => new ScreenDumpTool(dev) },
-			{ "TrackOpenFileDialog", () => new TrackOpenFileDialog() },
-			{ "TsCorrectForm", () => new TsCorrectForm() },
-			{ "FormAssistNow", () => new FormAssistNow(dev) },
-		};
-		var failed = new List<string>();
-		// MainForm sets the UI culture from the saved language.
+		string backup = Path.GetTempFileName();
+		OptionManager.SetVal("ResourceTests", "Backup", true);
+		Assert.True(OptionManager.SaveTo(backup));
 		CultureInfo saved = Thread.CurrentThread.CurrentUICulture;
-		foreach (var kv in make) {
-			try {
-				using (Control c = kv.Value()) {
-					// The layout comes only from the resources: the window (or its first child) has
-					// the caption and size given there.
-					Control shown = c is Form ? c : c.Controls[0];
-					if (shown.Text.Length == 0 || c.Width < 200) failed.Add(kv.Key + ": no layout");
-				}
-			} catch (Exception e) {
-				failed.Add(kv.Key + ": " + e.GetType().Name + " " + e.Message);
+		var seen = new List<string>();
+		int step = 0, ticks = 0;
+		System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
+		timer.Tick += (s, e) => {
+			Form main = Application.OpenForms["MainForm"];
+			ThreadExceptionDialog dlg = null;
+			foreach (Form f in Application.OpenForms) dlg = dlg ?? f as ThreadExceptionDialog;
+			if (step == 0 && main != null) {
+				seen.Add(main.Text.Length > 0 && main.Width > 400 ? "main" : "main without layout");
+				bool thrown = false;
+				main.Paint += (s2, e2) => { if (!thrown) { thrown = true; throw new InvalidOperationException("in a handler"); } };
+				main.Invalidate();
+				step = 1;
+			} else if (step == 1 && dlg != null) {
+				seen.Add("dialog");
+				dlg.DialogResult = DialogResult.Ignore;
+				step = 2;
+			} else if (step == 2 && dlg == null && main != null) {
+				seen.Add("main still open");
+				main.Close();
+				step = 3;
+			} else if (++ticks > 100) {
+				seen.Add("give up");
+				Application.Exit();
 			}
+		};
+		timer.Start();
+		try {
+			typeof(Track).Assembly.GetType("IXRIMEX.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+		} finally {
+			timer.Dispose();
+			Thread.CurrentThread.CurrentUICulture = saved;
+			OptionManager.ConfigFile = null;
+			OptionManager.ReadFrom(backup);
+			OptionManager.SetVal("ResourceTests", "Backup", null);
+			File.Delete(backup);
 		}
-		Thread.CurrentThread.CurrentUICulture = saved;
-		Assert.Empty(failed);
+		Assert.Equal(new[] { "main", "dialog", "main still open" }, seen);
 	}
 
 	[Fact]

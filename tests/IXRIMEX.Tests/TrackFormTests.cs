@@ -84,6 +84,24 @@ public class TrackFormTests
 	}
 
 	[Fact]
+	public void UtmAndMgrsGiveTheWholePositionInTheLatitudeColumn()
+	{
+		try {
+			using (TrackForm f = Open(CoreTests.MakeSet(3))) {
+				ToolStripComboBox cb = (ToolStripComboBox)Field(f, "cbPosFormat");
+				cb.SelectedItem = CoordFormat.UTM;
+				Assert.Equal(new UTM(Cur(f)[1].Pos).ToString(UTM.UtmFormat.UTM_Spacy), Cell(f, 1, TrackColType.Latitude));
+				Assert.Equal("", Cell(f, 1, TrackColType.Longitude));
+				cb.SelectedItem = CoordFormat.MGRS;
+				Assert.Equal(new UTM(Cur(f)[1].Pos).ToString(UTM.UtmFormat.MGRS_Spacy), Cell(f, 1, TrackColType.Latitude));
+				f.Close();
+			}
+		} finally {
+			OptionManager.SetVal("Main", "posFormat", "");
+		}
+	}
+
+	[Fact]
 	public void SaveWritesChangesToLoadedFile()
 	{
 		string fn = Path.Combine(Path.GetTempPath(), "trackform-save.tk1");
