@@ -4,6 +4,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
 
@@ -93,147 +96,142 @@ public class ExifTests : IDisposable
 		return f;
 	}
 
+	static readonly BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
+
+	static object Call(object o, string name, params object[] args)
+	{
+		return o.GetType().GetMethod(name, bf).Invoke(o, args);
+	}
+
 	/// <summary>
-	/// The GPS tags the way PhotoTag.WriteFileInfo sets them.
+	/// Runs a handler of the photo tool; act is done on the modal dialog of type T it opens and
+	/// must close it.
 	/// </summary>
-	private static void SetGps(string f, double lat, double lng, double alt)
+	static void Dialog<T>(PhotoTag form, string handler, Action<T> act) where T : Form
 	{
-		EXIF exif = new EXIF(f);
-		exif.SetProperty(EXIF.ExifTag.GpsVersionID, new byte[] { 2, 2, 0, 0 }, EXIF.TagType.UByte);
-		exif.SetPropGpsPos(EXIF.ExifTag.GpsLatitude, Math.Abs(lat));
-		exif.SetPropString(EXIF.ExifTag.GpsLatitudeRef, lat < 0 ? "S" : "N");
-		exif.SetPropGpsPos(EXIF.ExifTag.GpsLongitude, Math.Abs(lng));
-		exif.SetPropString(EXIF.ExifTag.GpsLongitudeRef, lng < 0 ? "W" : "E");
-		exif.SetProperty(EXIF.ExifTag.GpsAltitudeRef, new byte[] { (byte)(alt < 0 ? 1 : 0) }, EXIF.TagType.UByte);
-		exif.SetPropURational(EXIF.ExifTag.GpsAltitude, Math.Abs(alt));
-		exif.SetPropString(EXIF.ExifTag.GpsMapDatum, "WGS-84");
-		Assert.True(exif.SaveFile());
-		exif.Dispose();
+		Exception err = null;
+		using (Timer timer = new Timer { Interval = 50 }) {
+			timer.Tick += (s, e) => {
+				foreach (Form f in Application.OpenForms) {
+					if (f is T d) {
+						timer.Stop();
+						try { act(d); } catch (Exception ex) { err = ex; d.Close(); }
+						return;
+					}
+				}
+			};
+			timer.Start();
+			Call(form, handler, null, EventArgs.Empty);
+		}
+		if (err != null) throw err;
 	}
 
+	/// <summary>
+	/// The photo tool for the track (KMZ output p.kmz) with the photos loaded as Add pictures does.
+	/// </summary>
+	PhotoTag Tool(Track track, out SortedDictionary<string, FileProp> dict, params string[] photos)
+	{
+		PhotoTag form = new PhotoTag(track, "t.gpx", Path.Combine(dir, "p.kmz"), false);
+		dict = (SortedDictionary<string, FileProp>)typeof(PhotoTag).GetField("photoDict", bf).GetValue(form);
+		Call(form, "GetFileInfo", photos, true);
+		return form;
+	}
+
+	/// <summary>
+	/// The photo tool matches photos to the track by capture time plus shift, writes the GPS tags
+	/// (Update GPS EXIF tags, built-in writer) and removes them (Remove GPS EXIF tags), in both
+	/// EXIF byte orders, leaving the image and the other tags as they were.
+	/// </summary>
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void ReadsCaptureTimeAndPixelSize(bool big)
+	public void PhotoToolMatchesPhotosToTrackWritesAndRemovesTags(bool big)
 	{
-		EXIF exif = new EXIF(Write("a.jpg", ExifJpeg(big)));
-		Assert.True(exif.GetPropDateTime(EXIF.ExifTag.ExifDTOrig, out DateTime dt));
-		Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 15), dt);
-		Assert.Equal(16, exif.JpgImageWidth());
-		Assert.Equal(8, exif.JpgImageHeight());
-		Assert.False(exif.GetPropLatLon(EXIF.ExifTag.GpsLatitude, out double lat));
-		exif.Dispose();
-	}
+		byte[] orig = ExifJpeg(big), plain = PlainJpeg();
+		string a = Write("a.jpg", orig), b = Write("b.jpg", plain);
+		Track track = CoreTests.MakeTrack(5, -33.857, -151.2152);
+		track[1].Altitude = -12.5;
+		PhotoTag form = Tool(track, out var dict, a, b);
+		Action resolve = () => Call(form, "BtnResolve_Click", null, EventArgs.Empty);
+		Action<string> tags = h => Dialog<PhotoTagExifOption>(form, h, d => { d.UseExifExternalTool = false; d.DialogResult = DialogResult.OK; });
+		Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 15), dict[a].dateTime);
+		Assert.Equal(16, dict[a].width);
+		Assert.Equal(8, dict[a].height);
+		Assert.False(dict[a].latitudeValid);
+		Assert.False(dict[b].dateTimeValid);
 
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void GpsTagsWrittenAndReadBackKeepImageAndOtherTags(bool big)
-	{
-		byte[] orig = ExifJpeg(big);
-		string f = Write("a.jpg", orig);
-		SetGps(f, -33.8571234, 151.2152, -12.5);
-
-		EXIF exif = new EXIF(f);
-		Assert.True(exif.GetPropLatLon(EXIF.ExifTag.GpsLatitude, out double lat));
-		Assert.Equal(33.8571234, lat, 6);
-		Assert.True(exif.GetPropString(EXIF.ExifTag.GpsLatitudeRef, out string latRef));
-		Assert.Equal("S", latRef);
-		Assert.True(exif.GetPropLatLon(EXIF.ExifTag.GpsLongitude, out double lng));
-		Assert.Equal(151.2152, lng, 6);
-		Assert.True(exif.GetPropURational(EXIF.ExifTag.GpsAltitude, out double alt));
-		Assert.Equal(12.5, alt, 3);
-		Assert.True(exif.GetPropByte(EXIF.ExifTag.GpsAltitudeRef, out byte altRef));
-		Assert.Equal(1, altRef);
-		Assert.True(exif.GetPropString(EXIF.ExifTag.GpsMapDatum, out string datum));
-		Assert.Equal("WGS-84", datum);
-		Assert.True(exif.GetPropDateTime(EXIF.ExifTag.ExifDTOrig, out DateTime dt));
-		Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 15), dt);
-		exif.Dispose();
-
-		// same image bytes, byte order and old TIFF content (Make, Exif IFD) in place
-		byte[] rest0 = Split(orig, out byte[] tiff0);
-		byte[] rest1 = Split(File.ReadAllBytes(f), out byte[] tiff1);
-		Assert.Equal(rest0, rest1);
-		Assert.Equal(tiff0[0], tiff1[0]);
-		Assert.Equal(new ArraySegment<byte>(tiff0, 8, tiff0.Length - 8), new ArraySegment<byte>(tiff1, 8, tiff0.Length - 8));
-		Assert.False(File.Exists(f + ".tmp"));
-	}
-
-	[Fact]
-	public void PhotoWithoutExifGetsApp1()
-	{
-		byte[] orig = PlainJpeg();
-		string f = Write("plain.jpg", orig);
-		Assert.False(new EXIF(f).GetPropDateTime(EXIF.ExifTag.ExifDTOrig, out DateTime dt));
-		SetGps(f, 47.5, -8.25, 400);
-
-		byte[] back = File.ReadAllBytes(f);
-		Assert.Equal(orig, Split(back, out byte[] tiff));
-		Assert.NotNull(tiff);
-		EXIF exif = new EXIF(f);
-		Assert.True(exif.GetPropLatLon(EXIF.ExifTag.GpsLongitude, out double lng));
-		Assert.Equal(8.25, lng, 6);
-		Assert.True(exif.GetPropString(EXIF.ExifTag.GpsLongitudeRef, out string lngRef));
-		Assert.Equal("W", lngRef);
-		exif.Dispose();
-	}
-
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void RemovedGpsTagsLeaveTheRestAndRewritingDoesNotGrow(bool big)
-	{
-		string f = Write("a.jpg", ExifJpeg(big));
-		SetGps(f, 47.1, 8.2, 500);
-		long written = new FileInfo(f).Length;
-
-		EXIF exif = new EXIF(f);
-		exif.RemoveGpsTagsFromFile();
-		exif.SaveFile();
-		exif.Dispose();
-		exif = new EXIF(f);
-		Assert.False(exif.GetPropLatLon(EXIF.ExifTag.GpsLatitude, out double lat));
-		Assert.False(exif.GetPropString(EXIF.ExifTag.GpsMapDatum, out string datum));
-		Assert.True(exif.GetPropDateTime(EXIF.ExifTag.ExifDTOrig, out DateTime dt));
-		exif.Dispose();
-		Assert.Equal(Split(ExifJpeg(big), out byte[] t0), Split(File.ReadAllBytes(f), out byte[] t1));
-
-		SetGps(f, 47.1, 8.2, 500);
-		SetGps(f, 47.1, 8.2, 500);
-		Assert.Equal(written, new FileInfo(f).Length);
-	}
-
-	[Fact]
-	public void PhotoToolMatchesPhotosToTrackAndWritesTags()
-	{
-		string a = Write("a.jpg", ExifJpeg(false));
-		string b = Write("b.jpg", PlainJpeg());
-		Track track = CoreTests.MakeTrack(5);
-		PhotoTag form = new PhotoTag(track, "t.gpx", null, false);
-		BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
-		Type pt = typeof(PhotoTag);
-		var dict = (SortedDictionary<string, FileProp>)pt.GetField("photoDict", bf).GetValue(form);
-
-		pt.GetMethod("GetFileInfo", bf).Invoke(form, new object[] { new[] { a, b }, false });
 		// shift the photo (10:00:15 local) back onto track point 1 (10:00:10 UTC)
-		pt.GetField("shiftTime", bf).SetValue(form, track[1].DateTime - dict[a].dateTime.ToUniversalTime());
-		pt.GetMethod("BtnResolve_Click", bf).Invoke(form, new object[] { null, EventArgs.Empty });
-		Assert.True(dict[a].newValid);
+		typeof(PhotoTag).GetField("shiftTime", bf).SetValue(form, track[1].DateTime - dict[a].dateTime.ToUniversalTime());
+		resolve();
 		Assert.Equal(1, dict[a].tp1);
 		Assert.False(dict[b].newValid);
-
-		foreach (FileProp fp in dict.Values) {
-			Assert.True((bool)pt.GetMethod("WriteFileInfo", bf).Invoke(form, new object[] { fp, null }));
-		}
-		pt.GetMethod("GetFileInfo", bf).Invoke(form, new object[] { new[] { a, b }, false });
-		Assert.True(dict[a].latitudeValid && dict[a].longitudeValid && dict[a].altitudeValid);
-		Assert.Equal(47.001, dict[a].latitude, 6);
-		Assert.Equal(8.0, dict[a].longitude, 6);
-		Assert.Equal(410, dict[a].altitude, 3);
+		tags("BtnWriteInfo_Click");
+		Assert.Equal(-33.856, dict[a].latitude, 6);
+		Assert.Equal(-151.2152, dict[a].longitude, 6);
+		Assert.Equal(-12.5, dict[a].altitude, 3);
 		Assert.Equal("WGS-84", dict[a].datum);
-		Assert.False(dict[b].latitudeValid);
-		Assert.Equal(16, dict[b].width);
+		Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 15), dict[a].dateTime);
+		Assert.Equal(plain, File.ReadAllBytes(b));
+		// same image bytes, byte order and old TIFF content (Make, Exif IFD) in place
+		byte[] rest0 = Split(orig, out byte[] tiff0);
+		Assert.Equal(rest0, Split(File.ReadAllBytes(a), out byte[] tiff1));
+		Assert.Equal(tiff0[0], tiff1[0]);
+		Assert.Equal(new ArraySegment<byte>(tiff0, 8, tiff0.Length - 8), new ArraySegment<byte>(tiff1, 8, tiff0.Length - 8));
+		Assert.False(File.Exists(a + ".tmp"));
+		long written = new FileInfo(a).Length;
+
+		tags("BtnRemoveGpsTags_Click");
+		Assert.False(dict[a].latitudeValid || dict[a].datumValid);
+		Assert.True(dict[a].dateTimeValid);
+		Assert.Equal(rest0, Split(File.ReadAllBytes(a), out tiff1));
+		Assert.Equal(plain, File.ReadAllBytes(b));
+
+		// a photo without EXIF, given a capture time, gets an APP1; rewriting does not grow
+		dict[b].dateTime = dict[a].dateTime;
+		dict[b].dateTimeValid = true;
+		resolve();
+		tags("BtnWriteInfo_Click");
+		resolve();
+		tags("BtnWriteInfo_Click");
+		Assert.Equal(written, new FileInfo(a).Length);
+		Assert.Equal(plain, Split(File.ReadAllBytes(b), out byte[] tiff));
+		Assert.NotNull(tiff);
+		Assert.Equal(-151.2152, dict[b].longitude, 6);
 		form.Dispose();
+	}
+
+	/// <summary>
+	/// Interpolate mode places a photo between two track points at its UTC time (with the local
+	/// zone Europe/Berlin, UTC+2 in May), and Create KMZ puts it in the archive as a placemark in
+	/// the photo style.
+	/// </summary>
+	[Fact]
+	public void PhotoToolInterpolatesInUtcAndCreatesKmz()
+	{
+		string a = Write("a.jpg", ExifJpeg(false));
+		string tz = Environment.GetEnvironmentVariable("TZ");
+		try {
+			Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+			TimeZoneInfo.ClearCachedData();
+			PhotoTag form = Tool(CoreTests.MakeTrack(5), out var dict, a);
+			// 10:00:15 local is 08:00:15 UTC; 2 h later lies between points 1 and 2 (10:00:10, 10:00:20 UTC)
+			typeof(PhotoTag).GetField("shiftTime", bf).SetValue(form, TimeSpan.FromHours(2));
+			((ComboBox)typeof(PhotoTag).GetField("cbResolveMode", bf).GetValue(form)).SelectedIndex = 1;
+			Call(form, "BtnResolve_Click", null, EventArgs.Empty);
+			Assert.Equal(2, dict[a].tp2);
+			Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 15), dict[a].newDateTime);
+			Dialog<CreateKMZ>(form, "BtnCreateKMZ_Click", d => Call(d, "BtnCreateKmzFile_Click", null, EventArgs.Empty));
+			form.Dispose();
+		} finally {
+			Environment.SetEnvironmentVariable("TZ", tz);
+			TimeZoneInfo.ClearCachedData();
+		}
+		using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(Path.Combine(dir, "p.kmz"))) {
+			MemoryStream ms = new MemoryStream();
+			zip["avwgs.kml"].Extract(ms);
+			string kml = Regex.Replace(Encoding.UTF8.GetString(ms.ToArray()), @"\s+", "");
+			Assert.Contains("<name>a.jpg</name><styleUrl>#StyleMap_Photo</styleUrl><Point><coordinates>8.0000000,47.0015000,415</coordinates></Point>", kml);
+			Assert.True(zip.ContainsEntry("0.jpg"));
+		}
 	}
 }
