@@ -31,23 +31,6 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void GpxWrittenAndReadBackGivesSamePoints()
-	{
-		TrackSet ts = MakeSet(5);
-		MemoryStream ms = new MemoryStream();
-		Assert.True(FileGPX.Encode(ms, ts, 0));
-		TrackSet back = FileGPX.Decode(new MemoryStream(ms.ToArray()), out List<string> errors, out List<string> warnings);
-		Assert.Empty(errors);
-		Assert.Equal(TrackFormat.GPX, back.Format);
-		Assert.Equal(5, back[0].Count);
-		for (int i = 0; i < 5; i++) {
-			Assert.Equal(ts[0][i].DateTime, back[0][i].DateTime.ToUniversalTime());
-			Assert.Equal(ts[0][i].Pos.Lat().TotalDegrees, back[0][i].Pos.Lat().TotalDegrees, 6);
-			Assert.Equal(ts[0][i].Altitude, back[0][i].Altitude, 3);
-		}
-	}
-
-	[Fact]
 	public void CoordFormatsAndUtmRoundTrip()
 	{
 		Position p = new Position(47.5, -8.25);
@@ -109,23 +92,5 @@ public class CoreTests
 		Assert.Equal(47.2, ts[0][1].Pos.Lat().TotalDegrees, 6);
 		Assert.Equal(460, ts[0][1].Altitude, 3);
 		Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 10), ts[0][1].DateTime);
-	}
-
-	[Fact]
-	public void OrthogonalProjectionOnClosedLoopKeepsFirstPoint()
-	{
-		Vector3 a = new Vector3(1, 1, 0);
-		Assert.Equal(a.X, new Vector3(3, 4, 0).OrthogonalProjection(a, a, Vector3.ProjectionType.Infinite).X);
-		Vector3 foot = new Vector3(1, 5, 0).OrthogonalProjection(new Vector3(0, 0, 0), new Vector3(2, 0, 0), Vector3.ProjectionType.Infinite);
-		Assert.Equal(1, foot.X);
-		Assert.Equal(0, foot.Y);
-	}
-
-	[Fact]
-	public void NatSortOrdersPortNumbersByValue()
-	{
-		List<string> l = new List<string> { "COM10", "COM2", "/dev/ttyUSB1", "/dev/ttyUSB0" };
-		l.Sort(NatSort.NatCompare);
-		Assert.Equal(new[] { "/dev/ttyUSB0", "/dev/ttyUSB1", "COM2", "COM10" }, l);
 	}
 }

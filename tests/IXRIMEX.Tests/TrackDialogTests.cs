@@ -1,16 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
+using System.Xml;
+using Ionic.Zip;
 using IXRIMEX;
 using Xunit;
 
 public class TrackDialogTests
 {
-	static T Ctl<T>(Form f, string name)
+	static T Ctl<T>(object f, string name, Type declaredIn = null)
 	{
-		return (T)f.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+		return (T)(declaredIn ?? f.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
 	}
 
 	static void ClickOK(Form f)
@@ -43,24 +46,47 @@ public class TrackDialogTests
 		}
 	}
 
+	/// <summary>
+	/// The track tool's Save As to CSV: the save dialog opens on CSV (its stored filter index) and
+	/// gets a file name, the CSV options dialog opens in "shown columns" mode (stored) with the
+	/// grid's columns (stored: altitude, latitude) put in by the tool, and OK writes them. A timer
+	/// answers both modal dialogs as a user would (name typed, Save; OK), and cancels them if stuck.
+	/// </summary>
 	[Fact]
 	public void CsvWriteOptionsSetBeforeShowingDriveTheEncoder()
 	{
-		try {
-			string csv;
-			using (OptionsFileCsvWrite f = new OptionsFileCsvWrite()) {
-				// as the track tool does for the shown columns
-				FileCSVOptions o = f.Options;
-				o.colMode = FileCSVColMode.ShownColumns;
-				o.csvSep = ";";
-				o.writeTrackColList = new TrackColList(new TrackColType[] { TrackColType.Altitude, TrackColType.Latitude });
-				f.Options = o;
-				ClickOK(f);
-				MemoryStream ms = new MemoryStream();
-				Assert.True(FileCSV.Encode(ms, CoreTests.MakeSet(2), 0, f.Options));
-				csv = Encoding.ASCII.GetString(ms.ToArray());
+		string fn = Path.Combine(Path.GetTempPath(), "trackdialog-shown.csv");
+		File.Delete(fn);
+		FileCSVOptions.SetOptions(new FileCSVOptions { colMode = FileCSVColMode.ShownColumns, csvSep = ";" });
+		OptionManager.SetVal("TrackForm", "TrackListColumns", new TrackColList(new[] { TrackColType.Altitude, TrackColType.Latitude }).ToString());
+		OptionManager.SetVal("TrackForm", "SaveTrackFileFilterIdx", 8);
+		bool shownMode = false;
+		int ticks = 0;
+		Timer timer = new Timer { Interval = 200 };
+		timer.Tick += (s, e) => {
+			ticks++;
+			foreach (Form d in new List<Form>(Application.OpenForms.Cast<Form>())) {
+				FieldInfo owner = d.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
+				if (ticks > 100 && d.Modal) {
+					d.DialogResult = DialogResult.Cancel;
+				} else if (owner != null && owner.GetValue(d) is SaveFileDialog sfd) {     // Mono's own dialog form
+					Ctl<ComboBox>(sfd, "fileNameComboBox", typeof(FileDialog)).Text = fn;
+					Ctl<Button>(sfd, "openSaveButton", typeof(FileDialog)).PerformClick();
+				} else if (d is OptionsFileCsvWrite o) {
+					shownMode = Ctl<RadioButton>(o, "rbColShown").Checked;
+					ClickOK(o);
+				}
 			}
-			string[] lines = csv.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+		};
+		timer.Start();
+		try {
+			using (TrackForm f = new TrackForm(new EvmeTixDevice(), CoreTests.MakeSet(2))) {
+				f.Show();
+				f.GetType().GetMethod("BtnFileSaveAs_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+				f.Close();
+			}
+			Assert.True(shownMode);
+			string[] lines = File.ReadAllLines(fn);
 			Assert.Equal(TrackCol.TcName(TrackColType.Altitude) + ";Latitude", lines[0]);
 			Assert.StartsWith("400;47.0", lines[1]);
 			Assert.Equal(3, lines.Length);
@@ -68,7 +94,36 @@ public class TrackDialogTests
 			Assert.Equal(FileCSVColMode.ShownColumns, stored.colMode);
 			Assert.Equal(";", stored.csvSep);
 		} finally {
+			timer.Dispose();
+			File.Delete(fn);
 			FileCSVOptions.SetOptions(new FileCSVOptions());
+			foreach (string e in new[] { "TrackListColumns", "SaveTrackFileFilterIdx", "SaveFileDir" })
+				OptionManager.SetVal("TrackForm", e, null);
 		}
+	}
+
+	/// <summary>
+	/// The track tool's Save As to KMZ (track only): the save dialog's file name goes to the KMZ
+	/// dialog, whose Create writes the archive. KML coordinates run longitude, latitude, altitude.
+	/// </summary>
+	[Fact]
+	public void KmzOfTrackHoldsLongitudeBeforeLatitude()
+	{
+		string fn = Path.Combine(Path.GetTempPath(), "trackdialog-track.kmz");
+		using (CreateKMZ f = new CreateKMZ(CoreTests.MakeTrack(3, 47.0, -8.25), null, fn, false)) {
+			f.Show();
+			f.GetType().GetMethod("BtnCreateKmzFile_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+		}
+		XmlDocument doc = new XmlDocument();
+		using (ZipFile zip = ZipFile.Read(fn))
+			doc.Load(zip["avwgs.kml"].OpenReader());
+		File.Delete(fn);
+		XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+		ns.AddNamespace("k", "http://earth.google.com/kml/2.2");
+		string p1 = "-8.2500000,47.0010000,410.00";
+		string[] line = doc.SelectSingleNode("//k:LineString/k:coordinates", ns).InnerText.Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
+		Assert.Equal(3, line.Length);
+		Assert.Equal(p1, line[1]);
+		Assert.Contains(doc.SelectNodes("//k:Placemark/k:Point/k:coordinates", ns).Cast<XmlNode>(), n => n.InnerText.Trim() == p1);
 	}
 }

@@ -54,7 +54,11 @@ public class TrackFormTests
 	{
 		TrackSet ts = CoreTests.MakeSet(6);
 		ts.AddTrack(CoreTests.MakeTrack(4, 46.0));
-		foreach (TrackPoint tp in ts[0]) tp.IsWaypoint = true;     // TK3 holds waypoints only
+		foreach (TrackPoint tp in ts[0]) {
+			tp.IsWaypoint = true;     // TK3 holds waypoints only
+			tp.Pressure = 950 + tp.Index;
+		}
+		if (fmt == "csv") ts[0].CalcBaroAlt();      // its BaroAlt column must not be read as altitude or pressure
 		bool all = fmt == "tk1" || fmt == "gpx";    // "save all tracks" writes TK1 and GPX only
 		MemoryStream ms = new MemoryStream();
 		switch (fmt) {
@@ -70,6 +74,12 @@ public class TrackFormTests
 			: fmt == "csv" ? FileCSV.Decode(back, out err, out warn, new FileCSVOptions())
 			: FileTK.Decode(back);
 		Assert.Equal(all ? 2 : 1, read.Count);
+		for (int i = 0; i < 6; i++) {
+			Assert.Equal(ts[0][i].DateTime, read[0][i].DateTime.ToUniversalTime());
+			Assert.Equal(ts[0][i].Pos.Lat().TotalDegrees, read[0][i].Pos.Lat().TotalDegrees, 6);
+			Assert.Equal(ts[0][i].Altitude, read[0][i].Altitude, 2);
+			if (fmt == "csv") Assert.Equal(ts[0][i].Pressure, read[0][i].Pressure, 2);
+		}
 
 		using (TrackForm f = Open(read)) {
 			Assert.Equal(6, Grid(f).RowCount);
@@ -123,7 +133,12 @@ public class TrackFormTests
 	[Fact]
 	public void FilterFindNextAndDouglasPeuckerSelectRows()
 	{
-		using (TrackForm f = Open(CoreTests.MakeSet(9))) {      // altitudes 400, 410, 420, 400, ...
+		// altitudes 400, 410, 420, 400, ...; a closed loop round a 222 m by 456 m rectangle: corners
+		// at rows 0 and 8 (the same spot), 2, 4 and 6, a point halfway along each side between
+		TrackSet ts = CoreTests.MakeSet(9);
+		int[] north = { 0, 1, 2, 2, 2, 1, 0, 0, 0 }, east = { 0, 0, 0, 3, 6, 6, 6, 3, 0 };
+		for (int i = 0; i < 9; i++) ts[0][i].Pos = new Position(47.0 + north[i] * 0.001, 8.0 + east[i] * 0.001);
+		using (TrackForm f = Open(ts)) {
 			FilterForm.FilterArgs a = new FilterForm.FilterArgs { filterType = FilterForm.FilterType.Select, altMinSel = true, altMin = 410 };
 			Call(f, "CallbackFilter", a);
 			Assert.Equal(new[] { 1, 3, 4, 6, 7 }, SelectedRows(f));
@@ -135,8 +150,7 @@ public class TrackFormTests
 
 			a = new FilterForm.FilterArgs { filterType = FilterForm.FilterType.DouglasPeucker, dpTolerance = 1, dpMode3D = false };
 			Call(f, "CallbackFilter", a);
-			Assert.Equal(Cur(f).TrackIdxDelListByDouglasPeucker(1, false).Count, SelectedRows(f).Length);
-			Assert.NotEmpty(SelectedRows(f));
+			Assert.Equal(new[] { 1, 3, 5, 7 }, SelectedRows(f));      // the points halfway along the sides
 			f.Close();
 		}
 	}
