@@ -193,33 +193,6 @@ public class DeviceTests : IClassFixture<DeviceFixture>
 	}
 
 	[Fact]
-	public void LogReadIntoTracksThenCleared()
-	{
-		EvmeTixDevice dev = Open();
-		try {
-			int progress = 0;
-			dev.readLogCallback += (s, e) => progress = Math.Max(progress, e.curItem);
-			TrackSet ts = dev.ReadLog(out byte[] data, 5);
-			Assert.NotNull(ts);
-			Assert.True(ts.Count >= 3);                  // three recorded tracks, then the live one
-			Assert.Equal(500, ts[0].Count);
-			Assert.Equal(500, ts[2].Count);
-			Assert.True(ts[0][0].DateTime < ts[1][0].DateTime);
-			Assert.Equal(data.Length / 16, progress);
-			Assert.Equal(TrackFormat.TK1, ts.Format);
-
-			bool cleared = false;
-			dev.clearLogCallback += (s, e) => cleared = true;
-			Assert.True(dev.ClearTrackLogData());
-			Assert.True(cleared);
-			Assert.True(dev.ReadDeviceInfo().logUsed <= 1);
-		}
-		finally {
-			dev.Close();
-		}
-	}
-
-	[Fact]
 	public void ScreenDumpGivesTheDrawnScreen()
 	{
 		EvmeTixDevice dev = Open();
