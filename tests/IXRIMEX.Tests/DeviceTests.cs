@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
 
@@ -64,6 +66,23 @@ public class DeviceTests : IClassFixture<DeviceFixture>
 	public DeviceTests(DeviceFixture fx)
 	{
 		this.fx = fx;
+	}
+
+	static object Field(object o, string name)
+	{
+		return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	static object Call(object o, string name, params object[] args)
+	{
+		return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+	}
+
+	/// <summary>Pumps the UI (the forms' timers) until done or seconds have passed.</summary>
+	static void Until(Func<bool> done, int seconds)
+	{
+		for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; Thread.Sleep(100))
+			Application.DoEvents();
 	}
 
 	EvmeTixDevice Open()
@@ -311,31 +330,45 @@ public class DeviceTests : IClassFixture<DeviceFixture>
 		}
 	}
 
+	/// <summary>
+	/// FormAssistNow as the main window opens it on the connected device: the data comes from the
+	/// AssistNow stand-in (ServerTests starts it), the device is restarted, then gets the frames.
+	/// A message box (any failure) is closed by a timer and fails the test instead of blocking it.
+	/// </summary>
 	[Fact]
 	public void AssistNowFramesReachTheReceiver()
 	{
 		EvmeTixDevice dev = Open();
-		try {
-			Assert.True(dev.HotStart());
-			string before = fx.WaitFor("AssistNow:", 0);
-			int count = before == null ? 0 : int.Parse(before.Split(' ')[2]);
-			byte[] eph = new byte[104];
-			eph[0] = 5;
-			Assert.True(dev.UbxWrite(0x0B, 0x01, new byte[48]));
-			Assert.True(dev.UbxWrite(0x0B, 0x31, eph));
-			Assert.True(dev.UbxWrite(0x0B, 0x30, new byte[40]));
-			Assert.NotNull(fx.WaitFor("AssistNow: " + (count + 3) + " frames", 5));
-		}
-		finally {
-			dev.Close();
+		string box = null;
+		using (ServerTests server = new ServerTests())
+		using (FormAssistNow form = new FormAssistNow(dev))
+		using (System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 500 }) {
+			try {
+				guard.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) { box = f.Text; f.Close(); return; } };
+				guard.Start();
+				string before = fx.WaitFor("AssistNow:", 0);
+				int count = before == null ? 0 : int.Parse(before.Split(' ')[2]);
+				((TextBox)Field(form, "tbAssistNowServer")).Text = "127.0.0.1";
+				((TextBox)Field(form, "tbAssistNowPort")).Text = Field(server, "agpsPort").ToString();
+				((TextBox)Field(form, "tbLatitude")).Text = "47.5";
+				((TextBox)Field(form, "tbLongitude")).Text = "8.25";
+				((RadioButton)Field(form, "rbRestartHot")).Checked = true;
+				Call(form, "btnStartAGPS_Click", null, EventArgs.Empty);
+				Assert.Null(box);
+				Assert.NotNull(fx.WaitFor("CFG-RST: hot start", 0));
+				Assert.NotNull(fx.WaitFor("AssistNow: " + (count + 2) + " frames", 5));   // AID-INI, AID-HUI
+				Assert.True(((CheckBox)Field(form, "cbWriteGpsInitial")).Checked);
+			}
+			finally {
+				dev.Close();
+			}
 		}
 	}
 
-	static bool SendToBootloader(SerialDevice ser, byte[] buf)
-	{
-		return ser.Write(buf, 0, buf.Length);
-	}
-
+	/// <summary>
+	/// The update window against the stand-in in bootloader mode: port chosen and file set where
+	/// the form reads them (the file as its browse button sets it), then Connect and Start.
+	/// </summary>
 	[Fact]
 	public void FirmwareUploadedToBootloader()
 	{
@@ -344,39 +377,46 @@ public class DeviceTests : IClassFixture<DeviceFixture>
 		new Random(7).NextBytes(fw);
 		fw[fw.Length - 1] = 0x5A;
 		File.WriteAllBytes(file, fw);
-		using (DeviceFixture boot = new DeviceFixture("-boot", "--boot --image " + image)) {
-			Type t = typeof(EvmeTixDevice).Assembly.GetType("IXRIMEX.EvmetixFirmwareUpdate");
-			object upd = Activator.CreateInstance(t, true);
-			MethodInfo charReceived = t.GetMethod("FwUpdateCharReceived");
-			Func<string> state = () => t.GetField("curState").GetValue(upd).ToString();
-
-			SerialDevice ser = new SerialDevice();
-			ser.SetComPort(boot.Port, 57600);
-			Assert.True(ser.Open());
+		using (DeviceFixture boot = new DeviceFixture("-boot", "--boot --image " + image))
+		using (FirmwareUpdateForm form = new FirmwareUpdateForm()) {
+			form.Show();
 			try {
-				ser.PushDataReceivedHandler(() => {
-					byte[] b;
-					while ((b = ser.ReadBytes(1, TimeSpan.Zero)) != null)
-						charReceived.Invoke(upd, new object[] { (char)b[0] });
-				});
-				for (int i = 0; i < 50 && state() != "NotStarted"; i++)
-					Thread.Sleep(100);
-				Assert.Equal("NotStarted", state());
-				Type handlerType = t.GetNestedType("SendToDeviceHandler", BindingFlags.Public | BindingFlags.NonPublic);
-				Delegate send = Delegate.CreateDelegate(handlerType, ser, typeof(DeviceTests).GetMethod("SendToBootloader", BindingFlags.NonPublic | BindingFlags.Static));
-				Assert.Null(t.GetMethod("StartUpgrade").Invoke(upd, new object[] { file, send }));
-				for (int i = 0; i < 150 && state() == "InProgress"; i++)
-					Thread.Sleep(100);
-				Assert.Equal("Finished", state());
-				Assert.Equal(1000, (int)t.GetField("bytesSent").GetValue(upd));
+				ComboBox port = (ComboBox)Field(form, "cbPort");
+				port.SelectedIndex = port.Items.Add(boot.Port);
+				((TextBox)Field(form, "tbFile")).Text = file;
+				Call(form, "BtnConnect_Click", null, EventArgs.Empty);
+				Button start = (Button)Field(form, "btnStart");
+				Until(() => start.Enabled, 5);
+				Assert.True(start.Enabled, ((Label)Field(form, "labState")).Text);
+				Call(form, "BtnStart_Click", null, EventArgs.Empty);
+				Until(() => Field(Field(form, "fw"), "curState").ToString() != "InProgress", 15);
+				Assert.Equal("Finished", Field(Field(form, "fw"), "curState").ToString());
 				Assert.NotNull(boot.WaitFor("firmware image OK: 1000 bytes in 8 packets", 5));
 				Assert.Equal(fw, File.ReadAllBytes(image));
 			}
 			finally {
-				ser.Close();
+				Call(form, "Disconnect");     // so that closing during an update asks nothing
+				form.Close();
 				File.Delete(file);
 				File.Delete(image);
 			}
+		}
+	}
+
+	/// <summary>
+	/// Find device on the main window picks the port the logger's USB driver registered (slabser),
+	/// as start.sh registers its port while it runs (the later --port wins over the fixture's).
+	/// ttyACM sorts before a stand-in on the default /dev/ttyUSB0, which registers as slabser0.
+	/// </summary>
+	[Fact]
+	public void FindDeviceSelectsTheDriversPort()
+	{
+		CultureInfo ui = Thread.CurrentThread.CurrentUICulture;
+		using (new DeviceFixture("-usb", "--port /dev/ttyACM57"))
+		using (MainForm main = new MainForm()) {
+			Thread.CurrentThread.CurrentUICulture = ui;    // the window sets the program's language
+			Call(main, "btnGuessComPort_Click", null, EventArgs.Empty);
+			Assert.Equal("/dev/ttyACM57", ((ComboBox)Field(main, "cbComPort")).SelectedValue);
 		}
 	}
 }
