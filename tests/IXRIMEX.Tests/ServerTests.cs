@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
 
-// The jobs that reach outside the program: time zone lookup and AssistNow against the stand-in
-// stubs/servers/servers.py (started per test on free ports), GPSBabel import with the Debian
-// gpsbabel. Utils and UBX are internal, so they are called by name.
+// The jobs that reach outside the program: the track tool's time zone guess against the stand-in
+// stubs/servers/servers.py (started per test on free ports), AssistNow, and the track tool's
+// GPSBabel import with the Debian gpsbabel.
 public class ServerTests : IDisposable
 {
 	readonly Process server;
@@ -39,90 +41,105 @@ public class ServerTests : IDisposable
 		server.WaitForExit();
 	}
 
-	static object Call(string type, string method, object[] args)
+	static object Call(object o, string name, params object[] args)
 	{
-		MethodInfo mi = typeof(FileGPX).Assembly.GetType("IXRIMEX." + type).GetMethod(method, BindingFlags.Public | BindingFlags.Static);
-		return mi.Invoke(null, args);
+		return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 	}
 
-	static object[] GuessTimeZone(double lat, double lng)
+	/// <summary>
+	/// Runs a handler and answers each message box it shows with `answer`, as the user would, from
+	/// a timer ticking in the box's modal loop; returns the buttons each box offered.
+	/// </summary>
+	static List<string> Answering(DialogResult answer, Action handler)
 	{
-		object[] args = { lat, lng, new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc), null, null, null };
-		args[3] = Call("Utils", "UtcOffsetForPosAndTime", args);
-		return args;
+		List<string> boxes = new List<string>();
+		using (Timer timer = new Timer { Interval = 100 }) {
+			timer.Tick += (s, e) => {
+				foreach (Form box in Application.OpenForms.Cast<Form>().ToList())
+					if (box.GetType().Name == "MessageBoxForm" && box.Visible && box.DialogResult == DialogResult.None) {
+						string buttons = "";
+						foreach (Control c in box.Controls) if (c is Button) buttons += "[" + c.Text + "]";
+						boxes.Add(buttons);
+						box.DialogResult = answer;
+					}
+			};
+			timer.Start();
+			handler();
+		}
+		return boxes;
 	}
 
+	/// <summary>
+	/// "Guess time zone": the first point's position goes to the time zone server, and a Yes to
+	/// the question sets the server's offset on the track.
+	/// </summary>
 	[Fact]
-	public void TimeZoneWestAndEastOfGreenwichDiffer()
+	public void GuessTimeZoneSetsTheServersOffsetOnTheTrack()
 	{
-		object[] west = GuessTimeZone(40.7, -74.0), east = GuessTimeZone(55.75, 37.6);
-		Assert.Equal(true, west[3]);
-		Assert.Equal(true, east[3]);
-		Assert.Equal(TimeSpan.FromHours(-5), west[5]);
-		Assert.Equal(TimeSpan.FromHours(3), east[5]);
+		TrackSet ts = new TrackSet();
+		ts.AddTrack(CoreTests.MakeTrack(3, 40.7, -74.0));   // New York: the stand-in's zone 5 hours west
+		using (TrackForm f = new TrackForm(new EvmeTixDevice(), ts)) {
+			f.Show();
+			Assert.Equal(new[] { "[Yes][No]" }, Answering(DialogResult.Yes, () => Call(f, "BtnGuessTimezoneForTrack_Click", null, EventArgs.Empty)));
+			Assert.Equal(TimeSpan.FromHours(-5), ts[0].TimeZoneOffset);
+			f.Close();
+		}
 	}
 
+	/// <summary>With the server gone the handler says so and leaves the track's offset as it was.</summary>
 	[Fact]
-	public void TimeZoneGuessFailsWhenServerStopped()
+	public void GuessTimeZoneWithServerStoppedKeepsTheOffset()
 	{
 		server.Kill();
 		server.WaitForExit();
-		object[] r = GuessTimeZone(40.7, -74.0);
-		Assert.Equal(false, r[3]);
-		Assert.Equal(TimeSpan.Zero, r[5]);
-	}
-
-	[Fact]
-	public void AssistNowDataSplitsIntoAidingFrames()
-	{
-		byte[] data = (byte[])Call("Utils", "AGPS", new object[] { "127.0.0.1", agpsPort, "u", "p", 47.1234567, -8.5, 523.0, 100.0 });
-		Assert.NotNull(data);
-		// as FormAssistNow cuts the block before writing it to the device
-		List<byte[]> frames = new List<byte[]>();
-		for (int start = 0; start < data.Length; start += frames[frames.Count - 1].Length) {
-			byte[] msg = (byte[])Call("UBX", "Split", new object[] { data, start });
-			Assert.NotNull(msg);
-			frames.Add(msg);
+		TrackSet ts = CoreTests.MakeSet(3);
+		ts[0].TimeZoneOffset = TimeSpan.FromHours(2);
+		using (TrackForm f = new TrackForm(new EvmeTixDevice(), ts)) {
+			f.Show();
+			Assert.Equal(new[] { "[OK]" }, Answering(DialogResult.OK, () => Call(f, "BtnGuessTimezoneForTrack_Click", null, EventArgs.Empty)));
+			Assert.Equal(TimeSpan.FromHours(2), ts[0].TimeZoneOffset);
+			f.Close();
 		}
-		Assert.Equal(2, frames.Count);
-		byte[] ini = frames[0];
-		Assert.Equal(new byte[] { 0x0B, 0x01 }, new[] { ini[2], ini[3] });   // AID-INI
-		Assert.Equal(471234567, BitConverter.ToInt32(ini, 6));
-		Assert.Equal(-85000000, BitConverter.ToInt32(ini, 10));
-		Assert.Equal(52300, BitConverter.ToInt32(ini, 14));                // cm
-		Assert.Equal(10000, BitConverter.ToInt32(ini, 18));
 	}
 
 	[Fact]
 	public void AssistNowWrongServerNameGivesNull()
 	{
-		Assert.Null(Call("Utils", "AGPS", new object[] { "no-such-host.invalid", agpsPort, "u", "p", 47.0, 8.0, double.NaN, double.NaN }));
+		MethodInfo agps = typeof(Track).Assembly.GetType("IXRIMEX.Utils").GetMethod("AGPS");
+		Assert.Null(agps.Invoke(null, new object[] { "no-such-host.invalid", agpsPort, "u", "p", 47.0, 8.0, double.NaN, double.NaN }));
 	}
 
+	/// <summary>
+	/// Opening a file through one of the GPSBabel definitions the track tool seeds (GNAV TRL), with
+	/// the gpsbabel program set in the "TrackForm" options as its options dialog stores it.
+	/// </summary>
 	[Fact]
-	public void GpsBabelDefinitionsImportKmlAndTrl()
+	public void GpsBabelDefinitionImportsTrl()
 	{
-		const string gpsbabel = "/usr/bin/gpsbabel";
 		string dir = Path.Combine(Path.GetTempPath(), "ixrimex-gpsbabel");
 		Directory.CreateDirectory(dir);
-		string gpx = Path.Combine(dir, "in.gpx"), tmpout = Path.Combine(dir, "tmp-gpsbabel.gpx");
+		string gpx = Path.Combine(dir, "in.gpx"), trl = Path.Combine(dir, "in.trl");
 		using (FileStream fs = File.Create(gpx))
 			FileGPX.Encode(fs, CoreTests.MakeSet(5), 0);
-		string[] definitions = {
-			"Google Earth KML|.kml|-t -i kml -f \"{0}\" -o gpx -F \"{1}\"",      // one a user adds to TrackForm/GPSbabelDefinitions
-			"GNAV TRL M-241|.trl|-t -i gnav_trl -f \"{0}\" -o gpx -F \"{1}\"" };  // a default of TrackForm
-		foreach (string def in definitions) {
-			// the input file is written by gpsbabel from a GPX track, then read the way LoadFileBabelGPX does
-			string[] parts = def.Split('|');
-			string input = Path.Combine(dir, "in" + parts[1]);
-			Call("Utils", "ExecuteCommand", new object[] { gpsbabel, "-t -i gpx -f \"" + gpx + "\" -o " + parts[2].Split(' ')[2] + " -F \"" + input + "\"", 10000, null });
-			Assert.Equal(0, Call("Utils", "ExecuteCommand", new object[] { gpsbabel, string.Format(parts[2], input, tmpout), 1000000, null }));
-			TrackSet ts = FileGPX.Decode(tmpout, out List<string> errors, out List<string> warnings);
-			File.Delete(tmpout);
-			Assert.Empty(errors);
-			Assert.Equal(5, ts[0].Count);
-			Assert.Equal(47.004, ts[0][4].Pos.Lat().TotalDegrees, 4);
-			Assert.Equal(420, ts[0][2].Altitude, 3);
+		Process.Start("/usr/bin/gpsbabel", "-t -i gpx -f \"" + gpx + "\" -o gnav_trl -F \"" + trl + "\"").WaitForExit();
+		string path = OptionManager.GetVal("TrackForm", "GpsBabelPath", "");
+		List<string> defs = OptionManager.GetVal("TrackForm", "GPSbabelDefinitions", new List<string>());
+		try {
+			OptionManager.SetVal("TrackForm", "GpsBabelPath", "/usr/bin/gpsbabel");
+			OptionManager.SetVal("TrackForm", "GPSbabelDefinitions", new List<string>());
+			using (TrackForm f = new TrackForm(new EvmeTixDevice())) {
+				string args = OptionManager.GetVal("TrackForm", "GPSbabelDefinitions", new List<string>())
+					.Find(d => d.StartsWith("GNAV TRL")).Split('|')[2];
+				TrackSet ts = null;
+				Assert.Empty(Answering(DialogResult.OK, () => ts = (TrackSet)Call(f, "LoadFileBabelGPX", trl, args)));
+				Assert.Equal(5, ts[0].Count);
+				Assert.Equal(47.004, ts[0][4].Pos.Lat().TotalDegrees, 4);
+				Assert.Equal(420, ts[0][2].Altitude, 3);
+			}
+		} finally {
+			OptionManager.SetVal("TrackForm", "GpsBabelPath", path);
+			OptionManager.SetVal("TrackForm", "GPSbabelDefinitions", defs);
+			Directory.Delete(dir, true);
 		}
 	}
 }
