@@ -62,6 +62,7 @@ public class TrackDialogTests
 		OptionManager.SetVal("TrackForm", "SaveTrackFileFilterIdx", 8);
 		bool shownMode = false;
 		int ticks = 0;
+		List<string> boxes = new List<string>();
 		Timer timer = new Timer { Interval = 200 };
 		timer.Tick += (s, e) => {
 			ticks++;
@@ -69,9 +70,13 @@ public class TrackDialogTests
 				FieldInfo owner = d.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
 				if (ticks > 100 && d.Modal) {
 					d.DialogResult = DialogResult.Cancel;
-				} else if (owner != null && owner.GetValue(d) is SaveFileDialog sfd) {     // Mono's own dialog form
+				} else if (d.GetType().Name == "MessageBoxForm" && d.Visible) {
+					boxes.Add(Ctl<string>(d, "msgbox_text"));
+					d.DialogResult = DialogResult.Yes;
+				} else if (owner != null && owner.GetValue(d) is SaveFileDialog sfd && d.Visible) {     // Mono's own dialog form
 					Ctl<ComboBox>(sfd, "fileNameComboBox", typeof(FileDialog)).Text = fn;
-					Ctl<Button>(sfd, "openSaveButton", typeof(FileDialog)).PerformClick();
+					Button save = Ctl<Button>(sfd, "openSaveButton", typeof(FileDialog));
+					d.BeginInvoke(new MethodInvoker(save.PerformClick));     // out of the tick: a box it shows gets answered
 				} else if (d is OptionsFileCsvWrite o) {
 					shownMode = Ctl<RadioButton>(o, "rbColShown").Checked;
 					ClickOK(o);
@@ -85,7 +90,7 @@ public class TrackDialogTests
 				f.GetType().GetMethod("BtnFileSaveAs_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
 				f.Close();
 			}
-			Assert.True(shownMode);
+			Assert.True(shownMode, string.Join("; ", boxes));
 			string[] lines = File.ReadAllLines(fn);
 			Assert.Equal(TrackCol.TcName(TrackColType.Altitude) + ";Latitude", lines[0]);
 			Assert.StartsWith("400;47.0", lines[1]);
