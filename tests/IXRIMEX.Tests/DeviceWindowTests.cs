@@ -88,6 +88,7 @@ public class DeviceWindowTests : IClassFixture<DeviceFixture>, IDisposable
 			main.Dispose();
 		}
 		answer?.Dispose();
+		OptionManager.SetVal("Main", "BaseDir", null);
 		if (Directory.Exists(dir))
 			Directory.Delete(dir, true);
 	}

@@ -60,6 +60,7 @@ public class TrackDialogTests
 		FileCSVOptions.SetOptions(new FileCSVOptions { colMode = FileCSVColMode.ShownColumns, csvSep = ";" });
 		OptionManager.SetVal("TrackForm", "TrackListColumns", new TrackColList(new[] { TrackColType.Altitude, TrackColType.Latitude }).ToString());
 		OptionManager.SetVal("TrackForm", "SaveTrackFileFilterIdx", 8);
+		OptionManager.SetVal("TrackForm", "SaveFileDir", Path.GetTempPath());
 		bool shownMode = false;
 		int ticks = 0;
 		List<string> boxes = new List<string>();
