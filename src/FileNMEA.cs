@@ -59,6 +59,17 @@ namespace IXRIMEX
 			int lc = 1;
 			StringBuilder sb = new StringBuilder();
 
+			// An RMC or GGA of another time of day ends the fix gathered so far and starts the next.
+			void NextFix(TimeSpan t)
+			{
+				if (t == tod)
+					return;
+				AddFix(track, tp, quality, fix);
+				tp = new TrackPoint();
+				tod = t;
+				quality = fix = -1;
+			}
+
 			for (int i = 0; i <= data.Length; i++)
 			{
 				// a UBX frame (sync 0xB5 0x62, class, id, length, payload, checksum) is skipped whole
@@ -99,13 +110,7 @@ namespace IXRIMEX
 						msg = NMEA_RMC.ErrorMessage;
 					else
 					{
-						if (rmc.Timestamp.TimeOfDay != tod)
-						{
-							AddFix(track, tp, quality, fix);
-							tp = new TrackPoint();
-							tod = rmc.Timestamp.TimeOfDay;
-							quality = fix = -1;
-						}
+						NextFix(rmc.Timestamp.TimeOfDay);
 						if (rmc.StatusGood && rmc.LatValid && rmc.LonValid)
 						{
 							tp.DateTime = DateTime.SpecifyKind(rmc.Timestamp, DateTimeKind.Utc);
@@ -122,13 +127,7 @@ namespace IXRIMEX
 						msg = NMEA_GGA.ErrorMessage;
 					else
 					{
-						if (gga.Timestamp.TimeOfDay != tod)
-						{
-							AddFix(track, tp, quality, fix);
-							tp = new TrackPoint();
-							tod = gga.Timestamp.TimeOfDay;
-							quality = fix = -1;
-						}
+						NextFix(gga.Timestamp.TimeOfDay);
 						if (gga.AltitudeValid)
 							tp.Altitude = gga.Altitude;
 						if (gga.GeoidValid)
