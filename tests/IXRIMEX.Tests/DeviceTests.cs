@@ -4,11 +4,11 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
+using static Reflect;
 
 /// <summary>
 /// The logger stand-in (stubs/device/start.sh: socat pty pair + LoggerStandIn.exe) on its own
@@ -66,23 +66,6 @@ public class DeviceTests : IClassFixture<DeviceFixture>
 	public DeviceTests(DeviceFixture fx)
 	{
 		this.fx = fx;
-	}
-
-	static object Field(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
-
-	static object Call(object o, string name, params object[] args)
-	{
-		return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-	}
-
-	/// <summary>Pumps the UI (the forms' timers) until done or seconds have passed.</summary>
-	static void Until(Func<bool> done, int seconds)
-	{
-		for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; Thread.Sleep(100))
-			Application.DoEvents();
 	}
 
 	EvmeTixDevice Open()

@@ -5,11 +5,10 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
+using static Reflect;
 
 /// <summary>
 /// The device jobs through the program's windows as MainForm joins them: MainForm connects to the
@@ -29,22 +28,6 @@ public class DeviceWindowTests : IClassFixture<DeviceFixture>, IDisposable
 	public DeviceWindowTests(DeviceFixture fx)
 	{
 		this.fx = fx;
-	}
-
-	static object Field(object o, string name, Type declaring = null)
-	{
-		return (declaring ?? o.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
-
-	static void Click(object o, string handler)
-	{
-		o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
-	}
-
-	static void Until(Func<bool> done, int seconds)
-	{
-		for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; Thread.Sleep(20))
-			Application.DoEvents();
 	}
 
 	void Answer(object sender, EventArgs e)

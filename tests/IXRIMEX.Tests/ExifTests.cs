@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
+using static Reflect;
 
 public class ExifTests : IDisposable
 {
@@ -98,11 +99,6 @@ public class ExifTests : IDisposable
 
 	static readonly BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
 
-	static object Call(object o, string name, params object[] args)
-	{
-		return o.GetType().GetMethod(name, bf).Invoke(o, args);
-	}
-
 	/// <summary>
 	/// Runs a handler of the photo tool; act is done on the modal dialog of type T it opens and
 	/// must close it.
@@ -132,7 +128,7 @@ public class ExifTests : IDisposable
 	PhotoTag Tool(Track track, out SortedDictionary<string, FileProp> dict, params string[] photos)
 	{
 		PhotoTag form = new PhotoTag(track, "t.gpx", Path.Combine(dir, "p.kmz"), false);
-		dict = (SortedDictionary<string, FileProp>)typeof(PhotoTag).GetField("photoDict", bf).GetValue(form);
+		dict = (SortedDictionary<string, FileProp>)Field(form, "photoDict");
 		Call(form, "GetFileInfo", photos, true);
 		return form;
 	}
@@ -216,7 +212,7 @@ public class ExifTests : IDisposable
 			PhotoTag form = Tool(CoreTests.MakeTrack(5), out var dict, a);
 			// 10:00:15 local is 08:00:15 UTC; 2 h later lies between points 1 and 2 (10:00:10, 10:00:20 UTC)
 			typeof(PhotoTag).GetField("shiftTime", bf).SetValue(form, TimeSpan.FromHours(2));
-			((ComboBox)typeof(PhotoTag).GetField("cbResolveMode", bf).GetValue(form)).SelectedIndex = 1;
+			((ComboBox)Field(form, "cbResolveMode")).SelectedIndex = 1;
 			Call(form, "BtnResolve_Click", null, EventArgs.Empty);
 			Assert.Equal(2, dict[a].tp2);
 			Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 15), dict[a].newDateTime);

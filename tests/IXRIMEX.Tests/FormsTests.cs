@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
+using static Reflect;
 
 public class FormsTests
 {
@@ -15,22 +16,12 @@ public class FormsTests
 		return (T)form.Controls.Find(name, true)[0];
 	}
 
-	static object Call(object o, string method, params object[] args)
-	{
-		return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).Invoke(o, args);
-	}
-
 	static string Nmea(string body)
 	{
 		int cs = 0;
 		foreach (char c in body)
 			cs ^= c;
 		return "$" + body + "*" + cs.ToString("X2");
-	}
-
-	static void Click(object form, string handler)
-	{
-		Call(form, handler, form, EventArgs.Empty);
 	}
 
 	[Fact]

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
+using static Reflect;
 
 // The jobs that reach outside the program: the track tool's time zone guess against the stand-in
 // stubs/servers/servers.py (started per test on free ports), AssistNow, and the track tool's
@@ -39,11 +40,6 @@ public class ServerTests : IDisposable
 		if (!server.HasExited)
 			server.Kill();
 		server.WaitForExit();
-	}
-
-	static object Call(object o, string name, params object[] args)
-	{
-		return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 	}
 
 	/// <summary>

@@ -8,12 +8,13 @@ using System.Xml;
 using Ionic.Zip;
 using IXRIMEX;
 using Xunit;
+using static Reflect;
 
 public class TrackDialogTests
 {
 	static T Ctl<T>(object f, string name, Type declaredIn = null)
 	{
-		return (T)(declaredIn ?? f.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+		return (T)Field(f, name, declaredIn);
 	}
 
 	static void ClickOK(Form f)

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
+using static Reflect;
 
 /// <summary>
 /// The jobs of the track tool. The form is opened on a track set as its second constructor does;
@@ -12,16 +12,6 @@ using Xunit;
 /// </summary>
 public class TrackFormTests
 {
-	static object Field(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
-
-	static object Call(object o, string name, params object[] args)
-	{
-		return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-	}
-
 	static TrackForm Open(TrackSet ts)
 	{
 		TrackForm f = new TrackForm(new EvmeTixDevice(), ts);
