@@ -210,9 +210,9 @@ namespace IXRIMEX {
             get => 
                 TimeSpan.FromMinutes((double)nudHours.Value * 60 + (double)nudMinutes.Value);
             set {
-                // Writes back only the hour and minute components, so a span of 90 minutes shows
-                // as 1 and 30.
-                nudHours.Value = value.Hours;
+                // Writes back the whole hours (days included) and the minute component, so a span
+                // of 90 minutes shows as 1 and 30.
+                nudHours.Value = value.Days * 24 + value.Hours;
                 nudMinutes.Value = value.Minutes;
             }
         }

@@ -192,14 +192,21 @@ public class TrackFormTests
 	[Fact]
 	public void AutoSplitAtTimeGap()
 	{
+		// gaps of 10 h and 31 h; the dialog opens on the stored 30 h and is answered OK
 		TrackSet ts = CoreTests.MakeSet(6);
-		ts[0][3].DateTime = ts[0][3].DateTime.AddHours(5);
-		ts[0][4].DateTime = ts[0][4].DateTime.AddHours(5);
-		ts[0][5].DateTime = ts[0][5].DateTime.AddHours(5);
+		for (int i = 2; i < 6; i++) ts[0][i].DateTime = ts[0][i].DateTime.AddHours(i < 4 ? 10 : 41);
 		ts[0].Sort();
-		ts.AutoSplit(TimeSpan.FromHours(4));
+		OptionManager.SetVal("TrackForm", "AutoSplitDeltaTime", "1.06:00:00");
+		using (TrackForm f = Open(ts))
+		using (System.Windows.Forms.Timer ok = new System.Windows.Forms.Timer { Interval = 100 }) {
+			ok.Tick += (s, e) => { foreach (Form d in Application.OpenForms) if (d is AutoSplitForm) { Click(d, "btnOK_Click"); break; } };
+			ok.Start();
+			Click(f, "BtnAutoSplitTrack_Click");
+			f.Close();
+		}
 		Assert.Equal(2, ts.Count);
-		Assert.Equal(3, ts[0].Count);
+		Assert.Equal(4, ts[0].Count);
+		Assert.Equal("1.06:00:00", OptionManager.GetVal("TrackForm", "AutoSplitDeltaTime", ""));
 	}
 
 	[Fact]
