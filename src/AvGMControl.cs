@@ -57,7 +57,8 @@ namespace IXRIMEX
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            dockParent = this.Parent;
+            if (dockParent == null)
+                dockParent = this.Parent;
         }
 
         public WebBrowser GmControl
