@@ -126,13 +126,15 @@ namespace IXRIMEX
 					return AltAdjustMode.Delta;
 				}
 			}
-			// Only the two conversions have their own branch; any other value checks the delta
-			// option.
+			// The two conversions and absolute mode have their own branch; any other value checks
+			// the delta option.
 			set {
 				if (value == AltAdjustMode.MSLToWGS84) {
 					rbChangeToWGS84.Checked = true;
 				} else if (value == AltAdjustMode.WGS84ToMSL) {
 					rbChangeToMSL.Checked = true;
+				} else if (value == AltAdjustMode.Absolute) {
+					rbChangeAbsolute.Checked = true;
 				} else {
 					rbChangeDelta.Checked = true;
 				}
