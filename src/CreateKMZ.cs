@@ -319,6 +319,8 @@ namespace IXRIMEX
             else this.rbWidthManual.Checked = true;
             this.tbWidthManual.Text = settings.pictureWidth.ToString();
             this.cbUseSimpleTrackpointName.Checked = settings.simpleTrackpointTitles;
+            if (settings.resizePictures) this.rbPhotoModeResize.Checked = true;
+            else this.rbPhotoModeKeep.Checked = true;
             this.cbAnonDescription.Checked = settings.anonDescription;
             if (settings.initialNormalTrack)
             {
@@ -813,7 +815,7 @@ namespace IXRIMEX
             {
                 // Saves the current control state, not the state last loaded or persisted.
                 FileKML.KmlSettings settings = this.GetSettings();
-                if (!settings.ToFile(dialog.FileName))
+                if (settings.ToFile(dialog.FileName))
                 {
                     OptionManager.AddVal("KMZForm", "SaveFileDir", Path.GetDirectoryName(dialog.FileName), 10);
                 }

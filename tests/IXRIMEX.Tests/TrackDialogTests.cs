@@ -110,6 +110,26 @@ public class TrackDialogTests
 	}
 
 	/// <summary>
+	/// The KMZ dialog reopens with the photo mode it was closed with (keep the originals), and
+	/// closing stores that mode again.
+	/// </summary>
+	[Fact]
+	public void KmzDialogKeepsStoredPhotoMode()
+	{
+		OptionManager.SetVal("KML", "ResizePictures", false);
+		try {
+			using (CreateKMZ f = new CreateKMZ(CoreTests.MakeTrack(3), null, "trackdialog.kmz", false)) {
+				f.Show();
+				Assert.True(Ctl<RadioButton>(f, "rbPhotoModeKeep").Checked);
+				f.GetType().GetMethod("BtnClose_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+			}
+			Assert.False(OptionManager.GetVal("KML", "ResizePictures", true));
+		} finally {
+			OptionManager.SetVal("KML", "ResizePictures", true);
+		}
+	}
+
+	/// <summary>
 	/// The track tool's Save As to KMZ (track only): the save dialog's file name goes to the KMZ
 	/// dialog, whose Create writes the archive. KML coordinates run longitude, latitude, altitude.
 	/// </summary>
