@@ -551,7 +551,7 @@ namespace IXRIMEX
 
 			try
 			{
-				return(SetLogModeParam("@AL,7,2", devInfo.Length > 20 ? devInfo.Substring(0,19) : devInfo));
+				return(SetLogModeParam("@AL,7,2", devInfo.Length > 19 ? devInfo.Substring(0,19) : devInfo));
 			}
 			finally
 			{
@@ -840,7 +840,7 @@ namespace IXRIMEX
 					count++;
 
 					if (handler != null)
-						handler(count, 128);
+						handler(count, pois.Count);
 				}
 			}
 			finally
@@ -914,7 +914,7 @@ namespace IXRIMEX
 					// The remaining time shrinks after every byte, and the search stops once it
 					// reaches zero or a read times out, so a stream of noise without a frame
 					// cannot keep the loop running.
-					localTimeout -= DateTime.Now - start;
+					localTimeout = defaultTimeout - (DateTime.Now - start);
 
 					// detect header
 					if (data[0] == 0xb5)
@@ -1755,14 +1755,20 @@ namespace IXRIMEX
 					string line;
 
 					if ((line = serDev.ReadLine(defaultTimeout)) == null)
+					{
+						img.Dispose();
 						return(null);
+					}
 
 					// A pixel line is exactly 8 characters: "#", the pass number, a 2-digit hex x
 					// group, a 2-digit hex y row and a 2-digit hex bit map.
 					if (!line.StartsWith("#") || line.Length != 8)
 					{
 						if(noCnt++ > 10)
+						{
+							img.Dispose();
 							return(null);
+						}
 
 						continue;
 					}
