@@ -92,7 +92,7 @@ namespace IXRIMEX
                 // The metadata time is the moment of export in UTC, not a track time, and the
                 // bounds are written with seven decimals.
                 writer.WriteStartElement ("metadata");
-                writer.WriteElementString ("time", DateTime.UtcNow.ToString ("yyyy-MM-ddTHH:mm:ssZ"));
+                writer.WriteElementString ("time", DateTime.UtcNow.ToString ("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                 writer.WriteStartElement ("bounds");
                 writer.WriteAttributeString ("minlat", InvStr("{0:f7}", minLat));
                 writer.WriteAttributeString ("maxlat", InvStr("{0:f7}", maxLat));
@@ -126,11 +126,10 @@ namespace IXRIMEX
                         writer.WriteAttributeString ("lon", InvStr("{0}", trkpt.Pos.LngString(7)));
                         if (trkpt.Valid (TrackPoint.TpAttributes.Altitude))
                             writer.WriteElementString("ele", InvStr("{0}", trkpt.Altitude));
-                        // Waypoint times are written to whole seconds, while trkpt times below
-                        // keep milliseconds; the stored value is formatted with a literal Z
-                        // appended.
+                        // Waypoint times keep milliseconds like the trkpt times below; the stored
+                        // value is formatted with a literal Z appended.
                         if (trkpt.Valid (TrackPoint.TpAttributes.DateTime))
-                            writer.WriteElementString("time", trkpt.DateTime.ToString ("yyyy-MM-ddTHH:mm:ssZ"));
+                            writer.WriteElementString("time", trkpt.DateTime.ToString ("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture));
                         // An unnamed waypoint gets its running number: the third waypoint exported
                         // across all tracks becomes "Waypoint #3".
                         writer.WriteStartElement("name");
@@ -248,7 +247,7 @@ namespace IXRIMEX
                         // Trackpoint times keep milliseconds, so a time 2.5 s past the minute is
                         // written with seconds 02.500.
                         if (trkpt.Valid(TrackPoint.TpAttributes.DateTime))
-                            writer.WriteElementString("time", trkpt.DateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"));
+                            writer.WriteElementString("time", trkpt.DateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture));
                         // Each FixMode maps to one of the GPX fix words none, 2d, 3d, dgps and
                         // pps; any other value writes no fix element. Decode maps the same words
                         // back case-insensitively.
@@ -313,7 +312,7 @@ namespace IXRIMEX
                             if (trkpt.Valid(TrackPoint.TpAttributes.HeartRate))
                                 writer.WriteElementString("gpxx", "HeartRate", null, XmlConvert.ToString(trkpt.HeartRate));
                             if (trkpt.Valid(TrackPoint.TpAttributes.SpeedOrig))
-                                writer.WriteElementString("gpxx", "OrigSpeed", null, trkpt.SpeedOrig.ToString("0.00"));
+                                writer.WriteElementString("gpxx", "OrigSpeed", null, trkpt.SpeedOrig.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
                             if (trkpt.Valid(TrackPoint.TpAttributes.SatsInView))
                                 writer.WriteElementString("gpxx", "SatsInView", null, trkpt.SatsInView.ToString());
                             if (trkpt.Valid (TrackPoint.TpAttributes.SatsUsed))
@@ -728,7 +727,7 @@ namespace IXRIMEX
                         maxLng = poi.pos.LngDeg ();
                 }
                 writer.WriteStartElement ("metadata");
-                writer.WriteElementString ("time", DateTime.UtcNow.ToString ("yyyy-MM-ddTHH:mm:ssZ"));
+                writer.WriteElementString ("time", DateTime.UtcNow.ToString ("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                 writer.WriteStartElement ("bounds");
                 writer.WriteAttributeString ("minlat", InvStr("{0:f7}", minLat));
                 writer.WriteAttributeString ("maxlat", InvStr("{0:f7}", maxLat));

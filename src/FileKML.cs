@@ -904,7 +904,7 @@ namespace IXRIMEX
                 // Unlike the name, the timestamp is converted with ToLocalTime and written with an
                 // explicit UTC offset through zzz; anonymous mode leaves it out.
                 sw.WriteLine(ident + "    <TimeStamp><when>{0}</when></TimeStamp>",
-                    tp.DateTime.ToLocalTime().ToString("yyyy-MM-dd'T'HH:mm:sszzz"));
+                    tp.DateTime.ToLocalTime().ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture));
             }
             sw.WriteLine(ident + "</Placemark>");
         }
