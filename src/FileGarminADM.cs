@@ -177,9 +177,9 @@ namespace IXRIMEX
 				return null;
 			}
 
-			// Seconds count from local midnight of this date; a value of 86400 lands one day
+			// Seconds count from UTC midnight of this date; a value of 86400 lands one day
 			// later.
-			DateTime referenceDate = new DateTime (1989, 12, 31, 0, 0, 0, DateTimeKind.Local);
+			DateTime referenceDate = new DateTime (1989, 12, 31, 0, 0, 0, DateTimeKind.Utc);
 			TrackPoint tp = new TrackPoint() {
 				Pos = new Position(ns1, eW1),
 				DateTime = referenceDate.AddSeconds(timesinceGarmin_1989)

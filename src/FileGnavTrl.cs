@@ -15,13 +15,13 @@ namespace IXRIMEX
     class FileGnavTrl
     {
         /// <summary>
-        /// Adds the seconds to the Unix epoch tagged as Local, with no time-zone conversion. So
-        /// 3600 gives 01:00 on the epoch day, labelled Local, and negative values land before the
+        /// Adds the seconds to the Unix epoch tagged as UTC, with no time-zone conversion. So
+        /// 3600 gives 01:00 on the epoch day, labelled UTC, and negative values land before the
         /// epoch.
         /// </summary>
         private static DateTime DateTimeFromUnix(int unixSeconds)
         {
-            DateTime res = new DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Local);
+            DateTime res = new DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Utc);
             res = res.AddSeconds(unixSeconds);
             return res;
         }

@@ -167,7 +167,7 @@ namespace IXRIMEX
             // reports that as an error.
             int MilliSeconds = (int)pkt.GetUInt16(payloadidx + 6);
 
-            return new DateTime(Year, Month, Day, Hour, Minute, 0, DateTimeKind.Local).AddMilliseconds(MilliSeconds);
+            return new DateTime(Year, Month, Day, Hour, Minute, 0, DateTimeKind.Utc).AddMilliseconds(MilliSeconds);
         }
 
         private static TrackPoint ReadPoint(SBNPacket pkt)

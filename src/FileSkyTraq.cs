@@ -16,12 +16,12 @@ namespace IXRIMEX
         /// <summary>
         /// Each gpsEpoch adds 1024 weeks of week-number rollover. E.g. epoch 1, week 500 and
         /// timeOfWeek 3600 give (1024+500)*7 = 10668 days plus one hour after the base date, with
-        /// Local kind.
+        /// Utc kind.
         /// </summary>
         public static DateTime gsp_time_to_timestamp(int gpsEpoch, int week, int timeOfWeek)
         {
             // GPS epoch is 1980 Jan 06 00:00:00
-            DateTime basedate = new DateTime(1980, 1, 6, 0, 0, 0, DateTimeKind.Local);
+            DateTime basedate = new DateTime(1980, 1, 6, 0, 0, 0, DateTimeKind.Utc);
 
             // add weeks from rollovers and current week + timeOfWeek
             TimeSpan ts = new TimeSpan((gpsEpoch * 1024 + week) * 7, 0, 0, timeOfWeek);
