@@ -58,7 +58,7 @@ namespace IXRIMEX {
             // When there is no coord element the waypoint is still accepted, and pos keeps
             // whatever the new TKPoi held. A coord that lacks lat or lon, or holds text that is
             // not an XML double, makes the catch return false.
-            if ((n = node.SelectSingleNode("coord")) != null) {
+            if ((n = node.SelectSingleNode("*[name() = 'coord']")) != null) {
                 try {
                     double lat = XmlConvert.ToDouble(n.Attributes["lat"].Value);
                     double lon = XmlConvert.ToDouble(n.Attributes["lon"].Value);
@@ -67,7 +67,7 @@ namespace IXRIMEX {
                     return false;
                 }
             }
-            if ((n = node.SelectSingleNode("name")) != null) {
+            if ((n = node.SelectSingleNode("*[name() = 'name']")) != null) {
                 poi.name = n.InnerText;
             } else {
                 // An empty name is replaced with a numbered default by GetWaypoints.
