@@ -155,7 +155,7 @@ namespace IXRIMEX
                         if (parts.Length > 0 && int.TryParse(parts[0].Trim(), out hr))
                         {
                             hrdLine++;
-                            if (hrdLine > 1)
+                            if (hrdLine > 0)
                             {
                                 retHrd.Add(new HeartRateElem(currentTime, hr));
                                 currentTime = currentTime.AddSeconds(interval);
