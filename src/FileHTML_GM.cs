@@ -19,14 +19,15 @@ namespace IXRIMEX
     class FileHTML_GM
     {
         /// <summary>
-        /// Returns false without writing when the set is empty or trIdx is out of range, otherwise
+        /// Returns false without writing when the set is empty, trIdx is out of range or the
+        /// selected track has no points, otherwise
         /// true once the template is copied. Disposing the StreamWriter at the end also closes
         /// outStream, and Encoding.UTF8 makes the output begin with a byte order mark.
         /// </summary>
         public static bool Encode(Stream outStream, TrackSet ts, int trIdx)
         {
             // Check global preconditions
-            if (ts.Count <= 0 || trIdx < 0 || trIdx >= ts.Count)
+            if (ts.Count <= 0 || trIdx < 0 || trIdx >= ts.Count || ts[trIdx].Count <= 0)
                 return false;
 
             using (Stream str1 = Assembly.GetExecutingAssembly().GetManifestResourceStream(
@@ -202,7 +203,7 @@ namespace IXRIMEX
                             {
                                 // The script library from the assembly resources is copied line by
                                 // line in place of the marker.
-                                sw1.Write(line.Substring(0, line.IndexOf(cmpStr) + 1));
+                                sw1.Write(line.Substring(0, line.IndexOf(cmpStr)));
                                 using (Stream str2 = Assembly.GetExecutingAssembly().GetManifestResourceStream(
                                     "IXRIMEX.Resources.LibraryUTM.js"))
                                 {
@@ -215,9 +216,9 @@ namespace IXRIMEX
                                         }
                                     }
                                 }
-                                if (line.IndexOf(cmpStr) + cmpStr.Length + 1 < line.Length)
+                                if (line.IndexOf(cmpStr) + cmpStr.Length < line.Length)
                                 {
-                                    sw1.Write(line.Substring(line.IndexOf(cmpStr) + cmpStr.Length + 1));
+                                    sw1.Write(line.Substring(line.IndexOf(cmpStr) + cmpStr.Length));
                                 }
                             }
                             else
