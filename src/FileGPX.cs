@@ -356,8 +356,7 @@ namespace IXRIMEX
         /// Opens the file for reading and hands the stream to the stream overload. The catch must
         /// create errors and warnings itself, because an exception from File.Open happens before
         /// the inner call has assigned these out parameters. Any such exception becomes one "ERROR:
-        /// " message and a null result. A null from the inner call, by contrast, arrives with empty
-        /// lists.
+        /// " message and a null result, as does a null from the inner call.
         /// </summary>
         public static TrackSet Decode (string filename, out List<string> errors, out List<string> warnings)
         {
@@ -382,8 +381,7 @@ namespace IXRIMEX
         /// <summary>
         /// Parses a whole GPX document from stream into a new TrackSet marked as GPX. Any exception
         /// during loading or parsing abandons the whole set and returns null; examples are a
-        /// missing lat attribute or an unparsable number. errors and warnings are created empty,
-        /// and nothing in this method adds to them.
+        /// missing lat attribute or an unparsable number; its message is then added to errors.
         /// </summary>
         public static TrackSet Decode (Stream stream, out List<string> errors, out List<string> warnings)
         {
@@ -591,8 +589,9 @@ namespace IXRIMEX
                     }
                 }                
             }
-            catch
+            catch (Exception ex)
             {
+                errors.Add(string.Format ("ERROR: {0}", ex.Message));
                 return null;
             }
             return ts;

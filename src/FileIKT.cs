@@ -4,8 +4,8 @@
  * height and date/time. A point with no DateTime element keeps DateTime.MinValue, which later code
  * treats as having no timestamp. Once a track's points are read, missing timestamps are filled
  * from neighbours or from the average spacing. Then each point's values are computed against its
- * predecessor. The stream overload returns null on any parse failure, and the file overload adds
- * an error line only when opening the file throws.
+ * predecessor. The stream overload returns null on any parse failure and adds an error line, and
+ * the file overload also adds one when opening the file throws.
  */
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,7 @@ namespace IXRIMEX
             warnings = new List<string>();
 
             // Any exception inside, such as a missing attribute or a malformed number, discards
-            // the whole result: null is returned and errors stays empty.
+            // the whole result: null is returned and the exception message is added to errors.
             try
             {
                 XmlDocument doc = new XmlDocument();
@@ -220,8 +220,9 @@ namespace IXRIMEX
                     res.AddTrack(track);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                errors.Add(string.Format("ERROR: {0}", ex.Message));
                 return null;
             }
             return res;
