@@ -62,9 +62,13 @@ namespace IXRIMEX
             int elapse_time = (buf[1] << 8) + (buf[2]);
             int diff_x = ((buf[3]) << 2) + ((buf[4] >> 6) & 0x3);
             // diff_y takes its low 6 bits from buf[4] and its high 4 bits from the top nibble of
-            // buf[5]; as computed, each difference lies between 0 and 1023.
+            // buf[5]; a difference above 511 is a negative one, 512 standing for -1 and 1023 for
+            // -512.
             int diff_y = (buf[4] & 0x3f) + (((buf[5] >> 4) & 0xf) << 6);
             int diff_z = ((buf[5] & 0x3) << 8) + (buf[6]);
+            if (diff_x > 511) diff_x = 511 - diff_x;
+            if (diff_y > 511) diff_y = 511 - diff_y;
+            if (diff_z > 511) diff_z = 511 - diff_z;
             // Elapsed seconds accumulate: a time of 10:00:00 with elapse_time 5 gives 10:00:05.
             time = time.AddSeconds(elapse_time);
             ecef_x = ecef_x + diff_x;
