@@ -178,7 +178,7 @@ namespace IXRIMEX {
                     // Once any record shows nonzero fields, extendedData stays true for the rest
                     // of the buffer. Records before that keep the TrackPoint default temperature
                     // and pressure, so a file whose fields are all zero never sets them.
-                    if (((val & (ushort)0x78) >> 2) != 0 || ((val & (ushort)0xFF80) >> 7) != 0) {
+                    if (((val & (ushort)0x7C) >> 2) != 0 || ((val & (ushort)0xFF80) >> 7) != 0) {
                         extendedData = true;
                     }
                 }
