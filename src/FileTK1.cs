@@ -119,7 +119,7 @@ namespace IXRIMEX
         swVersion = 0.000f;
       CopyFromTo( BitConverter.GetBytes( Convert.ToSingle( swVersion ) ), buf, ref bufPtr );
       float hwVersion;
-      if ( !float.TryParse( track.SwVersion, System.Globalization.NumberStyles.Float,
+      if ( !float.TryParse( track.HwVersion, System.Globalization.NumberStyles.Float,
         System.Globalization.CultureInfo.InvariantCulture, out hwVersion ) )
         hwVersion = 0.000f;
       CopyFromTo( BitConverter.GetBytes( Convert.ToSingle( hwVersion ) ), buf, ref bufPtr );
@@ -137,7 +137,7 @@ namespace IXRIMEX
       CopyFromTo( CopyFillBytes( track.DeviceName, 0, 20 ), buf, ref bufPtr );
       CopyFromTo( CopyFillBytes( track.DeviceInfo, 0, 20 ), buf, ref bufPtr );
       CopyFromTo( CopyFillBytes( track.DeviceSerial, 0, 40 ), buf, ref bufPtr );
-      CopyFromTo( CopyFillBytes( track.ExportTime.ToString( "yyyy_MM_dd_HH:mm:ss" ), 0, 20 ), buf, ref bufPtr );
+      CopyFromTo( CopyFillBytes( track.ExportTime.ToString( "yyyy_MM_dd_HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture ), 0, 20 ), buf, ref bufPtr );
       // Offset 140 holds the footer start, which GetHeader reads back as trInfoAddr; offset 144
       // holds the track count.
       CopyFromTo( BitConverter.GetBytes( Convert.ToUInt32( dataLength ) ), buf, ref bufPtr );
@@ -242,10 +242,10 @@ namespace IXRIMEX
         TK1_TrackInfo tInfo = new TK1_TrackInfo();
         // Example: with trInfoAddr 3424 the second footer starts at 3448.
         tInfo.baseAddr = (int)(header.trInfoAddr + trIdx * FooterLength);
-        tInfo.trackNum = BitConverter.ToUInt16( buf, tInfo.baseAddr );
-        tInfo.dataAddr = BitConverter.ToUInt16( buf, tInfo.baseAddr + 4 );
-        tInfo.numPoints = BitConverter.ToUInt16( buf, tInfo.baseAddr + 8 );
-        tInfo.duration = BitConverter.ToUInt16( buf, tInfo.baseAddr + 12 );
+        tInfo.trackNum = BitConverter.ToUInt32( buf, tInfo.baseAddr );
+        tInfo.dataAddr = BitConverter.ToUInt32( buf, tInfo.baseAddr + 4 );
+        tInfo.numPoints = BitConverter.ToUInt32( buf, tInfo.baseAddr + 8 );
+        tInfo.duration = BitConverter.ToUInt32( buf, tInfo.baseAddr + 12 );
         tInfo.distance = BitConverter.ToDouble( buf, tInfo.baseAddr + 16 );
 
         header.trackInfoList.Add( tInfo );
