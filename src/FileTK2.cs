@@ -52,7 +52,7 @@ namespace IXRIMEX {
 
 			// Log ver, this is set to 2.0 when version is blank
 			CopyFromTo(BitConverter.GetBytes(
-				Convert.ToSingle(track.LogVersion == "" ? "2.0" : track.LogVersion)), fileData, ref p);
+				Convert.ToSingle(track.LogVersion == "" ? "2.0" : track.LogVersion, CultureInfo.InvariantCulture)), fileData, ref p);
 
 			// sw and hw versions are obsolete in TK2
 			CopyFromTo(BitConverter.GetBytes(Convert.ToSingle(0)), fileData, ref p);
@@ -67,7 +67,7 @@ namespace IXRIMEX {
 			CopyFromTo(CopyFillBytes(track.DeviceSerial, (byte)0, 40), fileData, ref p);
 
 			// Export time
-			CopyFromTo(CopyFillBytes(track.ExportTime.ToString("yyyy_MM_dd_HH:mm:ss"), (byte)0, 20), fileData, ref p);
+			CopyFromTo(CopyFillBytes(track.ExportTime.ToString("yyyy_MM_dd_HH:mm:ss", CultureInfo.InvariantCulture), (byte)0, 20), fileData, ref p);
 
 			// Comment
 			CopyFromTo(CopyFillBytes(UnicodeEncode(track.Comment, 300), (byte)0, 300), fileData, ref p);
@@ -76,17 +76,17 @@ namespace IXRIMEX {
 			fileData[p++] = (byte)(track.TimeZoneOffset.TotalHours < 0 ? 255 : 1);
 			// The sign byte is 1 for zero or positive offsets and 255 for negative ones; a +2:00
 			// offset writes 1, 2, 0.
-			fileData[p++] = (byte)(track.TimeZoneOffset.Hours);
-			fileData[p++] = (byte)(track.TimeZoneOffset.Minutes);
+			fileData[p++] = (byte)(Math.Abs(track.TimeZoneOffset.Hours));
+			fileData[p++] = (byte)(Math.Abs(track.TimeZoneOffset.Minutes));
 
 			// Start time in local time
 			DateTime localStartTime = track.StartTime + track.TimeZoneOffset;
-			// Marking the shifted time as Local makes the zzz specifier emit the machine's local
+			// Pairing the shifted time with the track offset makes the zzz specifier emit that
 			// offset. The resulting 26-character text fits the 27-byte field with one zero byte
 			// left.
-			localStartTime = DateTime.SpecifyKind(localStartTime, DateTimeKind.Local);
+			DateTimeOffset localStart = new DateTimeOffset(DateTime.SpecifyKind(localStartTime, DateTimeKind.Unspecified), track.TimeZoneOffset);
 
-			CopyFromTo(CopyFillBytes(localStartTime.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz"), (byte)0, 27), fileData, ref p);
+			CopyFromTo(CopyFillBytes(localStart.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz", CultureInfo.InvariantCulture), (byte)0, 27), fileData, ref p);
 
 			// NumPoints
 			CopyFromTo(BitConverter.GetBytes(Convert.ToUInt32(track.Count)), fileData, ref p);
@@ -170,7 +170,7 @@ namespace IXRIMEX {
 
 			// Any sign byte other than 1 is treated as negative; bytes 1, 2, 0 give +2:00.
 			header.timeZoneOffset = new TimeSpan(0,
-				(tzSigNum == 1 ? 1 : -1) * tzHour, (int)tzMin, 0);
+				(tzSigNum == 1 ? 1 : -1) * tzHour, (tzSigNum == 1 ? 1 : -1) * tzMin, 0);
 
 			// First point time
 			string firstPointTimeStr = GetAsciiString(buf, 433, 27);
