@@ -57,7 +57,7 @@ namespace IXRIMEX {
 			CopyFromTo(CopyFillBytes(MagicString, (byte)0, 16), fileData, ref p);
 			// Log ver, this is set to 2.0 when version is blank
 			CopyFromTo(BitConverter.GetBytes(
-				Convert.ToSingle(track.LogVersion == "" ? "2.0" : track.LogVersion)), fileData, ref p);
+				Convert.ToSingle(track.LogVersion == "" ? "2.0" : track.LogVersion, CultureInfo.InvariantCulture)), fileData, ref p);
 
 			// sw and hw versions are obsolete in TK3
 			CopyFromTo(BitConverter.GetBytes(Convert.ToSingle(0)), fileData, ref p);
@@ -72,7 +72,7 @@ namespace IXRIMEX {
 			// Serial
 			CopyFromTo(CopyFillBytes(track.DeviceSerial, (byte)0, 40), fileData, ref p);
 			// Export time
-			CopyFromTo(CopyFillBytes(track.ExportTime.ToString("yyyy_MM_dd_HH:mm:ss"), (byte)0, 20), fileData, ref p);
+			CopyFromTo(CopyFillBytes(track.ExportTime.ToString("yyyy_MM_dd_HH:mm:ss", CultureInfo.InvariantCulture), (byte)0, 20), fileData, ref p);
 			// Comment
 			CopyFromTo(CopyFillBytes(UnicodeEncode(track.Comment, 300), (byte)0, 300), fileData, ref p);
 
@@ -80,16 +80,18 @@ namespace IXRIMEX {
 			fileData[p++] = (byte)(track.TimeZoneOffset.TotalHours < 0 ? 255 : 1);
 			// The sign byte is 1 for zero or positive offsets and 255 for negative ones; a +5:30
 			// offset is written as bytes 1, 5, 30.
-			fileData[p++] = (byte)(track.TimeZoneOffset.Hours);
-			fileData[p++] = (byte)(track.TimeZoneOffset.Minutes);
+			fileData[p++] = (byte)Math.Abs(track.TimeZoneOffset.Hours);
+			fileData[p++] = (byte)Math.Abs(track.TimeZoneOffset.Minutes);
 
 			// First waypoint time
 			CopyFromTo(CopyFillBytes(
-                (track.FirstWaypointTime + track.TimeZoneOffset).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz"), (byte)0, 30), fileData, ref p);
+                new DateTimeOffset(DateTime.SpecifyKind(track.FirstWaypointTime + track.TimeZoneOffset, DateTimeKind.Unspecified),
+                    track.TimeZoneOffset).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz", CultureInfo.InvariantCulture), (byte)0, 30), fileData, ref p);
 
 			// Last waypoint time
 			CopyFromTo(CopyFillBytes(
-                (track.LastWaypointTime + track.TimeZoneOffset).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz"), (byte)0, 30), fileData, ref p);
+                new DateTimeOffset(DateTime.SpecifyKind(track.LastWaypointTime + track.TimeZoneOffset, DateTimeKind.Unspecified),
+                    track.TimeZoneOffset).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz", CultureInfo.InvariantCulture), (byte)0, 30), fileData, ref p);
 
 			// Number of waypoints
 			CopyFromTo(BitConverter.GetBytes(Convert.ToUInt32(track.WaypointCount)), fileData, ref p);
@@ -164,7 +166,7 @@ namespace IXRIMEX {
 
 			// Any sign byte other than 1 gives a negative hour count; bytes 1, 5, 30 give +5:30.
 			header.timeZoneOffset = new TimeSpan(0,
-				(tzSigNum == 1 ? 1 : -1) * tzHour, (int)tzMin, 0);
+				(tzSigNum == 1 ? 1 : -1) * tzHour, (tzSigNum == 1 ? 1 : -1) * (int)tzMin, 0);
 
 			// First waypoint time
 			string firstWaypointTimeStr = GetAsciiString(buf, 433, 30);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using IXRIMEX;
 using Xunit;
@@ -47,23 +49,34 @@ public class TrackFormTests
 		foreach (TrackPoint tp in ts[0]) {
 			tp.IsWaypoint = true;     // TK3 holds waypoints only
 			tp.Pressure = 950 + tp.Index;
+			tp.SpeedOrig = 12.5;
 		}
+		ts[0].TimeZoneOffset = new TimeSpan(-3, -30, 0);
 		if (fmt == "csv") ts[0].CalcBaroAlt();      // its BaroAlt column must not be read as altitude or pressure
 		bool all = fmt == "tk1" || fmt == "gpx";    // "save all tracks" writes TK1 and GPX only
 		MemoryStream ms = new MemoryStream();
-		switch (fmt) {
-			case "tk1": Assert.True(FileTK1.Encode(ms, ts, -1)); break;
-			case "tk2": Assert.True(FileTK2.Encode(ms, ts, 0)); break;
-			case "tk3": Assert.True(FileTK3.Encode(ms, ts, 0)); break;
-			case "gpx": Assert.True(FileGPX.Encode(ms, ts, -1)); break;
-			case "csv": Assert.True(FileCSV.Encode(ms, ts, 0, new FileCSVOptions())); break;
+		TrackSet read;
+		// written and read where times take a '.' between hours and minutes and numbers a decimal comma
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("fi-FI");
+		try {
+			switch (fmt) {
+				case "tk1": Assert.True(FileTK1.Encode(ms, ts, -1)); break;
+				case "tk2": Assert.True(FileTK2.Encode(ms, ts, 0)); break;
+				case "tk3": Assert.True(FileTK3.Encode(ms, ts, 0)); break;
+				case "gpx": Assert.True(FileGPX.Encode(ms, ts, -1)); break;
+				case "csv": Assert.True(FileCSV.Encode(ms, ts, 0, new FileCSVOptions())); break;
+			}
+			MemoryStream back = new MemoryStream(ms.ToArray());
+			List<string> err, warn;
+			read = fmt == "gpx" ? FileGPX.Decode(back, out err, out warn)
+				: fmt == "csv" ? FileCSV.Decode(back, out err, out warn, new FileCSVOptions())
+				: FileTK.Decode(back);
+		} finally {
+			Thread.CurrentThread.CurrentCulture = culture;
 		}
-		MemoryStream back = new MemoryStream(ms.ToArray());
-		List<string> err, warn;
-		TrackSet read = fmt == "gpx" ? FileGPX.Decode(back, out err, out warn)
-			: fmt == "csv" ? FileCSV.Decode(back, out err, out warn, new FileCSVOptions())
-			: FileTK.Decode(back);
 		Assert.Equal(all ? 2 : 1, read.Count);
+		if (fmt == "tk2" || fmt == "tk3") Assert.Equal(new TimeSpan(-3, -30, 0), read[0].TimeZoneOffset);
 		for (int i = 0; i < 6; i++) {
 			Assert.Equal(ts[0][i].DateTime, read[0][i].DateTime.ToUniversalTime());
 			Assert.Equal(ts[0][i].Pos.Lat().TotalDegrees, read[0][i].Pos.Lat().TotalDegrees, 6);
