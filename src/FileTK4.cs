@@ -63,9 +63,14 @@ namespace IXRIMEX
                 if (f[3] == "err_arg")
                     return PoiDecodeResult.Error;
 
-                symbol = System.Convert.ToInt32(f[3]);
+                int sym;
+                double alt;
+                if (!Int32.TryParse(f[3], NumberStyles.Integer, CultureInfo.InvariantCulture, out sym) ||
+                    !Double.TryParse(f[6], NumberStyles.Float, CultureInfo.InvariantCulture, out alt))
+                    return PoiDecodeResult.Error;
                 pos = new Position(Coord.Parse(f[4]), Coord.Parse(f[5]));
-                altitude = System.Convert.ToInt32(f[6]);
+                symbol = sym;
+                altitude = alt;
                 name = f[7];
                 return PoiDecodeResult.Valid;
             }
@@ -92,9 +97,14 @@ namespace IXRIMEX
                         return PoiDecodeResult.Error;
                 }
 
-                symbol = System.Convert.ToInt32(f[5]);
+                int sym;
+                double alt;
+                if (!Int32.TryParse(f[5], NumberStyles.Integer, CultureInfo.InvariantCulture, out sym) ||
+                    !Double.TryParse(f[8], NumberStyles.Float, CultureInfo.InvariantCulture, out alt))
+                    return PoiDecodeResult.Error;
                 pos = new Position(Coord.Parse(f[6]), Coord.Parse(f[7]));
-                altitude = System.Convert.ToInt32(f[8]);
+                symbol = sym;
+                altitude = alt;
                 name = f[9];
                 return PoiDecodeResult.Valid;
             }
@@ -108,7 +118,7 @@ namespace IXRIMEX
         /// </summary>
         public string Encode(bool allowLongNames)
         {
-            string line = string.Format("@AL,10,1,{0},{1},{2},{3},{4}",
+            string line = string.Format(CultureInfo.InvariantCulture, "@AL,10,1,{0},{1},{2},{3},{4}",
                 symbol, pos.LatString(), pos.LngString(), altitude,
                 (!allowLongNames && name.Length > 12 ? name.Substring(0, 12) : name));
             return line;

@@ -91,7 +91,7 @@ public class FormsTests
 			Assert.Equal("1200", lv.Items[0].SubItems[4].Text);
 		}
 
-		TKPoi poi = new TKPoi { name = "Lake", pos = new Position(46.5, 7.25), altitude = 560, symbol = 3 };
+		TKPoi poi = new TKPoi { name = "Lake", pos = new Position(46.5, 7.25), altitude = 560.5, symbol = 3 };
 		string dir = Path.Combine(Path.GetTempPath(), "ixrimex-poi");
 		Directory.CreateDirectory(dir);
 		string tk4 = Path.Combine(dir, "w.tk4"), gpx = Path.Combine(dir, "w.gpx");
@@ -106,6 +106,7 @@ public class FormsTests
 			Assert.Equal("Lake", back[0].name);
 			Assert.Equal(7.25, back[0].pos.LngDeg(), 5);
 			Assert.Equal(3, back[0].symbol);
+			if (file == tk4) Assert.Equal(560.5, back[0].altitude);     // GPX keeps whole metres
 		}
 		Assert.Null(read.Invoke(null, new object[] { Path.Combine(dir, "missing.gpx") }));
 		Directory.Delete(dir, true);
