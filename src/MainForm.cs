@@ -1375,18 +1375,27 @@ namespace IXRIMEX
         /// </summary>
         private void BtnExtractPictures_Click(Object sender, EventArgs e)
             {
-            Bitmap orgBmp = new Bitmap("O:\\EvmeTix\\WGS1000-WaypointSymbols.bmp");
-
-            int iconNo = 0;
-            for (int rectTop = 0; rectTop < orgBmp.Height; rectTop += 59)
+            using (Bitmap orgBmp = new Bitmap("O:\\EvmeTix\\WGS1000-WaypointSymbols.bmp"))
                 {
-                System.Drawing.Imaging.BitmapData bmpData = orgBmp.LockBits(new Rectangle(0, rectTop, 14, 14), System.Drawing.Imaging.ImageLockMode.ReadOnly, orgBmp.PixelFormat);
-                Bitmap smallBmp = new Bitmap(14, 14, bmpData.Stride, bmpData.PixelFormat, bmpData.Scan0);
-                // The small bitmap uses the locked pixel memory directly, so it is saved before
-                // UnlockBits releases that memory.
-                smallBmp.Save(String.Format("O:\\EvmeTix\\Icons\\WPICON_{0:d3}.bmp", iconNo));
-                orgBmp.UnlockBits(bmpData);
-                iconNo++;
+                int iconNo = 0;
+                for (int rectTop = 0; rectTop < orgBmp.Height; rectTop += 59)
+                    {
+                    System.Drawing.Imaging.BitmapData bmpData = orgBmp.LockBits(new Rectangle(0, rectTop, 14, 14), System.Drawing.Imaging.ImageLockMode.ReadOnly, orgBmp.PixelFormat);
+                    try
+                        {
+                        using (Bitmap smallBmp = new Bitmap(14, 14, bmpData.Stride, bmpData.PixelFormat, bmpData.Scan0))
+                            {
+                            // The small bitmap uses the locked pixel memory directly, so it is saved before
+                            // UnlockBits releases that memory.
+                            smallBmp.Save(String.Format("O:\\EvmeTix\\Icons\\WPICON_{0:d3}.bmp", iconNo));
+                            }
+                        }
+                    finally
+                        {
+                        orgBmp.UnlockBits(bmpData);
+                        }
+                    iconNo++;
+                    }
                 }
             }
 
