@@ -130,6 +130,7 @@ namespace IXRIMEX
             // Recomputes the checksum from the body and compares it with the trailing text
             // case-insensitively, so "*6a" and "*6A" both pass.
             return s.StartsWith("$") &&
+                   s.Length >= 4 &&
                    s.EndsWith(
                        string.Format("*{0:X2}", Checksum(s)),
                        StringComparison.InvariantCultureIgnoreCase);

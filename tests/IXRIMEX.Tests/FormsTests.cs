@@ -126,4 +126,14 @@ public class FormsTests
 			Assert.Equal("V", lv.Items[1].SubItems[1].Text);
 		}
 	}
+
+	[Fact]
+	public void TruncatedNmeaLineGoesUnderError()
+	{
+		using (MainForm m = new MainForm()) {
+			m.ShowText("$GP");
+			TreeView tv = Ctl<TreeView>(m, "tvNmea");
+			Assert.Contains("$GP", ((MainForm.TvNmeaEntry)tv.Nodes["ERROR"].Tag).msg);
+		}
+	}
 }
