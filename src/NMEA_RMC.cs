@@ -394,9 +394,9 @@ namespace IXRIMEX
                 return null;
             }
 
-            // Create timestamp and make it LOCAL DateTimeKind since it is not UTC Date Time kind
+            // Create timestamp and make it UTC DateTimeKind since the sentence carries UTC date and time
             rmc.timestamp = new DateTime(
-                utcDate.Year, utcDate.Month, utcDate.Day, utcTime.Hour, utcTime.Minute, utcTime.Second, DateTimeKind.Local);
+                utcDate.Year, utcDate.Month, utcDate.Day, utcTime.Hour, utcTime.Minute, utcTime.Second, DateTimeKind.Utc);
             // The constructor call above takes whole seconds only, so the milliseconds are added
             // back: "084807.029" contributes 29 ms.
             rmc.timestamp = rmc.timestamp.AddMilliseconds(utcTime.Millisecond);
