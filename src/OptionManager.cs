@@ -546,6 +546,7 @@ namespace IXRIMEX
                 {
                     // Conversion uses the invariant culture, so 2.5 is stored as "2.5" and true as
                     // "True", which the typed getters then parse back.
+                    entryNode.Attributes.RemoveNamedItem("type");
                     entryNode.InnerText = (string)Convert.ChangeType(value, typeof(string),CultureInfo.InvariantCulture);
                 }
                 // Changed is raised only after the document has been updated.
@@ -595,7 +596,7 @@ namespace IXRIMEX
         public object GetValueEnum(string section, string entry, Type enumType, Object defVal)
         {
             List<string> obj;
-            if ((obj = GetObject(section, entry)) != null)
+            if ((obj = GetObject(section, entry)) != null && obj.Count > 0)
             {
                 // Enum.Parse is case-sensitive, and an unknown name throws ArgumentException
                 // rather than falling back to defVal.
@@ -608,7 +609,7 @@ namespace IXRIMEX
         public string GetValue(string section, string entry, string defVal)
         {
             List<string> obj;
-            if ((obj = GetObject(section, entry)) != null)
+            if ((obj = GetObject(section, entry)) != null && obj.Count > 0)
             {
                 // Gives the first item of the stored value, so a list entry yields only its first
                 // listentry.
@@ -622,7 +623,7 @@ namespace IXRIMEX
             List<string> obj;
             bool res;
             // Anything that Boolean.TryParse rejects, such as "1" or "yes", yields defVal.
-            if ((obj = GetObject(section, entry)) != null && Boolean.TryParse(obj[0],out res))
+            if ((obj = GetObject(section, entry)) != null && obj.Count > 0 && Boolean.TryParse(obj[0],out res))
             {
                 return res;
             }
@@ -635,7 +636,7 @@ namespace IXRIMEX
             Int32 res;
             // Parsing uses the invariant culture. Text that is not a whole number, or that is out
             // of Int32 range, yields defVal.
-            if ((obj = GetObject(section, entry)) != null && Int32.TryParse(obj[0],NumberStyles.Integer,CultureInfo.InvariantCulture,out res))
+            if ((obj = GetObject(section, entry)) != null && obj.Count > 0 && Int32.TryParse(obj[0],NumberStyles.Integer,CultureInfo.InvariantCulture,out res))
             {
                 return res;
             }
@@ -645,7 +646,7 @@ namespace IXRIMEX
         {
             List<string> obj;
             Int64 res;
-            if ((obj = GetObject(section, entry)) != null && Int64.TryParse(obj[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out res))
+            if ((obj = GetObject(section, entry)) != null && obj.Count > 0 && Int64.TryParse(obj[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out res))
             {
                 return res;
             }
@@ -657,7 +658,7 @@ namespace IXRIMEX
             float res;
             // With the invariant culture, "3.5" parses but "3,5" does not, and the latter yields
             // defVal.
-            if ((obj = GetObject(section, entry)) != null && Single.TryParse(obj[0],NumberStyles.Float ,CultureInfo.InvariantCulture,out res))
+            if ((obj = GetObject(section, entry)) != null && obj.Count > 0 && Single.TryParse(obj[0],NumberStyles.Float ,CultureInfo.InvariantCulture,out res))
             {
                 return res;
             }
@@ -667,7 +668,7 @@ namespace IXRIMEX
         {
             List<string> obj;
             double res;
-            if ((obj = GetObject(section, entry)) != null && Double.TryParse(obj[0], NumberStyles.Float, CultureInfo.InvariantCulture, out res))
+            if ((obj = GetObject(section, entry)) != null && obj.Count > 0 && Double.TryParse(obj[0], NumberStyles.Float, CultureInfo.InvariantCulture, out res))
             {
                 return res;
             }
