@@ -300,10 +300,14 @@ namespace IXRIMEX
 				}
 			}
 			// Die noch fehlenden TrackGols aus der Liste aller TrackCol entnehmen.
+			bool undefAvail = false;
+			foreach (object o in lbColAvail.Items) {
+				if (((TcItem)o).tc.Type == TrackColType.UNDEF) { undefAvail = true; }
+			}
 			foreach (TrackCol col in AllTc) {
 				// Types offered for import but absent from the stored list are added to the
-				// available box.
-				if (!tcList.Contains(col.Type)) {
+				// available box; the placeholder is added whenever the available box lacks one.
+				if (!tcList.Contains(col.Type) || (col.Type == TrackColType.UNDEF && !undefAvail)) {
 					lbColAvail.Items.Add(new TcItem(col));
 				}
 			}
@@ -344,7 +348,7 @@ namespace IXRIMEX
 
 			object saveItem = lbColSel.SelectedItem;
 			int saveIndex = lbColSel.SelectedIndex;
-			lbColSel.Items.Remove(saveItem);
+			lbColSel.Items.RemoveAt(saveIndex);
 			int newIndex = saveIndex - 1;
 			lbColSel.Items.Insert(newIndex, saveItem);
 			lbColSel.SetSelected(newIndex, true);
@@ -362,7 +366,7 @@ namespace IXRIMEX
 
 			object saveItem = lbColSel.SelectedItem;
 			int saveIndex = lbColSel.SelectedIndex;
-			lbColSel.Items.Remove(saveItem);
+			lbColSel.Items.RemoveAt(saveIndex);
 			int newIndex = saveIndex + 1;
 			lbColSel.Items.Insert(newIndex, saveItem);
 			lbColSel.SetSelected(newIndex, true);
@@ -396,15 +400,16 @@ namespace IXRIMEX
 			if (lbColSel.SelectedItems.Count <= 0) { return; }
 
 			// Workaround: struct und f (Zeiger unsicher) }
-			List<object> l = new List<object>();
-			foreach (object o in lbColSel.SelectedItems) { l.Add(o); }
+			List<int> l = new List<int>();
+			foreach (int i in lbColSel.SelectedIndices) { l.Add(i); }
 
 			TcItem tcItem;
-			foreach (object o in l) {
-				tcItem = (TcItem)o;
+			int removed = 0;
+			foreach (int i in l) {
+				tcItem = (TcItem)lbColSel.Items[i - removed];
 				// Removed UNDEF entries are not returned because a copy always remains in the
 				// available box.
-				lbColSel.Items.Remove(tcItem);
+				lbColSel.Items.RemoveAt(i - removed++);
 				// Do not delete TrackCol.Type.UNDEF
 				if (tcItem.tc.Type != TrackColType.UNDEF) {
 					lbColAvail.Items.Add(tcItem);

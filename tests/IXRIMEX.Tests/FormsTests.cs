@@ -44,6 +44,37 @@ public class FormsTests
 	}
 
 	[Fact]
+	public void CsvReadColumnsOfferAndMoveSkipPlaceholders()
+	{
+		using (OptionsFileCsvRead f = new OptionsFileCsvRead()) {
+			ListBox avail = Ctl<ListBox>(f, "lbColAvail"), sel = Ctl<ListBox>(f, "lbColSel");
+			Action<int> select = i => { sel.ClearSelected(); sel.SelectedIndex = i; };
+			// the stored list holds a skip column, and one is still offered: added twice, the first
+			// of the two then goes up two places
+			avail.SelectedIndex = Enumerable.Range(0, avail.Items.Count).First(i => avail.Items[i].ToString() == "<Ignore colName>");
+			Click(f, "btnAdd_Click");
+			Click(f, "btnAdd_Click");
+			int last = sel.Items.Count - 1;
+			select(last - 1);
+			Click(f, "btnUP_Click");
+			Click(f, "btnUP_Click");
+			object first = sel.Items[last - 3], second = sel.Items[last];
+
+			// moving or removing the second leaves the first in its place
+			select(last);
+			Click(f, "btnUP_Click");
+			Assert.Same(second, sel.Items[last - 1]);
+			Assert.Same(first, sel.Items[last - 3]);
+			Click(f, "btnDown_Click");
+			Assert.Same(second, sel.Items[last]);
+			Assert.Same(first, sel.Items[last - 3]);
+			Click(f, "btnDel_Click");
+			Assert.Equal(last, sel.Items.Count);
+			Assert.Same(first, sel.Items[last - 3]);
+		}
+	}
+
+	[Fact]
 	public void OptionsSurviveSaveAndRead()
 	{
 		string file = Path.GetTempFileName(), backup = Path.GetTempFileName();
