@@ -308,7 +308,7 @@ namespace IXRIMEX {
                     // Each EXIF reader is disposed before the next file is opened.
                     exif.Dispose();
 
-                    photoDict.Add(filename, fp); // add file to dictionary
+                    photoDict[filename] = fp; // add file to dictionary
 
                     tsProgressBar.Value++;
                     tsStatusLabel.Text = string.Format(Lang.LocStr(cls, "Loaded picture file {0} of {1}...", "Loaded picture file {0} of {1}..."), tsProgressBar.Value, tsProgressBar.Maximum);
@@ -337,12 +337,14 @@ namespace IXRIMEX {
             exifOption.UseExifExternalTool = OptionManager.GetVal(Name, "UseExifTool", false);
             DialogResult result = exifOption.ShowDialog();
             if (result != DialogResult.OK) {
+                exifOption.Dispose();
                 return;
             }
 
             // set proper values
             bool externalExif = exifOption.UseExifExternalTool;
             string exePath = exifOption.ExePath;
+            exifOption.Dispose();
 
             // save values in option file
             OptionManager.SetVal(Name, "UseExifTool", externalExif);
@@ -395,12 +397,14 @@ namespace IXRIMEX {
             exifOption.UseExifExternalTool = OptionManager.GetVal(Name, "UseExifTool", false);
             DialogResult result = exifOption.ShowDialog();
             if (result != DialogResult.OK) {
+                exifOption.Dispose();
                 return;
             }
 
             // set proper values
             bool externalExif = exifOption.UseExifExternalTool;
             string exePath = exifOption.ExePath;
+            exifOption.Dispose();
 
             // save values in option file
             OptionManager.SetVal(Name, "UseExifTool", externalExif);
@@ -696,6 +700,7 @@ namespace IXRIMEX {
             // do GEarthArchive process
             CreateKMZ dlg = new CreateKMZ(curTrack, newPhotoDict, outFilename, askForFilename);
             dlg.ShowDialog();
+            dlg.Dispose();
         }
 
         private void cbShowPicture_CheckedChanged(object sender, EventArgs e) {

@@ -421,6 +421,7 @@ namespace IXRIMEX
                 {
                     CreateKMZ frmKmz = new CreateKMZ(curTrack, null, dlg.FileName, false);
                     frmKmz.ShowDialog();
+                    frmKmz.Dispose();
                     return;
                 }
                 else if (dlg.FilterIndex == 7)
@@ -616,6 +617,7 @@ namespace IXRIMEX
         {
             CreateKMZ frmKmz = new CreateKMZ(curTrack, null, ts != null ? Path.GetFileNameWithoutExtension(ts.Filename) : null, true);
             frmKmz.ShowDialog();
+            frmKmz.Dispose();
         }
 
         private void BtnGuessTimezoneForTrack_Click(object sender, EventArgs e)

@@ -155,6 +155,8 @@ public class ExifTests : IDisposable
 		Assert.Equal(8, dict[a].height);
 		Assert.False(dict[a].latitudeValid);
 		Assert.False(dict[b].dateTimeValid);
+		Call(form, "GetFileInfo", new[] { a }, true);      // added again: read again, listed once
+		Assert.Equal(2, dict.Count);
 
 		// shift the photo (10:00:15 local) back onto track point 1 (10:00:10 UTC)
 		typeof(PhotoTag).GetField("shiftTime", bf).SetValue(form, track[1].DateTime - dict[a].dateTime.ToUniversalTime());
