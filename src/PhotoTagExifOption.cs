@@ -86,6 +86,7 @@ namespace IXRIMEX
             {
                 tbExePath.Text = openDialog.FileName;
             }
+            openDialog.Dispose();
         }
     }
 }
