@@ -141,14 +141,15 @@ namespace IXRIMEX
         {
             lock (lockObject)
             {
-                // Stores first, then advances; the exception is raised when the advanced writePos
-                // lands on readPos.
-                buffer[writePos] = data;
-                writePos = (writePos + 1) % bufferSize;
-                if (writePos == readPos)
+                // Checks first, then stores and advances; the exception is raised when the advanced
+                // writePos would land on readPos.
+                int next = (writePos + 1) % bufferSize;
+                if (next == readPos)
                 {
                     throw new Exception("Overflow in ringbuffer");
                 }
+                buffer[writePos] = data;
+                writePos = next;
             }
         }     
 
