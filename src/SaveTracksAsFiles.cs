@@ -214,14 +214,16 @@ namespace IXRIMEX
 
         private void btnSetDestDir_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog dlgFolder = new System.Windows.Forms.FolderBrowserDialog();
-            dlgFolder.SelectedPath = tbDestDir.Text;
-            if (dlgFolder.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            using (System.Windows.Forms.FolderBrowserDialog dlgFolder = new System.Windows.Forms.FolderBrowserDialog())
             {
-                tbDestDir.Text = dlgFolder.SelectedPath;
-                // Only a folder picked through the browser is stored for next time; text typed
-                // into the box is used for this save but not remembered.
-                OptionManager.SetVal("TrackForm", "SaveTrackFilesDir", dlgFolder.SelectedPath);
+                dlgFolder.SelectedPath = tbDestDir.Text;
+                if (dlgFolder.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+                {
+                    tbDestDir.Text = dlgFolder.SelectedPath;
+                    // Only a folder picked through the browser is stored for next time; text typed
+                    // into the box is used for this save but not remembered.
+                    OptionManager.SetVal("TrackForm", "SaveTrackFilesDir", dlgFolder.SelectedPath);
+                }
             }
         }
 
