@@ -57,7 +57,8 @@ namespace IXRIMEX
 			InitializeComponent();
 
 			// The read item is enabled only while the device is open. The FormClosed lambda
-			// removes these handlers so the device stops calling into a closed form.
+			// removes these handlers, and the progress handler of a running read, so the device
+			// stops calling into a closed form.
 			evmetix.openDeviceCallback += this.DeviceOpenCloseHandler;
 			evmetix.closeDeviceCallback += this.DeviceOpenCloseHandler;
 
@@ -65,6 +66,7 @@ namespace IXRIMEX
 			{
 				evmetix.openDeviceCallback -= this.DeviceOpenCloseHandler;
 				evmetix.closeDeviceCallback -= this.DeviceOpenCloseHandler;
+				evmetix.screenDumpCallback -= this.evmetix_screenDumpCallback;
 			};
 
 			this.evmetix = evmetix;
@@ -145,15 +147,23 @@ namespace IXRIMEX
 			pbScreenDump.Image = null;
 			if (curImage != null)
 				curImage.Dispose();
+			curImage = null;
 
 			evmetix.screenDumpCallback += evmetix_screenDumpCallback;
-			Image im = curImage = evmetix.GetScreen();
+			Image im;
+			try
+			{
+				im = curImage = evmetix.GetScreen();
+			}
+			finally
+			{
+				evmetix.screenDumpCallback -= evmetix_screenDumpCallback;
+			}
 
 			if (im != null)
 			{
 				SetImage();
 			}
-			evmetix.screenDumpCallback -= evmetix_screenDumpCallback;
 
 			saveAsToolStripMenuItem.Enabled = (pbScreenDump.Image != null);
 			pasteToClipboardToolStripMenuItem.Enabled = (pbScreenDump.Image != null);
