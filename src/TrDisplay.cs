@@ -287,6 +287,7 @@ namespace IXRIMEX
         {
             track = newTrack;
             SelPointClear();
+            curPoint = null;
             trackTip.Active = false;
             DictClear();
  
@@ -511,7 +512,8 @@ namespace IXRIMEX
 
             // This clip stays on grfx after the method returns, so the rings OnPaint draws
             // afterwards are also clipped to the track area.
-            grfx.Clip = new Region(new RectangleF(rect.X, rect.Y, rect.Width, rect.Height));
+            using (Region clipRegion = new Region(new RectangleF(rect.X, rect.Y, rect.Width, rect.Height)))
+                grfx.Clip = clipRegion;
             
             DictClear();
  
@@ -1163,6 +1165,7 @@ namespace IXRIMEX
                     curModKeys |= ModKey.CTRL;
                     break;
                 }
+            case Keys.Menu:
             case Keys.Alt:
                 {
                     curModKeys |= ModKey.ALT;
@@ -1203,6 +1206,7 @@ namespace IXRIMEX
                     curModKeys &= ~ModKey.CTRL;
                     break;
                 }
+            case Keys.Menu:
             case Keys.Alt: 
                 {
                     curModKeys &= ~ModKey.ALT;
@@ -1225,6 +1229,16 @@ namespace IXRIMEX
         protected override void OnLeave(EventArgs e)
         {
             base.OnLeave(e);
+        }
+
+        /// <summary>
+        /// A modifier released while another control or window has the focus sends this control
+        /// no key-up, so the held keys are forgotten when the focus goes.
+        /// </summary>
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+            curModKeys = ModKey.NONE;
         }
 
         protected override void OnClick(EventArgs e)
@@ -1262,6 +1276,12 @@ namespace IXRIMEX
                 {
                     components.Dispose();
                 }
+                if (trackTip != null)
+                    trackTip.Dispose();
+                if (fontLabel != null)
+                    fontLabel.Dispose();
+                if (penDashes != null)
+                    penDashes.Dispose();
             }
             base.Dispose( disposing );
         }
