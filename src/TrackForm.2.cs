@@ -269,9 +269,9 @@ namespace IXRIMEX {
 					tsStatusText.Text = Lang.LocStr(cls, "Selecting trackpoints by filter...", "Selecting trackpoints by filter...");
 					Application.DoEvents();
 
-					// The scan starts at index 1, so trackpoint 0 is never tested by the standard
+					// The scan starts at index 0, so every trackpoint is tested by the standard
 					// filter.
-					for (int idx = 1; idx < curTrack.Count; idx++) {
+					for (int idx = 0; idx < curTrack.Count; idx++) {
 						TrackPoint tp = curTrack.TrackPoints[idx];
 
 						if (FilterMatches(args, tp)) selIndexes.Add(idx);

@@ -144,7 +144,7 @@ public class TrackFormTests
 		using (TrackForm f = Open(ts)) {
 			FilterForm.FilterArgs a = new FilterForm.FilterArgs { filterType = FilterForm.FilterType.Select, altMinSel = true, altMin = 410 };
 			Call(f, "CallbackFilter", a);
-			Assert.Equal(new[] { 1, 3, 4, 6, 7 }, SelectedRows(f));
+			Assert.Equal(new[] { 0, 1, 3, 4, 6, 7 }, SelectedRows(f));
 
 			Select(f, 4);
 			a.filterType = FilterForm.FilterType.FindNext;
