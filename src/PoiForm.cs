@@ -596,7 +596,8 @@ namespace IXRIMEX
 			bool ok;
 			try
 			{
-				using (Stream s = File.Create(fileName))
+				// written only after encoding succeeds, so a failed save keeps the file as it was
+				using (MemoryStream s = new MemoryStream())
 				{
 					if (filterIndex == 2)
 						ok = FileGPX.SaveWaypoints(s, pois);
@@ -604,6 +605,8 @@ namespace IXRIMEX
 						ok = FileGeoCacheLoc.SaveWaypoints(s, pois);
 					else
 						ok = FileTK4.Encode(s, pois, true);
+					if (ok)
+						File.WriteAllBytes(fileName, s.ToArray());
 				}
 			}
 			catch (Exception exc)

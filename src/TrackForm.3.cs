@@ -323,22 +323,29 @@ namespace IXRIMEX
             if (ts.Filename.Length <= 0 || ts.Format == TrackFormat.Unset)
                 return;
 
-            // `FileMode.Create` truncates an existing file before encoding starts.
-            using (FileStream fs = new FileStream(ts.Filename, FileMode.Create))
+            if (ts.Format != TrackFormat.TK1 && ts.Format != TrackFormat.TK2 && ts.Format != TrackFormat.TK3 && ts.Format != TrackFormat.GPX && ts.Format != TrackFormat.NMEA)
+            {
+                MessageBox.Show(String.Format(Lang.LocStr(cls, "Cannot save file with format {0}!", "Cannot save file with format {0}!"), ts.Format.ToString()), Lang.LocStr(cls, "File save error!", "File save error!"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
+            // The track is encoded into memory and the file is written only after encoding
+            // succeeds, so a failed encode leaves the file as it was.
+            using (MemoryStream ms = new MemoryStream())
             {
                 bool ok = false;
                 // TK1 is always written with -1, which writes every track in the set. The other
                 // encoders receive only the selected track index.
                 if (ts.Format == TrackFormat.TK1)
-                    ok = FileTK1.Encode(fs, ts, -1);
+                    ok = FileTK1.Encode(ms, ts, -1);
                 else if (ts.Format == TrackFormat.TK2)
-                    ok = FileTK2.Encode(fs, ts, track);
+                    ok = FileTK2.Encode(ms, ts, track);
                 else if (ts.Format == TrackFormat.TK3)
-                    ok = FileTK3.Encode(fs, ts, track);
+                    ok = FileTK3.Encode(ms, ts, track);
                 else if (ts.Format == TrackFormat.GPX)
-                    ok = FileGPX.Encode(fs, ts, track);
+                    ok = FileGPX.Encode(ms, ts, track);
                 else if (ts.Format == TrackFormat.NMEA)
-                    ok = FileNMEA.Encode(fs, ts, track);
+                    ok = FileNMEA.Encode(ms, ts, track);
                 else
                     ok = false;
 
@@ -347,6 +354,7 @@ namespace IXRIMEX
                     MessageBox.Show(String.Format(Lang.LocStr(cls, "Cannot save file with format {0}!", "Cannot save file with format {0}!"), ts.Format.ToString()), Lang.LocStr(cls, "File save error!", "File save error!"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
+                File.WriteAllBytes(ts.Filename, ms.ToArray());
                 // The unsaved flag is cleared only after the encoder reports success.
                 fileSaveNeeded = false;
             }
@@ -435,8 +443,9 @@ namespace IXRIMEX
                 Stream s = null;
                 try
                 {
-                    // `OpenFile` creates the output file here, before any encoder runs.
-                    if ((s = dlg.OpenFile()) != null)
+                    // The output is encoded into memory and written to the file only after
+                    // encoding succeeds.
+                    if ((s = new MemoryStream()) != null)
                     {
                         if (dlg.FilterIndex == 1)
                         {
@@ -504,6 +513,13 @@ namespace IXRIMEX
                         else
                             ok = false;
 
+                        if (ok)
+                        {
+                            ok = false;
+                            File.WriteAllBytes(dlg.FileName, ((MemoryStream)s).ToArray());
+                            ok = true;
+                        }
+
                     }
                 }
                 catch { }
@@ -513,12 +529,11 @@ namespace IXRIMEX
                         s.Close();
                 }
 
-                // A failed encode deletes the file just created, so no partial output remains
-                // under that name.
+                // A failed encode writes nothing, so a file already under that name keeps its
+                // contents.
                 if (ok == false)
                 {
                     MessageBox.Show(String.Format(Lang.LocStr(cls, "Cannot save file to file\n\n{0}\n", "Cannot save file to file\n\n{0}\n"), dlg.FileName), Lang.LocStr(cls, "File save error!", "File save error!"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    File.Delete(dlg.FileName);
                     return;
                 }
                 fileSaveNeeded = false;

@@ -46,7 +46,7 @@ public class ServerTests : IDisposable
 	/// Runs a handler and answers each message box it shows with `answer`, as the user would, from
 	/// a timer ticking in the box's modal loop; returns the buttons each box offered.
 	/// </summary>
-	static List<string> Answering(DialogResult answer, Action handler)
+	internal static List<string> Answering(DialogResult answer, Action handler)
 	{
 		List<string> boxes = new List<string>();
 		using (Timer timer = new Timer { Interval = 100 }) {

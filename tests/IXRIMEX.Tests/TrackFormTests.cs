@@ -97,6 +97,25 @@ public class TrackFormTests
 	}
 
 	[Fact]
+	public void FailedSaveLeavesTheFileAsItWas()
+	{
+		// a set read from CSV (no encoder here), then a TK3 track without waypoints (nothing to write)
+		string file = Path.GetTempFileName();
+		File.WriteAllText(file, "kept");
+		foreach (TrackFormat fmt in new[] { TrackFormat.CSV, TrackFormat.TK3 }) {
+			TrackSet ts = CoreTests.MakeSet(3);
+			ts.Format = fmt;
+			ts.Filename = file;
+			using (TrackForm f = Open(ts)) {
+				Assert.Single(ServerTests.Answering(DialogResult.OK, () => Click(f, "BtnFileSave_Click")));
+				f.Close();
+			}
+			Assert.Equal("kept", File.ReadAllText(file));
+		}
+		File.Delete(file);
+	}
+
+	[Fact]
 	public void UtmAndMgrsGiveTheWholePositionInTheLatitudeColumn()
 	{
 		try {
