@@ -778,7 +778,7 @@ namespace IXRIMEX
 					{
 						using (Graphics g = zgc.CreateGraphics())
 						{
-							axis.CalcSpace( g, pane, pane.CalcScaleFactor(), out float width );
+							float width = axis.CalcSpace( g, pane, pane.CalcScaleFactor(), out float fixedSpace );
 							lSpace += width + axis.AxisGap;
 						}
 					}
@@ -790,7 +790,7 @@ namespace IXRIMEX
 					{
 						using (Graphics g = zgc.CreateGraphics())
 						{
-							axis.CalcSpace( g, pane, pane.CalcScaleFactor(), out float width );
+							float width = axis.CalcSpace( g, pane, pane.CalcScaleFactor(), out float fixedSpace );
 							rSpace += width + axis.AxisGap;
 						}
 					}
