@@ -3,8 +3,8 @@
  * dialog reports a new file name, the handler clears the fields, shows the size, picks a reader by
  * extension (.gpx, .tk1 to .tk4) to get a TrackFileInfo, and fills in the waypoint count, file
  * type and track count from it. That info is kept in a field so the track combo box can later show
- * the comment and start time of whichever track the user picks. A folder change only clears the
- * text fields, and closing the dialog is never vetoed.
+ * the comment and start time of whichever track the user picks. A folder change clears the text
+ * fields, the track list and the stored info, and closing the dialog is never vetoed.
  */
 using System;
 using System.ComponentModel;
@@ -322,6 +322,8 @@ namespace IXRIMEX
       try {
         //is the file not existing? = return
         if ((filePath == null) || !File.Exists (filePath)) {
+          this.info = null;
+          cbTrackNumber.Items.Clear ();
           return;
         }
 
@@ -394,6 +396,8 @@ namespace IXRIMEX
     {
       // Entering another folder clears the text fields so no stale preview remains visible.
       ResetFields ();
+      this.info = null;
+      cbTrackNumber.Items.Clear ();
     }
 
     private void cbTrackNumber_SelectedIndexChanged(object sender, EventArgs e)
