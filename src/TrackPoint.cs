@@ -488,6 +488,7 @@ namespace IXRIMEX
 			heartRate = tp.heartRate;
 			name = tp.name;
 			satsInView = tp.satsInView;
+			satsInUse = tp.satsInUse;
 			satsUsed = (int[])tp.satsUsed.Clone();
 			pdop = tp.pdop;
 			hdop = tp.hdop;
@@ -495,6 +496,7 @@ namespace IXRIMEX
 			geoid = tp.geoid;
 			fixMode = tp.fixMode;
 			altBaro = tp.altBaro;
+			speedOrig = tp.speedOrig;
 			
 			// calculated
 			distRel = tp.distRel;
