@@ -473,6 +473,7 @@ namespace IXRIMEX {
 			get { return this.pauseCount; }
 			set {
 				this.pauseCount = value;
+				SetValid(TrackStatAttribs.PauseCount);
 			}
 		}
 
