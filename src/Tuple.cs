@@ -44,7 +44,7 @@ namespace IXRIMEX
         return false;
 
       var value = (Tuple<T1, T2>)obj;
-      return Value1.Equals (value.Value1) ? Value2.Equals (value.Value2) : false;
+      return EqualityComparer<T1>.Default.Equals (Value1, value.Value1) ? EqualityComparer<T2>.Default.Equals (Value2, value.Value2) : false;
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ namespace IXRIMEX
     /// </summary>
     public override int GetHashCode ()
     {
-      return Value1.GetHashCode() ^ Value2.GetHashCode();
+      return EqualityComparer<T1>.Default.GetHashCode (Value1) ^ EqualityComparer<T2>.Default.GetHashCode (Value2);
     }
 
     /// <summary>
@@ -99,12 +99,12 @@ namespace IXRIMEX
         return false;
 
       var value = (Tuple<T1, T2, T3>)obj;
-      return Value1.Equals (value.Value1) ? Value2.Equals (value.Value2) ? Value3.Equals (value.Value3) : false : false;
+      return EqualityComparer<T1>.Default.Equals (Value1, value.Value1) ? EqualityComparer<T2>.Default.Equals (Value2, value.Value2) ? EqualityComparer<T3>.Default.Equals (Value3, value.Value3) : false : false;
     }
 
     public override int GetHashCode ()
     {
-      return Value1.GetHashCode() ^ Value2.GetHashCode() ^ Value3.GetHashCode();
+      return EqualityComparer<T1>.Default.GetHashCode (Value1) ^ EqualityComparer<T2>.Default.GetHashCode (Value2) ^ EqualityComparer<T3>.Default.GetHashCode (Value3);
     }
 
     /// <summary>
