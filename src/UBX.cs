@@ -91,7 +91,7 @@ namespace IXRIMEX
 
 		public static byte[] Split(byte[] ba, int offset)
 		{
-			if ((offset + 8) >= ba.Length)
+			if ((offset + 8) > ba.Length)
 				return null;
 
 			if (ba[offset] != 0xb5)
@@ -105,6 +105,9 @@ namespace IXRIMEX
 			// Rebuilds the little-endian length; bytes 0x2C, 0x01 give 300, so the frame copied
 			// out is 308 bytes long.
 			int count = unchecked( ( (ba[offset + 5] << 8) | ba[offset + 4]));
+
+			if ((offset + 8 + count) > ba.Length)
+				return null;
 
 			packet = new byte[8+count];
 
