@@ -96,7 +96,7 @@ namespace IXRIMEX
         out ivEasting, out ivNorthing,
         lat, lng );
 
-      UtmToMgrs( ivZone, ivEasting, ivNorthing,
+      UtmToMgrs( ivZone, ivEasting + 0.5, ivNorthing + 0.5,
         out ivMgrsEasting, out ivMgrsNorthing,
         out ivMgrsEastChar, out ivMgrsNorthChar );
     }
@@ -213,7 +213,7 @@ namespace IXRIMEX
       {
         // Example for 51S, square WU, offsets 9944/53065 at precision 5: the spaced form is "51S
         // WU 09944 53065" and the compact form is "51SWU0994453065". Smaller precision only lowers
-        // the zero padding and never cuts digits.
+        // the zero padding of the spaced form and never cuts digits.
         precision = Math.Min( precision, 5 );
         string eastPrec;
         eastPrec = new string( '0', precision );
@@ -224,7 +224,7 @@ namespace IXRIMEX
             ivMgrsEasting, ivMgrsNorthing );
         else
           return string.Format( CultureInfo.InvariantCulture,
-            "{0}{1}{2}{3}{4:"+eastPrec+"}{5:"+eastPrec+"}",
+            "{0}{1}{2}{3}{4:00000}{5:00000}",
             ivZone, ivBand, ivMgrsEastChar, ivMgrsNorthChar,
             ivMgrsEasting, ivMgrsNorthing );
       }
@@ -528,13 +528,13 @@ namespace IXRIMEX
       double ki4 = ok * sr * cs * Math.Pow( cc, 3 ) * ( 5 - Math.Pow( cs2, 2 ) + 9 * cc2 + 4 * Math.Pow( cc2, 2 ) ) / 24;
       // Southern latitudes add the 10,000,000 m false northing.
       double y0 = ( la < 0.0 ) ? 10000000.0f : 0, xx = dlam * dlam;
-      // The 0.5 added here and to the easting makes the later truncation in UtmToMgrs round to the
+      // The constructor adds 0.5 to both values before UtmToMgrs, so its truncation rounds to the
       // nearest metre.
-      northing = y0 + cksp + xx * ki2 + xx * xx * ki4 + xx * xx * xx + 0.5;
+      northing = y0 + cksp + xx * ki2 + xx * xx * ki4 + xx * xx * xx;
 
       double cki1 = ok * sr * cc;
       double cki3 = sr * Math.Pow( cc, 3 ) * ( 1 - Math.Pow( cs2, 2 ) + cc2 ) / 6;
-      easting = fe + dlam * cki1 + xx * dlam * cki3 + 0.5;
+      easting = fe + dlam * cki1 + xx * dlam * cki3;
       // Keeps the northing within seven digits, which UtmToMgrs relies on when it reads single
       // characters of a seven-character zero-padded string.
       if ( northing >= 9999999.0 )
@@ -630,6 +630,9 @@ namespace IXRIMEX
       // Scales the band's median latitude to hundred-kilometre rows, taking 90° as 100 rows: band
       // S, 36°, gives 40.
       double northGridLat = zdlMedianLat( band ) * 100 / 90;
+      // Southern bands carry the 10,000,000 m false northing, i.e. 100 more rows.
+      if ( band >= 'C' && band <= 'M' )
+        northGridLat += 100;
       // Adds the whole number of 2,000 km cycles nearest that estimate: round((40 − 18)/20) = 1,
       // so the row becomes 38.
       outMgrsNorthIdx += (int)Math.Round( (northGridLat - outMgrsNorthIdx) / (double)20 ) * 20;

@@ -48,6 +48,9 @@ public class CoreTests
 		Assert.Equal(-8.25, back.Lng().TotalDegrees, 4);
 		Assert.True(Position.TryParse(p.ToString(CoordFormat.MGRS), out Position fromMgrs));
 		Assert.Equal(47.5, fromMgrs.Lat().TotalDegrees, 3);
+		// southern bands carry the 10,000 km false northing
+		Assert.True(Position.TryParse(new Position(-33.9, 18.4).ToString(CoordFormat.MGRS), out Position south));
+		Assert.Equal(-33.9, south.Lat().TotalDegrees, 3);
 	}
 
 	[Fact]

@@ -32,9 +32,9 @@ public class FormsTests
 			Click(f, "BtnConvert_Click");
 			Assert.Equal("Converted.", Ctl<Label>(f, "labStatus").Text);
 			List<TextBox> results = f.Controls.OfType<TextBox>().Where(tb => tb.ReadOnly).ToList();
-			Assert.Contains(results, tb => tb.Text == "32T 0443516 5261003");
+			Assert.Contains(results, tb => tb.Text == "32T 0443515 5261002");
 			Assert.Contains(results, tb => tb.Text == "32T MT 43515 61002");
-			Assert.Contains(results, tb => tb.Text.StartsWith("47.50000") && tb.Text.Contains(":8.25001"));
+			Assert.Contains(results, tb => tb.Text == "47.4999972:8.2499992");
 
 			Ctl<TextBox>(f, "tbInput").Text = "95x:abc";
 			Click(f, "BtnConvert_Click");
