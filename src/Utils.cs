@@ -87,7 +87,8 @@ namespace IXRIMEX
                 // Only the first resolved address is tried; if that connect fails, the outer catch
                 // returns null.
                 IPEndPoint endPoint = new IPEndPoint(addr[0], port);
-                Socket socket = new Socket(endPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                using (Socket socket = new Socket(endPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp))
+                {
                 socket.Connect(endPoint);
                 if (socket.Connected)
                 {
@@ -160,6 +161,7 @@ namespace IXRIMEX
                     socket.Shutdown(SocketShutdown.Both);
                     socket.Close();
                 }
+                }
             }
             catch
             {
@@ -205,13 +207,20 @@ namespace IXRIMEX
 
                 using (Process = Process.Start(ProcessInfo))
                 {
-                    // ReadToEnd blocks until the child closes standard error, usually at exit, so
-                    // the timeout only limits the wait that comes after it. Draining the pipe
-                    // first keeps a child that writes a lot of error text from filling the pipe.
-                    errors = Process.StandardError.ReadToEnd();
-                    Process.WaitForExit(timeout);
-                    // If WaitForExit timed out, the process has not exited and reading ExitCode
-                    // throws, which the catch turns into -1.
+                    // Standard error is drained asynchronously, so the timeout limits the whole
+                    // run and a child that writes a lot of error text cannot fill the pipe.
+                    StringBuilder errBuf = new StringBuilder();
+                    Process.ErrorDataReceived += (sender, e) => { if (e.Data != null) lock (errBuf) errBuf.AppendLine(e.Data); };
+                    Process.BeginErrorReadLine();
+                    if (!Process.WaitForExit(timeout))
+                    {
+                        // A child that has not exited in time is stopped and reported as -1.
+                        try { Process.Kill(); } catch { }
+                        lock (errBuf) errors = errBuf.ToString();
+                        return -1;
+                    }
+                    Process.WaitForExit();
+                    lock (errBuf) errors = errBuf.ToString();
                     ExitCode = Process.ExitCode;
                 }
             }
@@ -285,11 +294,11 @@ namespace IXRIMEX
         {
             // Loads the file, resizes it with the overload below and saves the copy. The saved
             // format follows Image.Save's default for a path-only call.
-            System.Drawing.Image FullsizeImage = System.Drawing.Image.FromFile(OriginalFile);
-            System.Drawing.Image newImage = ResizeImage(FullsizeImage, NewWidth, MaxHeight, OnlyResizeIfWider);
-            newImage.Save(NewFile);
-            FullsizeImage.Dispose();
-            newImage.Dispose();
+            using (System.Drawing.Image FullsizeImage = System.Drawing.Image.FromFile(OriginalFile))
+            using (System.Drawing.Image newImage = ResizeImage(FullsizeImage, NewWidth, MaxHeight, OnlyResizeIfWider))
+            {
+                newImage.Save(NewFile);
+            }
         }
 
         /// <summary>
@@ -536,9 +545,9 @@ namespace IXRIMEX
                                       {-lambdaPP, lambdaP, 0},
                                       {-phiP*lambdaP,-phiP*lambdaPP,-phiPP}};
 
-            x = m[0, 0] * north + m[0, 1] * east + m[0, 2] * down;
-            y = m[1, 0] * north + m[1, 1] * east + m[1, 2] * down;
-            z = m[2, 0] * north + m[2, 1] * east + m[2, 2] * down;
+            x = m[0, 0] * north + m[1, 0] * east - m[2, 0] * down;
+            y = m[0, 1] * north + m[1, 1] * east - m[2, 1] * down;
+            z = m[0, 2] * north + m[1, 2] * east - m[2, 2] * down;
         }
 
         // distance, in meters, between two lattitude/longitude points
