@@ -45,6 +45,11 @@ namespace IXRIMEX
         /// coordinate handler.
         /// </summary>
         private CoordFormat coordFormat;
+        /// <summary>
+        /// True from the download until the last message is written; the start button stays
+        /// disabled meanwhile, so clicks that the pumped UI delivers start no second run.
+        /// </summary>
+        private bool busy;
 
         private System.ComponentModel.IContainer components;
         private TextBox tbLatitude;
@@ -638,9 +643,9 @@ namespace IXRIMEX
         } // FormAssistNow()
 
         /// <summary>
-        /// Enables the start button only while the device is open and the two boxes, joined with a
-        /// semicolon, parse as a Position. It is re-evaluated only when this method runs, so
-        /// opening the device later has no effect until the next coordinate change.
+        /// Enables the start button only while no run is busy, the device is open and the two boxes,
+        /// joined with a semicolon, parse as a Position. It is re-evaluated only when this method
+        /// runs, so opening the device later has no effect until the next coordinate change.
         /// </summary>
         private void UpdateEnabled()
         {
@@ -649,7 +654,7 @@ namespace IXRIMEX
 
             valid = Position.TryParse(this.tbLatitude.Text + ";" + this.tbLongitude.Text, out pos);
 
-            this.btnStartAGPS.Enabled = this.wsg1000.IsOpen && valid;
+            this.btnStartAGPS.Enabled = !this.busy && this.wsg1000.IsOpen && valid;
         }
 
         /// <summary>
@@ -698,6 +703,8 @@ namespace IXRIMEX
                 return;
             }
 
+            this.busy = true;
+            this.UpdateEnabled();
             // get AGPS data
             byte[] agpsData = Utils.AGPS(tbAssistNowServer.Text, serverport, username, password, 
                                                                         pos.LatDeg(), pos.LngDeg(), altitude, accuracy);
@@ -707,6 +714,8 @@ namespace IXRIMEX
             if (agpsData == null || agpsData.Length <= 0)
             {
                 MessageBox.Show("Downloading data from AssistNow server failed!", "AssistNow download error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.busy = false;
+                this.UpdateEnabled();
                 return;
             }
             
@@ -752,6 +761,8 @@ namespace IXRIMEX
                 if (msg == null)
                 {
                     MessageBox.Show("Error while decoding downloaded AssistNow data!", "AssistNow data decode error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.busy = false;
+                    this.UpdateEnabled();
                     return;
                 }
                 messages.Add(msg);
@@ -825,6 +836,8 @@ namespace IXRIMEX
                 if (!result)
                 {
                     MessageBox.Show("Cannot restart device!", "AssistNow restart device error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.busy = false;
+                    this.UpdateEnabled();
                     return;
                 }
             }
@@ -876,6 +889,8 @@ namespace IXRIMEX
                     }
                 }
             }
+            this.busy = false;
+            this.UpdateEnabled();
         }
 
         private void btnClose_Click(object sender, EventArgs e)
