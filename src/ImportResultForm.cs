@@ -121,16 +121,16 @@ namespace IXRIMEX
 		}
 
 		/// <summary>
-		/// Shows the errors (list1) and the warnings (list2) of an import under the given title.
+		/// Shows the errors and the warnings of an import under the given title.
 		/// </summary>
-		public static DialogResult ShowDialog(IWin32Window owner, string title, List<string> list1, List<string> list2)
+		public static DialogResult ShowDialog(IWin32Window owner, string title, List<string> errors, List<string> warnings)
 		{
 			using (ImportResultForm f = new ImportResultForm()) {
 				f.Text = title;
-				f.labErrors.Text = string.Format(Lang.LocStr(cls, "Errors: {0}", "Errors: {0}"), list1.Count);
-				f.tbErrors.Lines = list1.ToArray();
-				f.labWarnings.Text = string.Format(Lang.LocStr(cls, "Warnings and ignored points: {0}", "Warnings and ignored points: {0}"), list2.Count);
-				f.tbWarnings.Lines = list2.ToArray();
+				f.labErrors.Text = string.Format(Lang.LocStr(cls, "Errors: {0}", "Errors: {0}"), errors.Count);
+				f.tbErrors.Lines = errors.ToArray();
+				f.labWarnings.Text = string.Format(Lang.LocStr(cls, "Warnings and ignored points: {0}", "Warnings and ignored points: {0}"), warnings.Count);
+				f.tbWarnings.Lines = warnings.ToArray();
 				f.ActiveControl = f.btnOK;
 				return f.ShowDialog(owner);
 			}

@@ -119,8 +119,8 @@ namespace IXRIMEX
 
             TrackSet newTs = null;
 
-            List<string> fmtdDebug = new List<string>();
-            List<string> errorList = new List<string>();
+            List<string> errors = new List<string>();
+            List<string> warnings = new List<string>();
 
             // The filter index is converted from 1-based to the 0-based list position. For
             // example, index 3 selects the NMEA entry.
@@ -136,31 +136,31 @@ namespace IXRIMEX
                     newTs = LoadFileBabelGPX(file, parts[2]);
                     break;
                 case TrackFileFormat.GARMIN_ADM:
-                    newTs = FileGarminADM.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileGarminADM.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.SKYTRAQ:
-                    newTs = FileSkyTraq.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileSkyTraq.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.NAVILINK_SBN:
-                    newTs = FileSBN.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileSBN.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.NAVILINK_SBP:
-                    newTs = FileSBP.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileSBP.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.MAGICMAPS_IK3D:
-                    newTs = FileIKT.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileIKT.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.ITRAVEL_ITM:
-                    newTs = FileITM.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileITM.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.GNAV_TRL:
-                    newTs = FileGnavTrl.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileGnavTrl.Decode(file, out errors, out warnings);
                     break;                    
                 case TrackFileFormat.MTK:
-                    newTs = FileMTK.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileMTK.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.NMEA:                        
-                    newTs = FileNMEA.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileNMEA.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.CSV:
                     // CSV needs its column settings before decoding. Cancelling the options dialog
@@ -169,14 +169,14 @@ namespace IXRIMEX
                     OptionsFileCsvRead opts = new OptionsFileCsvRead();                        
                     if (opts.ShowDialog(this) != DialogResult.OK)
                         return;
-                    newTs = FileCSV.Decode(file, out fmtdDebug, out errorList, FileCSVOptions.GetOptions());                        
+                    newTs = FileCSV.Decode(file, out errors, out warnings, FileCSVOptions.GetOptions());                        
                     break;
                 case TrackFileFormat.GPX:                        
-                    newTs = FileGPX.Decode(file, out fmtdDebug, out errorList);
+                    newTs = FileGPX.Decode(file, out errors, out warnings);
                     break;
                 case TrackFileFormat.TK:
-                    // The TK decoder fills neither the debug list nor the error list, so both stay
-                    // empty unless the cleanup pass below adds errors.
+                    // The TK decoder fills neither the error list nor the warning list, so both
+                    // stay empty unless the cleanup pass below adds ignored points.
                     newTs = FileTK.Decode(file);
                     break;
 
@@ -202,12 +202,12 @@ namespace IXRIMEX
                         if (tp.DateTime < lastTp.DateTime)
                         {
                             ignoreList.Add(n);
-                            errorList.Add(string.Format(Lang.LocStr(cls, "IGNORE: TP-{0}: timestamp {1} earlier than TP-{2}: {3}", "IGNORE: TP-{0}: timestamp {1} earlier than TP-{2}: {3}"), n, tp.DateTime.ToString(), lastTp.Index, lastTp.DateTime.ToString()));
+                            warnings.Add(string.Format(Lang.LocStr(cls, "IGNORE: TP-{0}: timestamp {1} earlier than TP-{2}: {3}", "IGNORE: TP-{0}: timestamp {1} earlier than TP-{2}: {3}"), n, tp.DateTime.ToString(), lastTp.Index, lastTp.DateTime.ToString()));
                         }
                         else if (tp.DateTime == lastTp.DateTime && tp.Pos.Equals(lastTp.Pos))
                         {
                             ignoreList.Add(n);
-                            errorList.Add(string.Format(Lang.LocStr(cls, "IGNORE: TP-{0}: is same as trackpoint TP-{1}", "IGNORE: TP-{0}: is same as trackpoint TP-{1}"), n, lastTp.Index));
+                            warnings.Add(string.Format(Lang.LocStr(cls, "IGNORE: TP-{0}: is same as trackpoint TP-{1}", "IGNORE: TP-{0}: is same as trackpoint TP-{1}"), n, lastTp.Index));
                         }
                         else
                         {
@@ -225,9 +225,9 @@ namespace IXRIMEX
 
             // When the decoder or the cleanup produced any messages, the result dialog is shown
             // instead of the generic error box. The open stops only if nothing usable was decoded.
-            if (fmtdDebug.Count > 0 || errorList.Count > 0)
+            if (errors.Count > 0 || warnings.Count > 0)
             {
-                ImportResultForm.ShowDialog(this, String.Format(Lang.LocStr(cls, "Import result for {0}", "Import result for {0}"), file), fmtdDebug, errorList);
+                ImportResultForm.ShowDialog(this, String.Format(Lang.LocStr(cls, "Import result for {0}", "Import result for {0}"), file), errors, warnings);
                 if (newTs == null || newTs.Count <= 0)
                     return;
             }
