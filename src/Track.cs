@@ -1319,20 +1319,19 @@ namespace IXRIMEX
 				for (i = lastPos; i <= endPoint; i++)
 				{
 					ulong time = (ulong)this.trackPoints[i].TimeDeltaAbs.TotalSeconds;
-					// Here hdop holds the point's Altitude.
-					double hdop = this.trackPoints[i].Altitude;
+					double ptAlt = this.trackPoints[i].Altitude;
 					if (timeNext == time)
 					{
-						alt = hdop;
+						alt = ptAlt;
 						lastPos = i;
 						break;
 					}
 					else if (timeNext < time)
 					{
 						ulong n0 = (ulong)this.trackPoints[i-1].TimeDeltaAbs.TotalSeconds;
-						double hdopold = this.trackPoints[i-1].Altitude;
+						double prevAlt = this.trackPoints[i-1].Altitude;
 						double f = (double)(timeNext - n0) / (double)(time - n0);
-						alt = (int)Math.Round(hdopold + (hdop - hdopold) * f);
+						alt = (int)Math.Round(prevAlt + (ptAlt - prevAlt) * f);
 						lastPos = i;
 						break;
 					}
@@ -1836,11 +1835,11 @@ namespace IXRIMEX
 				{
 					TpSegment tp1 = listOfTpSegment[0];
 					TpSegment tp2 = listOfTpSegment[1];
-					double deltaiAltWeighted = tp2.AltitudeAvgWeighted - tp1.AltitudeAvgWeighted;
+					double deltaAltWeighted = tp2.AltitudeAvgWeighted - tp1.AltitudeAvgWeighted;
 					double deltaDist = tp2.DistAbs - tp1.DistAbs;
 					// Example: weighted altitudes of 100 and 104 over a distance of 50 give a
 					// slope of 8.
-					double d = deltaDist != 0 ? deltaiAltWeighted / deltaDist * 100.0 : 0 ;
+					double d = deltaDist != 0 ? deltaAltWeighted / deltaDist * 100.0 : 0 ;
 					tp2.tp.Slope = d;
 					foreach (TrackPoint seenTp in tp2.seenTps)
 					{
@@ -1852,9 +1851,9 @@ namespace IXRIMEX
 					TpSegment tp1 = listOfTpSegment[0];
 					TpSegment tp2 = listOfTpSegment[1];
 					TpSegment tp3 = listOfTpSegment[2];
-					double deltaiAltWeighted = tp3.AltitudeAvgWeighted - tp1.AltitudeAvgWeighted;
+					double deltaAltWeighted = tp3.AltitudeAvgWeighted - tp1.AltitudeAvgWeighted;
 					double deltaDist = tp3.DistAbs - tp1.DistAbs;
-					double slope = deltaDist != 0 ? deltaiAltWeighted / deltaDist * 100.0 : 0 ;
+					double slope = deltaDist != 0 ? deltaAltWeighted / deltaDist * 100.0 : 0 ;
 					tp2.tp.Slope = slope;
 					foreach (TrackPoint seenTp in tp2.seenTps)
 					{
@@ -1904,20 +1903,19 @@ namespace IXRIMEX
 						continue;
 					}
 					double dist = this.trackPoints[i].DistAbs;
-					// Here hdop holds the point's Altitude.
-					double hdop = this.trackPoints[i].Altitude;
+					double ptAlt = this.trackPoints[i].Altitude;
 					if (distNext == dist)
 					{
-						alt = hdop;
+						alt = ptAlt;
 						lastPos = i;
 						break;
 					}
 					else if (distNext < dist)
 					{
 						double distOld = this.trackPoints[i-1].DistAbs;
-						double hdopOld = this.trackPoints[i-1].Altitude;
+						double prevAlt = this.trackPoints[i-1].Altitude;
 						double f = (double)(distNext - distOld) / (double)(dist - distOld);
-						alt = hdopOld + (hdop - hdopOld) * f;
+						alt = prevAlt + (ptAlt - prevAlt) * f;
 						lastPos = i;
 						break;
 					}
