@@ -503,9 +503,9 @@ namespace IXRIMEX {
 			if (e.KeyCode == Keys.Return) {
 				string tz = tbTrackTZ.Text.Trim('+');
 
-				TimeSpan timezonetest;
-				if (TimeSpan.TryParse(tz, out timezonetest)) {
-					curTrack.TimeZoneOffset = timezonetest;
+				TimeSpan offset;
+				if (TimeSpan.TryParse(tz, out offset)) {
+					curTrack.TimeZoneOffset = offset;
 					ReLoadTrack(curTrack);
 				}
 

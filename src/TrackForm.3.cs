@@ -259,17 +259,17 @@ namespace IXRIMEX
                 // to the set instead.
                 if (merge)
                 {                                        
-                    foreach (Track newCurTrack in newTs)
+                    foreach (Track newTrack in newTs)
                     {
-                        foreach (TrackPoint tp in newCurTrack)
+                        foreach (TrackPoint tp in newTrack)
                             curTrack.AddPoint(tp);
                     }
                     curTrack.Sort();
                 }
                 else
                 {
-                    foreach (Track newCurTrack in newTs)
-                        ts.AddTrack(newCurTrack);
+                    foreach (Track newTrack in newTs)
+                        ts.AddTrack(newTrack);
                 }
 
                 // The file is marked unsaved because the in-memory set now differs from any file
@@ -586,7 +586,7 @@ namespace IXRIMEX
 
         #region Menu item selections
 
-        private void cbPosFormat_Click(object sender, EventArgs e)
+        private void cbPosFormat_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The chosen format is stored by its option name so it persists between sessions.
             posFormat = (CoordFormat)cbPosFormat.SelectedItem;

@@ -175,7 +175,7 @@ namespace IXRIMEX
 			this.cbPosFormat.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cbPosFormat.Name = "cbPosFormat";
 			this.cbPosFormat.Size = new System.Drawing.Size(140, 23);
-			this.cbPosFormat.SelectedIndexChanged += new System.EventHandler(this.cbPosFormat_Click);
+			this.cbPosFormat.SelectedIndexChanged += new System.EventHandler(this.cbPosFormat_SelectedIndexChanged);
 			// 
 			// flpButtons
 			// 

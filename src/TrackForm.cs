@@ -119,7 +119,7 @@ namespace IXRIMEX
 			avGMControl1.DockParent( splitContainer2.Panel2 );
 
 			// setup data grid view for track coordinates
-			DvgTrackSetup();
+			DgvTrackSetup();
 
 			// This must follow the googleMaps assignment above, since it only configures a
 			// non-null browser.
@@ -208,7 +208,7 @@ namespace IXRIMEX
 		/// <summary>
 		/// set up the information table for track points
 		/// </summary>
-		private void DvgTrackSetup()
+		private void DgvTrackSetup()
 		{
 			// In virtual mode the cells store no data, and every visible cell is fetched through
 			// CellValueNeeded.
