@@ -625,7 +625,7 @@ namespace IXRIMEX
       int retryCnt = 10; //die ersten empfangenen 10 Zeilen sind i.d.R. "Leerzeilen" um die Antenne in die richtige Betriebsart zu versetzen (synchronisieren)
       TimeSpan timeoutRest = timeout;
       DateTime StartTimePoint = DateTime.Now;
-      string error = null;
+      string reply = null;
       // Reads up to 10 lines within the shared timeout and returns the first one starting with
       // prefix, or simply the first line when prefix is null or empty. For example, prefix OK with
       // lines "", "" and "OK 1" returns "OK 1" after three reads; ten lines without a match, or a
@@ -641,12 +641,12 @@ namespace IXRIMEX
         }
         timeoutRest = timeout - (DateTime.Now - StartTimePoint);
         if ((prefix == null) || (prefix.Length == 0) || resp.StartsWith (prefix, comparisonType)) {
-          error = resp;
+          reply = resp;
           break;
         }
       }
 
-      return error;
+      return reply;
     }
 
     public string SendAndWaitForPrefix (string cmd, string prefix)

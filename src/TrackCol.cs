@@ -179,16 +179,16 @@ namespace IXRIMEX {
 			// For example, "Index&True|Latitude&False" splits into two entries and yields Index
 			// switched on and Latitude switched off.
 			string[] colStrs = str.Split('|');
-			foreach (string colType in colStrs) {
-				string[] colVals = colType.Split('&');
+			foreach (string colStr in colStrs) {
+				string[] colVals = colStr.Split('&');
 				// An entry with an unknown enum name, with no '&' part (so colVals[1] is out of
 				// range), or with a state that bool.Parse rejects throws and is skipped by the
 				// empty catch. The remaining entries still load, and a text where every entry is
 				// bad yields an empty list.
 				try {
 					TrackColType tct = (TrackColType)Enum.Parse(typeof(TrackColType), colVals[0]);
-					bool bol = bool.Parse(colVals[1]);
-					tcList.Add(new TrackCol(tct, bol));
+					bool isChecked = bool.Parse(colVals[1]);
+					tcList.Add(new TrackCol(tct, isChecked));
 				}
 				catch { }
 			}

@@ -267,8 +267,8 @@ namespace IXRIMEX
       string refMGRS1 = @"^\s*" +
         @"(?<zone>\d+)" + @"\s*" +       /* zone: 1-60 */
         @"(?<band>[" + patBand + @"])" + @"\s*" +
-        @"(?<grmsEast>[" + patGrid + @"])" +
-        @"(?<grmsNorth>[" + patGridOdd + @"])" + @"\s*" +
+        @"(?<mgrsEast>[" + patGrid + @"])" +
+        @"(?<mgrsNorth>[" + patGridOdd + @"])" + @"\s*" +
         @"(?<easting>\d{1,5})" + @"\s*" +
         @"(?<northing>\d{1,5})";
 
@@ -295,8 +295,8 @@ namespace IXRIMEX
         // straight into the same instance through its out arguments.
         utm.ivZone = int.Parse( m.Groups ["zone"].Value );
         utm.ivBand = m.Groups ["band"].Value [0];
-        utm.ivMgrsEastChar = m.Groups ["grmsEast"].Value [0];
-        utm.ivMgrsNorthChar = m.Groups ["grmsNorth"].Value [0];
+        utm.ivMgrsEastChar = m.Groups ["mgrsEast"].Value [0];
+        utm.ivMgrsNorthChar = m.Groups ["mgrsNorth"].Value [0];
         utm.ivMgrsEasting = double.Parse(
           m.Groups ["easting"].Value, CultureInfo.InvariantCulture );
         utm.ivMgrsNorthing = double.Parse(

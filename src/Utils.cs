@@ -239,7 +239,7 @@ namespace IXRIMEX
         /// </summary>
         public static Tuple<string, string>[] GetComPorts()
         {
-            Dictionary<string,string> hopefulnames = new Dictionary<string,string>();
+            Dictionary<string,string> friendlyNames = new Dictionary<string,string>();
             try
             {
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Hardware\Devicemap\Serialcomm\", false))
@@ -251,7 +251,7 @@ namespace IXRIMEX
                         // "\Device\" prefix. A missing key or a repeated port name throws here,
                         // and the empty catch then ends the registry pass, so later ports get no
                         // descriptive name.
-                        hopefulnames.Add(registryValue, kvalname.Replace(@"\Device\", ""));
+                        friendlyNames.Add(registryValue, kvalname.Replace(@"\Device\", ""));
                     }
                 }
             }
@@ -271,7 +271,7 @@ namespace IXRIMEX
                 {
                     for (int k = 0; k < names.Count; k++)
                     {
-                        string friendlyname = hopefulnames.ContainsKey(names[k]) ? hopefulnames[names[k]] : "";
+                        string friendlyname = friendlyNames.ContainsKey(names[k]) ? friendlyNames[names[k]] : "";
                         ports[k] = new Tuple<string, string>(names[k], friendlyname);
                     }
                     return ports;
@@ -792,8 +792,8 @@ namespace IXRIMEX
                     // so a zone two hours ahead of UTC at utcDate gives +02:00, daylight saving
                     // included.
                     PublicDomain.TzTimeZone timeZone = PublicDomain.TzTimeZone.GetTimeZone(tzid);
-                    DateTime TzDteTime = timeZone.ToLocalTime(utcDate);
-                    utcOffset = TzDteTime - utcDate;
+                    DateTime localTime = timeZone.ToLocalTime(utcDate);
+                    utcOffset = localTime - utcDate;
                 }
                 catch
                 {
