@@ -159,7 +159,7 @@ namespace IXRIMEX
 		/// <summary>
 		/// Pixel at which a position is drawn (the result is in pixels, not values).
 		/// </summary>
-		public PointF PositionToPointValue(Position pos)
+		public PointF PositionToPointPixel(Position pos)
 		{
 			return new PointF((float)(view.X + (pos.LngDeg() - vx) * ScaleX),
 			                  (float)(view.Bottom - (pos.LatDeg() - vy) * ScaleY));

@@ -1029,7 +1029,7 @@ namespace IXRIMEX
 		/// <remarks>
 		/// Not implemented
 		/// </remarks>
-		public void TZimeInterval()
+		public void TimeInterval()
 		{
 
 		}

@@ -18,7 +18,7 @@ namespace IXRIMEX
         /// timeOfWeek 3600 give (1024+500)*7 = 10668 days plus one hour after the base date, with
         /// Utc kind.
         /// </summary>
-        public static DateTime gsp_time_to_timestamp(int gpsEpoch, int week, int timeOfWeek)
+        public static DateTime gps_time_to_timestamp(int gpsEpoch, int week, int timeOfWeek)
         {
             // GPS epoch is 1980 Jan 06 00:00:00
             DateTime basedate = new DateTime(1980, 1, 6, 0, 0, 0, DateTimeKind.Utc);
@@ -35,8 +35,8 @@ namespace IXRIMEX
 
             // The week is 12 bits, with the low nibble of buf[1] above buf[2]; the time of week is
             // 20 bits, with buf[3] and buf[4] above the high nibble of buf[1].
-            int ecef_x_tmp = buf[2] + ((buf[1] & 0xf) << 8);
-            int ecef_y_tmp = (buf[3] << 12) + (buf[4] << 4) + ((buf[1] >> 4) & 0xf);
+            int week = buf[2] + ((buf[1] & 0xf) << 8);
+            int timeOfWeek = (buf[3] << 12) + (buf[4] << 4) + ((buf[1] >> 4) & 0xf);
             // Each coordinate is built from two big-endian 16-bit halves, low half first: bytes
             // 5,6 = 0x12,0x34 and 7,8 = 0xAB,0xCD give 0xABCD1234. A top byte of 0x80 or more
             // reaches the sign bit, so the result can be negative.
@@ -45,7 +45,7 @@ namespace IXRIMEX
             ecef_z = (buf[14]) + (buf[13] << 8) + (buf[16] << 16) + (buf[15] << 24);
 
             // Epoch 1 is fixed, so every long record is dated within the second 1024-week period.
-            time = gsp_time_to_timestamp(1, (int)ecef_x_tmp, (int)ecef_y_tmp);
+            time = gps_time_to_timestamp(1, week, timeOfWeek);
         }
 
 

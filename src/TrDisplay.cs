@@ -526,7 +526,7 @@ namespace IXRIMEX
             PointF curPtF = new PointF();
             foreach (TrackPoint tp in track)
             {
-                PointF newPtF = coord.PositionToPointValue(tp.Pos);
+                PointF newPtF = coord.PositionToPointPixel(tp.Pos);
                 // Every point goes into the lookup table, even one that gets no segment below.
                 DictAdd(newPtF, tp);
                 // A segment is kept only when the point moves more than minLineSeg in both X and Y
@@ -553,7 +553,7 @@ namespace IXRIMEX
                 // Appends point 0 as a pair of its own after the lines are drawn, so it receives a
                 // dot without adding a line.
                 TrackPoint tp0 = track[0];
-                PointF pt0F = coord.PositionToPointValue(tp0.Pos);
+                PointF pt0F = coord.PositionToPointPixel(tp0.Pos);
                 pointsF.Add(pt0F);
                 pointsF.Add(pt0F);
                 brushes.Add(tp0.IsWaypoint ? brushWayPoint : brushNormalPoint);
@@ -652,7 +652,7 @@ namespace IXRIMEX
         /// </summary>
         void ToolTipShow(TrackPoint tp)
         {
-            PointF pt = coord.PositionToPointValue(tp.Pos);
+            PointF pt = coord.PositionToPointPixel(tp.Pos);
             // The tooltip sits 10 pixels right of and below the point, and its first line prints
             // this offset anchor position.
             Point p = new Point((int)pt.X + 10, (int)pt.Y + 10);
@@ -720,7 +720,7 @@ namespace IXRIMEX
         RectangleF SelPointRect(TrackPoint tp)
         {
             const float s = 15;
-            PointF pt = coord.PositionToPointValue(tp.Pos);
+            PointF pt = coord.PositionToPointPixel(tp.Pos);
             RectangleF tpRect = new RectangleF(pt.X - s / 2, pt.Y - s / 2, s, s);
             return tpRect;
         }
@@ -886,7 +886,7 @@ namespace IXRIMEX
                     }
                     else if (curPoint != null)
                     {
-                        PointF pt = coord.PositionToPointValue(curPoint.Pos);
+                        PointF pt = coord.PositionToPointPixel(curPoint.Pos);
                         int delta = 5;
                         // After the cursor leaves every point, the current point stays until the
                         // cursor is more than 5 pixels from it on either axis.
