@@ -552,13 +552,13 @@ namespace IXRIMEX
                     }
                 }
 
-                // legendW is the total row height, count times 16, and legendH is the width,
-                // square plus longest label. Bitmap takes width first, so seven colours and a
-                // 90-pixel label give an image 106 wide and 112 high.
-                int legendW = settings.sptrColors.Count * w;
-                int legendH = h + maxWidth;
+                // legendHeight is the total row height, count times 16, and legendWidth is the
+                // width, square plus longest label. Bitmap takes width first, so seven colours and
+                // a 90-pixel label give an image 106 wide and 112 high.
+                int legendHeight = settings.sptrColors.Count * w;
+                int legendWidth = h + maxWidth;
 
-                using (Bitmap bmp = new Bitmap(legendH, legendW))
+                using (Bitmap bmp = new Bitmap(legendWidth, legendHeight))
                 {
                     using (Graphics g = Graphics.FromImage(bmp))
                     {

@@ -206,11 +206,10 @@ namespace IXRIMEX
             UInt32 deltaDist = pkt.GetUInt16(10);
 
             // Position
-            double lon = (double)pkt.GetInt32(12) / 1e7;
+            double lat = (double)pkt.GetInt32(12) / 1e7;
             // Coordinates are signed integers scaled by 1e7, so 123456789 gives 12.3456789.
-            // Longitude is passed before latitude.
-            double lat = (double)pkt.GetInt32(16) / 1e7;
-            p.Pos = new Position(lon, lat);
+            double lon = (double)pkt.GetInt32(16) / 1e7;
+            p.Pos = new Position(lat, lon);
 
             // Altitude
             double alt = (double)pkt.GetInt32(20) / 100.0;
