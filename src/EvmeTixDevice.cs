@@ -1191,21 +1191,21 @@ namespace IXRIMEX
 			if (!UbxWrite(msgClass, msgId, new byte[0]))
 				return false;
 
-			// check ack/nack
-			byte ack_class, ack_id;
-			if (!UbxGetAnswer(out ack_class, out ack_id, out answer))
-				return false;
-
-			if (ack_class != msgClass || ack_id != msgId)
-				return false;
-
 			// answer
 			byte rsp_class, rsp_id;
-			byte[] ack_msg;
-			if (!UbxGetAnswer(out rsp_class, out rsp_id, out ack_msg))
+			if (!UbxGetAnswer(out rsp_class, out rsp_id, out answer))
 				return false;
 
-			if (rsp_class != 0x05 || rsp_id != 0x01 || ack_msg.Length != 2)
+			if (rsp_class != msgClass || rsp_id != msgId)
+				return false;
+
+			// check ack/nack
+			byte ack_class, ack_id;
+			byte[] ack_msg;
+			if (!UbxGetAnswer(out ack_class, out ack_id, out ack_msg))
+				return false;
+
+			if (ack_class != 0x05 || ack_id != 0x01 || ack_msg.Length != 2)
 				return false;
 
 			if (ack_msg[0] != msgClass || ack_msg[1] != msgId)
@@ -1632,7 +1632,7 @@ namespace IXRIMEX
 
 					// Progress is reported in 16-byte points. A stop request sends a bare "@AL"
 					// and returns null, and the mode is still restored in finally.
-					if (!CallReadLogCallback((int)(offset / 16), byteCount / trackPointBytes))
+					if (!CallReadLogCallback((int)(offset / trackPointBytes), byteCount / trackPointBytes))
 					{
 						serDev.DiscardInBuffer();
 						serDev.WriteLine("@AL");
@@ -1774,7 +1774,7 @@ namespace IXRIMEX
 					}
 
 					// Decode next 8 pixels
-					int row = Convert.ToInt32(line.Substring(1, 1));
+					int pass = Convert.ToInt32(line.Substring(1, 1));
 					// x counts groups of 8 pixels, so x 3 with y 0x0A covers pixels 24 to 31 of
 					// row 10. The most significant bit of the map is the leftmost pixel.
 					int x = Convert.ToInt32(line.Substring(2, 2), 16);
@@ -1797,12 +1797,12 @@ namespace IXRIMEX
 						// 1 light gray, set only in pass 2 dark gray, and set in neither white.
 						// Example: map 0x80 at x 3, y 0x0A in both passes turns pixel (24,10)
 						// black.
-						if (row == 1)
+						if (pass == 1)
 						{
 							Color col = isLight ? lightGray : Color.White;
 							img.SetPixel(imgX, imgY, col);
 						}
-						else if (row == 2)
+						else if (pass == 2)
 						{
 							bool isLightGray = img.GetPixel(imgX, imgY).ToArgb() == lightGray.ToArgb();
 							Color col = isLightGray ? isLight ? Color.Black : lightGray : isLight ? darkGray : Color.White;
