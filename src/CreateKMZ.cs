@@ -680,15 +680,15 @@ namespace IXRIMEX
         /// </summary>
         private void btnAdd_Click(object sender, EventArgs e)
         {
-            int min = 0;
+            int max = 0;
             foreach (ListViewItem lvi in this.lvSpeed.Items)
             {
                 if ((bool) lvi.Tag)
                 {
-                    min = Math.Max(int.Parse(lvi.Text), min);
+                    max = Math.Max(int.Parse(lvi.Text), max);
                 }
             }
-            ListViewItem newlvi = new ListViewItem((min + 20).ToString());
+            ListViewItem newlvi = new ListViewItem((max + 20).ToString());
             newlvi.UseItemStyleForSubItems = false;
             newlvi.Tag = true;
             newlvi.SubItems.Add("COLOR", Color.Gray, Color.Gray, newlvi.Font);

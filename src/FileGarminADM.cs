@@ -84,7 +84,7 @@ namespace IXRIMEX
 		private static bool ReadDirectories(Stream stream, out List<AdmFile> dirList) 
 		{
 			dirList = new List<AdmFile>();
-			const int fileEntrySize = 32;  // offset of the page pointers in an entry
+			const int pagePointersOffset = 32;  // offset of the page pointers in an entry
 
 			byte[] pageChunk = new byte[512];
 
@@ -95,7 +95,7 @@ namespace IXRIMEX
 			List<int> dirsPageNo = new List<int>();
 			
 			// Page pointers of the directory
-			for (int pn = fileEntrySize; pn < pageChunk.Length; pn += 2) {           
+			for (int pn = pagePointersOffset; pn < pageChunk.Length; pn += 2) {           
 			    // The pointer list ends at 0xff 0xff; without it, up to 240 pointers are read from
 			    // bytes 32 to 511.
 			    if (pageChunk[pn] == 0xff && pageChunk[pn+1] == 0xff) {            
@@ -128,21 +128,21 @@ namespace IXRIMEX
 					}
 
 					AdmFile file = new AdmFile();
-					List<byte> referenceBytes = new List<byte>();
+					List<byte> nameBytes = new List<byte>();
 					// The name is up to 11 ASCII bytes starting at offset 1 and ends early at a
 					// zero byte.
 					for (int i = 0; i < 11; i++) {
 						if (headerRecord[1 + i] == 0) {
 							break;
 						}
-						referenceBytes.Add(headerRecord[1 + i]);
+						nameBytes.Add(headerRecord[1 + i]);
 					}	
-					file.filename = System.Text.Encoding.ASCII.GetString(referenceBytes.ToArray());
+					file.filename = System.Text.Encoding.ASCII.GetString(nameBytes.ToArray());
 		
 					List<int> valPages = new List<int>();
 					// Page pointers use the same layout and 0xffff terminator as the directory
 					// pointer sector.
-					for (int pn = fileEntrySize; pn < headerRecord.Length; pn += 2) {
+					for (int pn = pagePointersOffset; pn < headerRecord.Length; pn += 2) {
 						if ((headerRecord[pn] == 0xff) && (headerRecord[pn + 1] == 0xff)) {
 							break;
 						}				
@@ -163,14 +163,14 @@ namespace IXRIMEX
 		/// 12, heart rate at 16, speed at 17, 21 bytes in all. Only position and time reach the
 		/// point.
 		/// </summary>
-		private static TrackPoint DecodeEntry(byte[] entryN)
+		private static TrackPoint DecodeEntry(byte[] record)
 		{
-			double ns1 = Utils.SemiCircleToDeg(BitConverter.ToInt32(entryN, 0));
-			double eW1 = Utils.SemiCircleToDeg(BitConverter.ToInt32(entryN, 4));
-			int timesinceGarmin_1989 = BitConverter.ToInt32(entryN, 8);	
-			int altitude_mm = BitConverter.ToInt32(entryN, 12);
-			byte heartRateBPM = entryN[16];
-			int speed_mmps = BitConverter.ToInt32(entryN, 17);
+			double lat = Utils.SemiCircleToDeg(BitConverter.ToInt32(record, 0));
+			double lng = Utils.SemiCircleToDeg(BitConverter.ToInt32(record, 4));
+			int secondsSince1989 = BitConverter.ToInt32(record, 8);	
+			int altitude_mm = BitConverter.ToInt32(record, 12);
+			byte heartRateBPM = record[16];
+			int speed_mmps = BitConverter.ToInt32(record, 17);
 			
 			// A zero altitude or speed marks the end of the list, so such a record yields null.
 			if (altitude_mm == 0 || speed_mmps == 0) {
@@ -181,8 +181,8 @@ namespace IXRIMEX
 			// later.
 			DateTime referenceDate = new DateTime (1989, 12, 31, 0, 0, 0, DateTimeKind.Utc);
 			TrackPoint tp = new TrackPoint() {
-				Pos = new Position(ns1, eW1),
-				DateTime = referenceDate.AddSeconds(timesinceGarmin_1989)
+				Pos = new Position(lat, lng),
+				DateTime = referenceDate.AddSeconds(secondsSince1989)
 			};
 			return tp;
 		}
