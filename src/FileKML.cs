@@ -3,7 +3,7 @@
  * waypoints back from KML. KmlSettings holds every export option, saves and loads them through
  * OptionManager sections, and is passed to every writer method. CreateKMZ makes a temporary
  * directory and writes one KML document into it. AddTrack writes the style maps and then the
- * track, point, speed, post and wall folders, and KlmAddPhotoElemns writes the photo placemarks.
+ * track, point, speed, post and wall folders, and KmlAddPhotoElements writes the photo placemarks.
  * Both return the temporary image files they created. CreateKMZ then zips the KML and those images
  * at the archive root and deletes the directory. All KML is written as text lines to one
  * StreamWriter, so each method must close every element it opens for the document to stay well
@@ -654,7 +654,7 @@ namespace IXRIMEX
         }
 
         /// <summary>
-        /// Shared by point placemarks and by the distance and time posts. ident prefixes every line
+        /// Shared by point placemarks and by the distance and time posts. indent prefixes every line
         /// to match the caller's nesting, and titleLab and titleVal fill the first row, such as
         /// TrackPoint and its index or KM Point and its number.
         /// </summary>
@@ -663,56 +663,56 @@ namespace IXRIMEX
             KmlSettings settings,
             Track track,
             TrackPoint tp,
-            string ident,
+            string indent,
             string titleLab,
             string titleVal)
         {
-            sw.WriteLine(ident + "    <description><![CDATA[");
-            sw.WriteLine(ident + "            <table border=1>");
-            sw.WriteLine(ident + "                <tbody>");
-            sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", titleLab, titleVal);
+            sw.WriteLine(indent + "    <description><![CDATA[");
+            sw.WriteLine(indent + "            <table border=1>");
+            sw.WriteLine(indent + "                <tbody>");
+            sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", titleLab, titleVal);
 
             // Only when not anon-mode.
             if (false == settings.anonDescription)
             {
                 // The stored time is shifted by the track's TimeZoneOffset before formatting.
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", 
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", 
                     "Date",
                     tp.DateTime.Add(track.TimeZoneOffset).ToString("yyyy-MM-dd HH:mm:ss"));
             }
 
             // Latitude and longitude follow posFormat with HTML characters, while altitude is
             // always metres with two decimals and a point separator.
-            sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "Lat.", tp.Pos.LatString(settings.posFormat, CoordFormatOpts.HtmlChars));
-            sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "Lon.", tp.Pos.LngString(settings.posFormat, CoordFormatOpts.HtmlChars));
-            sw.WriteLine(ident + "                    <tr><td>{0}<td>{1} m</tr>", "Alt.", tp.Altitude.ToString("f2", CultureInfo.InvariantCulture));
+            sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "Lat.", tp.Pos.LatString(settings.posFormat, CoordFormatOpts.HtmlChars));
+            sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "Lon.", tp.Pos.LngString(settings.posFormat, CoordFormatOpts.HtmlChars));
+            sw.WriteLine(indent + "                    <tr><td>{0}<td>{1} m</tr>", "Alt.", tp.Altitude.ToString("f2", CultureInfo.InvariantCulture));
 
             // Only when not anon-mode.
             if (false == settings.anonDescription)
             {
                 // Speed is shown in km/h, course in whole degrees, and DistAbs is divided by 1000
                 // to show kilometres.
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1} km/h</tr>", "Speed", tp.SpeedRel.ToString("f2", CultureInfo.InvariantCulture));
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1} °</tr>", "Course", tp.Course.ToString("f0", CultureInfo.InvariantCulture));
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "Elapsed time", tp.TimeDeltaAbs.ToString());
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1} km</tr>", "Abs. distance", (tp.DistAbs / 1000.0).ToString("f2", CultureInfo.InvariantCulture));
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "PDOP", tp.Pdop.ToString("f2", CultureInfo.InvariantCulture));
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "HDOP", tp.Hdop.ToString("f2", CultureInfo.InvariantCulture));
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "VDOP", tp.Vdop.ToString("f2", CultureInfo.InvariantCulture));
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "SatsInView", tp.SatsInView.ToString());
-                sw.WriteLine(ident + "                    <tr><td>{0}<td>{1}</tr>", "SatsInUse", tp.SatsInUse.ToString());
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1} km/h</tr>", "Speed", tp.SpeedRel.ToString("f2", CultureInfo.InvariantCulture));
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1} °</tr>", "Course", tp.Course.ToString("f0", CultureInfo.InvariantCulture));
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "Elapsed time", tp.TimeDeltaAbs.ToString());
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1} km</tr>", "Abs. distance", (tp.DistAbs / 1000.0).ToString("f2", CultureInfo.InvariantCulture));
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "PDOP", tp.Pdop.ToString("f2", CultureInfo.InvariantCulture));
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "HDOP", tp.Hdop.ToString("f2", CultureInfo.InvariantCulture));
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "VDOP", tp.Vdop.ToString("f2", CultureInfo.InvariantCulture));
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "SatsInView", tp.SatsInView.ToString());
+                sw.WriteLine(indent + "                    <tr><td>{0}<td>{1}</tr>", "SatsInUse", tp.SatsInUse.ToString());
             }
 
-            sw.WriteLine(ident + "                </tbody>");
-            sw.WriteLine(ident + "            </table>");
-            sw.WriteLine(ident + "    ]]></description>");
+            sw.WriteLine(indent + "                </tbody>");
+            sw.WriteLine(indent + "            </table>");
+            sw.WriteLine(indent + "    ]]></description>");
         }
 
         //-------------------------------------------------------------------------
 
         // This function adds all photo placemarks to the stream.
         // Returns: List of temporary resized picture files that must be deleted after kmz creation.
-        static List<string> KlmAddPhotoElemns(
+        static List<string> KmlAddPhotoElements(
             StreamWriter sw, 
             KmlSettings settings,
             string tmpDir,
@@ -789,9 +789,9 @@ namespace IXRIMEX
                 string name = System.IO.Path.GetFileName(fp.filename);
                 // A readable position in posFormat for the table; the Point element below uses
                 // plain decimal degrees with seven decimals instead.
-                string wtf_lon = new Coord(fp.longitude).ToString(settings.posFormat, CoordFormatOpts.HtmlChars);
-                string wtf_lat = new Coord(fp.latitude).ToString(settings.posFormat, CoordFormatOpts.HtmlChars);
-                string wtf_alt = fp.altitude.ToString("f0");
+                string lonText = new Coord(fp.longitude).ToString(settings.posFormat, CoordFormatOpts.HtmlChars);
+                string latText = new Coord(fp.latitude).ToString(settings.posFormat, CoordFormatOpts.HtmlChars);
+                string altText = fp.altitude.ToString("f0");
 
                 sw.WriteLine("        <Placemark>");
                 sw.WriteLine("            <description>");
@@ -806,9 +806,9 @@ namespace IXRIMEX
                     sw.WriteLine("                            <tr><td>{0}<td>{1}</tr>", "Date", fp.dateTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 }
 
-                sw.WriteLine("                            <tr><td>{0}<td>{1}</tr>", "Latitude", wtf_lat);
-                sw.WriteLine("                            <tr><td>{0}<td>{1}</tr>", "Longitude", wtf_lon);
-                sw.WriteLine("                            <tr><td>{0}<td>{1} m</tr>", "Altitude", wtf_alt);
+                sw.WriteLine("                            <tr><td>{0}<td>{1}</tr>", "Latitude", latText);
+                sw.WriteLine("                            <tr><td>{0}<td>{1}</tr>", "Longitude", lonText);
+                sw.WriteLine("                            <tr><td>{0}<td>{1} m</tr>", "Altitude", altText);
                 sw.WriteLine("                        </tbody>");
                 sw.WriteLine("                    </table>");
                 sw.WriteLine("                    <br><img src='{0}' height='{1}' width='{2}'><br>", img, h, w);
@@ -821,7 +821,7 @@ namespace IXRIMEX
                 sw.WriteLine("            <Point><coordinates>{0},{1},{2}</coordinates></Point>",
                     fp.longitude.ToString("f7", CultureInfo.InvariantCulture),
                     fp.latitude.ToString("f7", CultureInfo.InvariantCulture),
-                    wtf_alt);
+                    altText);
                 sw.WriteLine("        </Placemark>");
             }
 
@@ -834,7 +834,7 @@ namespace IXRIMEX
 
         static void AddPlacemark(
             Track track,
-            string ident,
+            string indent,
             StreamWriter sw,
             string namePrfx,
             TrackPoint tp,
@@ -843,70 +843,70 @@ namespace IXRIMEX
         {
             // Emits one point placemark. The caller chooses the name prefix, the style map id and
             // the indent.
-            sw.WriteLine(ident + "<Placemark>");
-            sw.WriteLine(ident + "    <name>");
+            sw.WriteLine(indent + "<Placemark>");
+            sw.WriteLine(indent + "    <name>");
 
             // A non-empty stored name wins. Otherwise the name is built from prefix and index,
             // such as TP-42 or WP-7, followed by the time shifted by TimeZoneOffset unless
             // simpleTrackpointTitles is set.
             if (tp.Valid(TrackPoint.TpAttributes.Name) && tp.Name.Length > 0)
             {
-                sw.WriteLine(ident + "        {0}", tp.Name);
+                sw.WriteLine(indent + "        {0}", tp.Name);
             }
             else
             {
                 if (settings.simpleTrackpointTitles)
-                    sw.WriteLine(ident + "        {0}-{1}", namePrfx, tp.Index);
+                    sw.WriteLine(indent + "        {0}-{1}", namePrfx, tp.Index);
                 else
-                    sw.WriteLine(ident + "        {0}-{1} {2}", 
+                    sw.WriteLine(indent + "        {0}-{1} {2}", 
                         namePrfx,
                         tp.Index,
                         tp.DateTime.Add(track.TimeZoneOffset).ToString("yyyy-MM-dd HH:mm:ss"));
             }
 
-            sw.WriteLine(ident + "    </name>");
+            sw.WriteLine(indent + "    </name>");
 
             // The title row says WayPoint or TrackPoint from the point's own flag, whichever
             // folder it is written into.
-            WriteTrackPointDescription(sw, settings, track, tp, ident, 
+            WriteTrackPointDescription(sw, settings, track, tp, indent, 
                 tp.IsWaypoint ? "WayPoint" : "TrackPoint", 
                 tp.Index.ToString());
 
-            sw.WriteLine(ident + "    <visibility>1</visibility>");
-            sw.WriteLine(ident + "    <styleUrl>");
+            sw.WriteLine(indent + "    <visibility>1</visibility>");
+            sw.WriteLine(indent + "    <styleUrl>");
             // The id must match one written by AddStyleMap in AddTrack; the leading '#' makes it a
             // reference within this document.
-            sw.WriteLine(ident + "        #{0}", styleMap);
-            sw.WriteLine(ident + "    </styleUrl>");
+            sw.WriteLine(indent + "        #{0}", styleMap);
+            sw.WriteLine(indent + "    </styleUrl>");
 
             // Demonstrate that label-color can be overridden.
-            sw.WriteLine(ident + "    <Style><LabelStyle><color>");
+            sw.WriteLine(indent + "    <Style><LabelStyle><color>");
             // A fixed AABBGGRR label colour is applied to every point placemark on top of its
             // style map.
-            sw.WriteLine(ident + "        ffd355ba");
-            sw.WriteLine(ident + "    </color></LabelStyle>");
-            sw.WriteLine(ident + "    </Style>");
+            sw.WriteLine(indent + "        ffd355ba");
+            sw.WriteLine(indent + "    </color></LabelStyle>");
+            sw.WriteLine(indent + "    </Style>");
 
-            sw.WriteLine(ident + "    <Point>");
-            sw.WriteLine(ident + "        <coordinates>");
+            sw.WriteLine(indent + "    <Point>");
+            sw.WriteLine(indent + "        <coordinates>");
             // LngString(7) and LatString(7) give the decimal values, longitude first as KML
             // requires.
-            sw.WriteLine(ident + "            {0},{1},{2}", 
+            sw.WriteLine(indent + "            {0},{1},{2}", 
                 tp.Pos.LngString(7),
                 tp.Pos.LatString(7),
                 tp.Altitude.ToString("f2", CultureInfo.InvariantCulture));
-            sw.WriteLine(ident + "        </coordinates>");
-            sw.WriteLine(ident + "    </Point>");
+            sw.WriteLine(indent + "        </coordinates>");
+            sw.WriteLine(indent + "    </Point>");
 
             // Only when not anon-mode.
             if (false == settings.anonDescription)
             {
                 // Unlike the name, the timestamp is converted with ToLocalTime and written with an
                 // explicit UTC offset through zzz; anonymous mode leaves it out.
-                sw.WriteLine(ident + "    <TimeStamp><when>{0}</when></TimeStamp>",
+                sw.WriteLine(indent + "    <TimeStamp><when>{0}</when></TimeStamp>",
                     tp.DateTime.ToLocalTime().ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture));
             }
-            sw.WriteLine(ident + "</Placemark>");
+            sw.WriteLine(indent + "</Placemark>");
         }
 
         // This function adds the track points to the stream.
@@ -1774,7 +1774,7 @@ namespace IXRIMEX
 
                 if (null != dict)
                 {
-                    tempPicLst = KlmAddPhotoElemns(sw, settings, tmpDir, dict);
+                    tempPicLst = KmlAddPhotoElements(sw, settings, tmpDir, dict);
                 }
 
                 sw.WriteLine("</Document>");
