@@ -99,8 +99,8 @@ namespace IXRIMEX
 
       // Example: two tracks of 100 and 50 points give 1024 + 2400 = 3424 bytes before the footers
       // and 3424 + 48 = 3472 in total.
-      long dataLength = FileTK1.HeaderLength + nPoints * 16;
-      long fileSize = FileTK1.HeaderLength + nPoints * 16 + n * FileTK1.FooterLength;
+      long dataLength = FileTK1.HeaderLength + nPoints * trackPointBytes;
+      long fileSize = FileTK1.HeaderLength + nPoints * trackPointBytes + n * FileTK1.FooterLength;
 
       Track track = ts [n0];
       byte [] buf = new byte [fileSize];
@@ -112,25 +112,25 @@ namespace IXRIMEX
       if ( !float.TryParse( track.LogVersion, System.Globalization.NumberStyles.Float,
           System.Globalization.CultureInfo.InvariantCulture, out logVersion ) )
         logVersion = 2;
-      CopyFromTo( BitConverter.GetBytes( Convert.ToSingle( logVersion ) ), buf, ref bufPtr );
+      CopyFromTo( BitConverter.GetBytes( logVersion ), buf, ref bufPtr );
       float swVersion;
       if ( !float.TryParse( track.SwVersion, System.Globalization.NumberStyles.Float,
         System.Globalization.CultureInfo.InvariantCulture, out swVersion ) )
         swVersion = 0.000f;
-      CopyFromTo( BitConverter.GetBytes( Convert.ToSingle( swVersion ) ), buf, ref bufPtr );
+      CopyFromTo( BitConverter.GetBytes( swVersion ), buf, ref bufPtr );
       float hwVersion;
       if ( !float.TryParse( track.HwVersion, System.Globalization.NumberStyles.Float,
         System.Globalization.CultureInfo.InvariantCulture, out hwVersion ) )
         hwVersion = 0.000f;
-      CopyFromTo( BitConverter.GetBytes( Convert.ToSingle( hwVersion ) ), buf, ref bufPtr );
+      CopyFromTo( BitConverter.GetBytes( hwVersion ), buf, ref bufPtr );
 
       // The flash ID is parsed as hex, and an empty one becomes FFFF. The next value is the
       // 16-byte point size.
       CopyFromTo( BitConverter.GetBytes( Convert.ToUInt16( track.FlashID == "" ? "FFFF" : track.FlashID, 16 ) ), buf, ref bufPtr );
-      CopyFromTo( BitConverter.GetBytes( Convert.ToUInt16( 16 ) ), buf, ref bufPtr );
+      CopyFromTo( BitConverter.GetBytes( Convert.ToUInt16( trackPointBytes ) ), buf, ref bufPtr );
       // The total point count goes at offset 32, and the four zero bytes that follow pad the
       // header to offset 40.
-      CopyFromTo( BitConverter.GetBytes( Convert.ToInt32( nPoints ) ), buf, ref bufPtr );
+      CopyFromTo( BitConverter.GetBytes( nPoints ), buf, ref bufPtr );
       buf [bufPtr++] = 0; buf [bufPtr++] = 0;
       buf [bufPtr++] = 0; buf [bufPtr++] = 0;
       // Fixed-width text fields at offsets 40, 60, 80 and 120, the same offsets GetHeader reads.
@@ -155,13 +155,13 @@ namespace IXRIMEX
         #region MultiBytes の書き込み
         // trackData must hold exactly the points of the saved tracks, in set order. Offsets come
         // from the track counts alone, e.g. 1024 and then 2624 for tracks of 100 and 50 points.
-        if ( trackData.Length != nPoints * 16 )
+        if ( trackData.Length != nPoints * trackPointBytes )
           return null;
         long pos = bufPtr;
         for ( int trIdx = n0; trIdx <= n1; trIdx++ )
         {
           footerPos [trIdx - n0] = pos;
-          pos += ts [trIdx].Count * 16;
+          pos += ts [trIdx].Count * trackPointBytes;
         }
         CopyFromTo( trackData, buf, ref bufPtr );
         #endregion
@@ -186,7 +186,7 @@ namespace IXRIMEX
         CopyFromTo( BitConverter.GetBytes( Convert.ToUInt32( footerPos [trIdx - n0] ) ), buf, ref bufPtr );
         CopyFromTo( BitConverter.GetBytes( Convert.ToUInt32( ts [trIdx].Count ) ), buf, ref bufPtr );
         CopyFromTo( BitConverter.GetBytes( Convert.ToUInt32( ts [trIdx].Duration.TotalSeconds ) ), buf, ref bufPtr );
-        CopyFromTo( BitConverter.GetBytes( Convert.ToDouble( ts [trIdx].Distance / 1000 ) ), buf, ref bufPtr );
+        CopyFromTo( BitConverter.GetBytes( ts [trIdx].Distance / 1000 ), buf, ref bufPtr );
       }
 
       return buf;
@@ -233,7 +233,7 @@ namespace IXRIMEX
       header.exportTime = System.DateTime.ParseExact( exportTime, "yyyy'_'MM'_'dd_HH':'mm':'ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal );
       header.trInfoAddr = BitConverter.ToUInt32( buf, 140 );
       header.numTracks = BitConverter.ToUInt32( buf, 144 );
-      if ( header.numTracks <= 0 || buf.Length < HeaderLength + header.numTracks * 24 )
+      if ( header.numTracks <= 0 || buf.Length < HeaderLength + header.numTracks * FooterLength )
         return false;
 
       header.trackInfoList = new List<TK1_TrackInfo>();
