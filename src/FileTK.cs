@@ -216,16 +216,16 @@ namespace IXRIMEX {
                 tp.Altitude = (double)BitConverter.ToInt16(data, pt + 14);
 
                 // Start a new track when flag is set and not asked to only generate a single track
-                bool trkHasData = false;
+                bool startNewTrack = false;
                 // The first clause only holds while the current track is still empty, so it never
                 // triggers a push. A split therefore happens only on a start flag when
                 // onlyOneTrack is false; with onlyOneTrack true, every record lands in one Track.
                 if (trackSet.Count == 0 && track.Count == 0)
-                    trkHasData = true;
+                    startNewTrack = true;
                 if (startPoint && !onlyOneTrack)
-                    trkHasData = true;
+                    startNewTrack = true;
 
-                if (trkHasData && track.Count > 0) {
+                if (startNewTrack && track.Count > 0) {
                     trackSet.AddTrack(track);
                     track = new Track(devInfo.logVersion, devInfo.name, devInfo.info,
                         devInfo.serial, devInfo.swVersion, devInfo.hwVersion, devInfo.flashID);
@@ -304,10 +304,10 @@ namespace IXRIMEX {
 		// Encode an entire track in buffer
 		internal static void TrackEncode(Track track, byte[] buf, ref long pos) {
 
-			for (int tp = 0; tp < track.Count; tp++) {
+			for (int tpIdx = 0; tpIdx < track.Count; tpIdx++) {
                 // Only the first record carries the start flag, so a decode that splits on the
                 // flag rebuilds this as one track.
-                TrackPointEncode(track, tp, tp == 0, buf, ref pos);
+                TrackPointEncode(track, tpIdx, tpIdx == 0, buf, ref pos);
 			}
 		}
 
@@ -315,10 +315,10 @@ namespace IXRIMEX {
 		// The isStartPoint is always false, so no track will be split in two
 		internal static void TrackEncodePoi(Track track, byte[] buf, ref long pos) {
 
-			for (int tp = 0; tp < track.Count; tp++) {
+			for (int tpIdx = 0; tpIdx < track.Count; tpIdx++) {
 				// All records written here have the start flag clear, including the first one.
-				if (track[tp].IsWaypoint) {
-                    TrackPointEncode(track, tp, false, buf, ref pos);
+				if (track[tpIdx].IsWaypoint) {
+                    TrackPointEncode(track, tpIdx, false, buf, ref pos);
 				}
 			}
 		}
