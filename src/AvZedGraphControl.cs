@@ -59,20 +59,20 @@ namespace IXRIMEX {
 			
 			foreach (GraphPane gp in MasterPane.PaneList) {
 				
-				gp.XAxis.Scale.FontSpec.Size = (float)f;
-				gp.XAxis.Title.FontSpec.Size = (float)f;
+				gp.XAxis.Scale.FontSpec.Size = f;
+				gp.XAxis.Title.FontSpec.Size = f;
 
-				gp.X2Axis.Scale.FontSpec.Size = (float)f;
-				gp.X2Axis.Title.FontSpec.Size = (float)f;
+				gp.X2Axis.Scale.FontSpec.Size = f;
+				gp.X2Axis.Title.FontSpec.Size = f;
 				
 				foreach (YAxis yAxis in gp.YAxisList) {
-					yAxis.Scale.FontSpec.Size = (float)f;
-					yAxis.Title.FontSpec.Size = (float)f;
+					yAxis.Scale.FontSpec.Size = f;
+					yAxis.Title.FontSpec.Size = f;
 				}
 				
 				foreach (Y2Axis y2Axis in gp.Y2AxisList) {
-					y2Axis.Scale.FontSpec.Size = (float)f;
-					y2Axis.Title.FontSpec.Size = (float)f;
+					y2Axis.Scale.FontSpec.Size = f;
+					y2Axis.Title.FontSpec.Size = f;
 				}
 			}
 			

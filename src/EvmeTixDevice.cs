@@ -1368,7 +1368,7 @@ namespace IXRIMEX
 
 			buffer.Add((byte)(cfg.platform + 1));
 			buffer.Add(0x00);
-			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt16((ushort)0)));
+			buffer.AddRange(BitConverter.GetBytes((ushort)0));
 
 			buffer.Add((byte)cfg.minSVInitial);
 			buffer.Add((byte)cfg.minSVs);
@@ -1384,7 +1384,7 @@ namespace IXRIMEX
 			buffer.Add((byte)cfg.maxDR);
 			buffer.Add((byte)((cfg.raimCheck ? 0x01 : 0x00) | (cfg.almanachNav ? 0x02 : 0x00)));
 
-			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt16((ushort)(0))));
+			buffer.AddRange(BitConverter.GetBytes((ushort)0));
 			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt16(cfg.pdop * 10)));
 			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt16(cfg.tdop * 10)));
 			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt16(cfg.pacc)));
@@ -1392,9 +1392,9 @@ namespace IXRIMEX
 			buffer.Add((byte)(cfg.staticThres));
 			buffer.Add((byte)0);
 
-			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt16((ushort)(0))));
-			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt32((uint)(0))));
-			buffer.AddRange(BitConverter.GetBytes(Convert.ToUInt32((uint)(0))));
+			buffer.AddRange(BitConverter.GetBytes((ushort)0));
+			buffer.AddRange(BitConverter.GetBytes((uint)0));
+			buffer.AddRange(BitConverter.GetBytes((uint)0));
 
 			if (buffer.Count != 40)
 				return(false);

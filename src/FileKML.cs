@@ -400,7 +400,7 @@ namespace IXRIMEX
                 // Each entry is parsed with the invariant culture, so a non-numeric entry throws
                 // FormatException out of this method after the list has been cleared.
                 string limstr = "20;40;60;80;100;120";
-                string strLimits = om.GetValue(section, "SpeedTrackLimits".ToString(), limstr);
+                string strLimits = om.GetValue(section, "SpeedTrackLimits", limstr);
                 if (strLimits.Equals(string.Empty))
                     strLimits = limstr;
                 sptrLimits.Clear();

@@ -23,7 +23,7 @@ namespace IXRIMEX
 			byte chkb = 0x00;
 			for (int i = offset; i < offset+count; i++)
 			{
-				chka += (byte)payload[i];
+				chka += payload[i];
 				chkb += chka;
 			}
 			return new byte[] { chka, chkb};
