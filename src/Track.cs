@@ -735,7 +735,7 @@ namespace IXRIMEX
 
 			// interpolate attributes by building average between existing points
 
-			double f = (double)((utcTime - tp1.DateTime).TotalSeconds / (tp2.DateTime - tp1.DateTime).TotalSeconds) ;
+			double f = (utcTime - tp1.DateTime).TotalSeconds / (tp2.DateTime - tp1.DateTime).TotalSeconds ;
 			// f is the time fraction between the neighbours: tp1 at 10 s, tp2 at 20 s and a
 			// request at 14 s give f = 0.4. Without interpolation, a clone of the nearer point is
 			// returned, and both out parameters are set to that clone. f < 0.5 picks tp1, and
@@ -1457,7 +1457,7 @@ namespace IXRIMEX
 							count++;
 						}
 					}
-					double alt = (double)(sum / count);
+					double alt = sum / count;
 					return alt;
 				}
 			}
@@ -1479,7 +1479,7 @@ namespace IXRIMEX
 					{
 						return this.tp.Altitude;
 					}
-					double alt = (double)(this.tp.Altitude * (this.tp.DistRel / dist));
+					double alt = this.tp.Altitude * (this.tp.DistRel / dist);
 					foreach (TrackPoint tp in seenTps)
 					{
 						if (tp.Valid(TrackPoint.TpAttributes.Altitude))
@@ -1709,8 +1709,8 @@ namespace IXRIMEX
 			// rangeDistribution is clamped to 0..1 and splits avgRange into a backward and a
 			// forward distance: avgRange 100 with 0.3 gives 30 behind and 70 ahead.
 			double r = Math.Max(Math.Min(opts.rangeDistribution, 1.0), 0.0);
-			double lr = (double)(opts.avgRange * r) ;
-			double rr = (double)(opts.avgRange - lr) ;
+			double lr = opts.avgRange * r ;
+			double rr = opts.avgRange - lr ;
 
 			for (int curIdx = startTpIdx; curIdx <= endTpIdx; curIdx++) {
 				TrackPoint tpCurrent = this.trackPoints[curIdx];
@@ -1724,7 +1724,7 @@ namespace IXRIMEX
 					{
 						// Simple mode uses only the step into this point, as a percentage: a rise
 						// of 3 over 60 gives 5. A zero-length step gives 0.
-						result = tpCurrent.DistRel != 0 ? (double) (tpCurrent.DistVert / tpCurrent.DistRel) * 100.0 : 0;
+						result = tpCurrent.DistRel != 0 ? tpCurrent.DistVert / tpCurrent.DistRel * 100.0 : 0;
 					}
 				}
 				else
@@ -1757,7 +1757,7 @@ namespace IXRIMEX
 					{
 						foreach (TrackPoint tp in all)
 						{
-							double slope = tp.DistRel != 0 ? (double) (tp.DistVert / tp.DistRel) * 100.0 : 0 ;
+							double slope = tp.DistRel != 0 ? tp.DistVert / tp.DistRel * 100.0 : 0 ;
 							result += slope / all.Count;
 						}						
 					}
@@ -1770,7 +1770,7 @@ namespace IXRIMEX
 						}
 						foreach (TrackPoint tp in all)
 						{
-							double slope = tp.DistRel != 0 ? (double) (tp.DistVert / tp.DistRel) * 100.0 : 0 ;
+							double slope = tp.DistRel != 0 ? tp.DistVert / tp.DistRel * 100.0 : 0 ;
 							result += slope  * tp.DistRel / sumDist;
 						}
 					}
@@ -1810,7 +1810,7 @@ namespace IXRIMEX
 			// the last point, so samples near the end still get a right-hand neighbour. Example:
 			// avgRange 100, minDist 0 and maxDist 230 give samples at 0, 50 … 300, and those past
 			// 230 fall back to the end point.
-			double dist = (double)opts.avgRange / 2;
+			double dist = opts.avgRange / 2;
 			bool interpolate = opts.endPointMode == SlopeEndpointMode.Interpolate;
 			for (double currDist = minDist; currDist <= maxDist + (2 * dist) - 1 ; currDist += dist)
 			{

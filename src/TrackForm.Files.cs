@@ -27,10 +27,10 @@ namespace IXRIMEX
 
             // The start folder falls back in order: the last folder used for opening, then the
             // program's base folder, then the user's Documents folder.
-            string dir = (string)OptionManager.GetVal("TrackForm", "OpenFileDir", "");
+            string dir = OptionManager.GetVal("TrackForm", "OpenFileDir", "");
             if (dir == "")
             {
-                dir = (string)OptionManager.GetVal("Main", "BaseDir", "");
+                dir = OptionManager.GetVal("Main", "BaseDir", "");
                 if (dir == "")
                 {
                     dir = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
@@ -381,10 +381,10 @@ namespace IXRIMEX
                 return;
             }
 
-            string dir = (string)OptionManager.GetVal("TrackForm", "SaveFileDir", "");
+            string dir = OptionManager.GetVal("TrackForm", "SaveFileDir", "");
             if (dir == "")
             {
-                dir = (string)OptionManager.GetVal("Main", "BaseDir", "");
+                dir = OptionManager.GetVal("Main", "BaseDir", "");
                 if (dir == "")
                 {
                     dir = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
@@ -406,7 +406,7 @@ namespace IXRIMEX
                          Lang.LocStr(cls, "CSV Files", "CSV Files") + " (*.csv)|*.csv|" +
                          Lang.LocStr(cls, "Google Maps HTML Files", "Google Maps HTML Files") + " (*.html)|*.html";
             dlg.RestoreDirectory = true;
-            dlg.FilterIndex = (int)OptionManager.GetVal("TrackForm", "SaveTrackFileFilterIdx", 1);
+            dlg.FilterIndex = OptionManager.GetVal("TrackForm", "SaveTrackFileFilterIdx", 1);
             if (saveAllTracks)
             {
                 dlg.FilterIndex = 5;

@@ -171,7 +171,7 @@ namespace IXRIMEX
 			if (tcType == TrackColType.Waypoint)
 			{
 				col = new DataGridViewCheckBoxColumn();
-					((DataGridViewCheckBoxColumn) col).ReadOnly = false;
+					col.ReadOnly = false;
 			}
 			else
 			{
