@@ -124,9 +124,9 @@ namespace IXRIMEX
         /// </summary>
         private static bool ReadHeader(Stream s)
         {
-            int MID_MeasureNavigationData = 0xFD;  // measure navigation data
+            int MID_Header = 0xFD;  // the log's header packet
             SBNPacket pkt = ReadPacket(s);
-            if (pkt == null || pkt.MessageID != MID_MeasureNavigationData) return false;
+            if (pkt == null || pkt.MessageID != MID_Header) return false;
             return true;
         }
 

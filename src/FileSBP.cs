@@ -122,7 +122,7 @@ namespace IXRIMEX
         static bool ReadHeader(Stream s)
         {
             byte[] headerBuf = new byte[64];
-            if (s.Read(headerBuf, 0, (int)headerBuf.Length) != headerBuf.Length)
+            if (s.Read(headerBuf, 0, headerBuf.Length) != headerBuf.Length)
             {
                 return false;
             }
@@ -147,7 +147,7 @@ namespace IXRIMEX
             // eight-entry table; a byte of 0x0C gives mode 4, which maps to ThreeD.
             Byte mode = (byte)(fm & 0x7);
 
-            return fixModeMap[(int)mode];
+            return fixModeMap[mode];
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace IXRIMEX
         {
             // A partial record at the end of the stream returns null, which ends decoding.
             byte[] packetBuf = new byte[32];
-            if (s.Read(packetBuf, 0, (int)packetBuf.Length) != packetBuf.Length)
+            if (s.Read(packetBuf, 0, packetBuf.Length) != packetBuf.Length)
             {
                 return null;
             }
