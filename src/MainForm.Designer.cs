@@ -176,7 +176,7 @@ namespace IXRIMEX
             this.tvNmea.HideSelection = false;
             this.tvNmea.Name = "tvNmea";
             this.tvNmea.DoubleClick += new System.EventHandler(this.tvNmea_DoubleClick);
-            this.tvNmea.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.TvNmeaSelectedIndexChanged);
+            this.tvNmea.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.TvNmea_AfterSelect);
             this.tvNmea.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TvNmea_MouseDown);
             // 
             // labNmeaLogSize
@@ -853,7 +853,7 @@ namespace IXRIMEX
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "MainForm";
             this.ShowIcon = false;
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             this.splitContainer2.Panel1.ResumeLayout(false);
             this.splitContainer2.Panel2.ResumeLayout(false);
             this.splitContainer2.Panel2.PerformLayout();

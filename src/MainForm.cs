@@ -37,7 +37,7 @@ namespace IXRIMEX
         private object lockObject;
         /// <summary>
         /// Ticks every second to age node colors and refresh the detail views; it is started in
-        /// Form1_Load.
+        /// MainForm_Load.
         /// </summary>
         private System.Windows.Forms.Timer tvNmeaTimer;
         /// <summary>
@@ -54,11 +54,11 @@ namespace IXRIMEX
         /// One timestamped line, kept for sentences whose history is listed (GPTXT and ERROR); the
         /// time is taken when the value is built.
         /// </summary>
-        public struct TvNmeaMesssage
+        public struct TvNmeaMessage
             {
             public DateTime date;
             public string msg;
-            public TvNmeaMesssage(string msg)
+            public TvNmeaMessage(string msg)
                 {
                 this.date = DateTime.Now;
                 this.msg = msg;
@@ -79,7 +79,7 @@ namespace IXRIMEX
             /// </summary>
             public DateTime updated;
             public string msg;
-            public List<TvNmeaMesssage> messages;
+            public List<TvNmeaMessage> messages;
             /// <summary>
             /// Set to false whenever the detail view must redraw the entry, for example on
             /// selection or on first arrival.
@@ -101,7 +101,7 @@ namespace IXRIMEX
                 // The default name is the creation time; the other constructors overwrite it.
                 this.name = DateTime.Now.ToString();
                 this.updated = DateTime.MinValue;
-                this.messages = new List<TvNmeaMesssage>();
+                this.messages = new List<TvNmeaMessage>();
                 this.msg = "";
                 this.displayed = false;
                 this.gsvMsgs = new string[4];
@@ -192,7 +192,7 @@ namespace IXRIMEX
         /// puts the log controls into their idle state, creates the data folders and starts the
         /// refresh timer.
         /// </summary>
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
             {
             // initialize the COM port list
             LoadComPortList();
@@ -628,7 +628,7 @@ namespace IXRIMEX
             }
 
 
-        private void TvNmeaSelectedIndexChanged(Object sender, TreeViewEventArgs e)
+        private void TvNmea_AfterSelect(Object sender, TreeViewEventArgs e)
             {
             TreeNode tNode = this.tvNmea.SelectedNode;
 
@@ -784,7 +784,7 @@ namespace IXRIMEX
         /// find NMEA node (and create one if necessary)
         /// then update its data
         /// </summary>
-        TreeNode TvNmeaUpdateNode(string key, String s,string[] sl)
+        TreeNode TvNmeaUpdateNode(string key, String s,string[] fields)
             {
             // Three cases: an existing node is updated in place, a numbered GSV page such as
             // GPGSV2 gets a new child under GPGSV, and any other unknown name becomes a new
@@ -854,17 +854,17 @@ namespace IXRIMEX
             if (key.Equals("GPTXT") || key.Equals("ERROR"))
                 {
                 TvNmeaEntry tvNmeaEntry = (TvNmeaEntry)tNode.Tag;
-                tvNmeaEntry.messages.Add(new TvNmeaMesssage(s));
+                tvNmeaEntry.messages.Add(new TvNmeaMessage(s));
                 }
             else if (key.Equals("GPGSV") && tNode.Name.Equals("GPGSV"))
                 {
-                // sl[1] is the page count and sl[2] the page number. For example, $GPGSV,3,2,...
-                // stores the sentence in slot 1 and clears slot 3, so pages left from a longer
-                // earlier cycle disappear. A count outside 1..4 becomes 0, which clears every
-                // slot.
+                // fields[1] is the page count and fields[2] the page number. For example,
+                // $GPGSV,3,2,... stores the sentence in slot 1 and clears slot 3, so pages left from
+                // a longer earlier cycle disappear. A count outside 1..4 becomes 0, which clears
+                // every slot.
                 TvNmeaEntry tvNmeaEntry = (TvNmeaEntry)tNode.Tag;
                 int totalMsgs;
-                if (!int.TryParse(sl[1], out totalMsgs))
+                if (!int.TryParse(fields[1], out totalMsgs))
                     {
                     totalMsgs = 0;
                     }
@@ -874,13 +874,13 @@ namespace IXRIMEX
                     }
 
                 int msgID;
-                if (!int.TryParse(sl[2], out msgID))  // 1..4
+                if (!int.TryParse(fields[2], out msgID))  // 1..4
                     {
                     msgID = -1;
                     }
                 if ((msgID >= 1) && (msgID <= tvNmeaEntry.gsvMsgs.Length))
                     {
-                    tvNmeaEntry.gsvMsgs[(int)(msgID - 1)] = s;
+                    tvNmeaEntry.gsvMsgs[msgID - 1] = s;
                     }
                 for (int i = totalMsgs; i < tvNmeaEntry.gsvMsgs.Length; i++)
                     {
@@ -909,21 +909,21 @@ namespace IXRIMEX
                 }
 
             // remove '$' char and the final 3 chars (checksum '*hh')
-            string s1 = s.Substring(1, s.Length - 4);
+            string payload = s.Substring(1, s.Length - 4);
             // For example, $GPGSV,3,2,11,...*hh becomes the fields GPGSV, 3, 2, 11, ...; the first
             // field is the node key.
-            string[] sl = s1.Split(new char[] { ',' });
-            String key = sl[0];
+            string[] fields = payload.Split(new char[] { ',' });
+            String key = fields[0];
 
             // update the node
-            TreeNode tNode = TvNmeaUpdateNode(key, s,sl);
+            TvNmeaUpdateNode(key, s, fields);
 
             // A GSV sentence updates both the GPGSV parent, which holds all pages, and the child
             // for its own page, keyed GPGSV plus the page number.
             if (key.Equals("GPGSV"))
                 {
                 // update the corresponding 'page'
-                TreeNode tNodeGSV = TvNmeaUpdateNode(key+sl[2], s,sl);
+                TvNmeaUpdateNode(key + fields[2], s, fields);
                 }
 
             }
@@ -1550,19 +1550,19 @@ namespace IXRIMEX
             SaveFileDialog saveNmeaDlg = new SaveFileDialog();
 
             // get the previous directory where the NMEA log was saved and display it
-            string importDir = OptionManager.GetVal("TrackForm", "SaveNmeaDir", "");
+            string saveDir = OptionManager.GetVal("TrackForm", "SaveNmeaDir", "");
             // The dialog starts in the last folder used for NMEA saves, then falls back to the
             // configured NMEA folder, then to My Documents.
-            if (importDir == "")
+            if (saveDir == "")
                 {
-                importDir = OptionManager.GetVal("Main", "DirNMEA", "");
-                if (importDir == "")
+                saveDir = OptionManager.GetVal("Main", "DirNMEA", "");
+                if (saveDir == "")
                     {
-                    importDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+                    saveDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
                     }
                 }
             saveNmeaDlg.Filter = Lang.LocStr(cls, "NMEA Files", "NMEA Files") + " (*.nmea)|*.nmea|" + Lang.LocStr(cls, "All files", "All files") + " (*.*)|*.*";
-            saveNmeaDlg.InitialDirectory = importDir;
+            saveNmeaDlg.InitialDirectory = saveDir;
             saveNmeaDlg.RestoreDirectory = true;
             saveNmeaDlg.FilterIndex = 1;
             saveNmeaDlg.AddExtension = true;
