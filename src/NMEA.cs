@@ -83,9 +83,9 @@ namespace IXRIMEX
         public static byte Checksum(string s, int offset, int count)
         {
             // extract bytes of payload from string
-            ASCIIEncoding a2 = new ASCIIEncoding();
+            ASCIIEncoding ascii = new ASCIIEncoding();
             // Characters outside ASCII are encoded as '?' before they are XORed.
-            byte[] ba = a2.GetBytes(s.ToCharArray(), offset, count);
+            byte[] ba = ascii.GetBytes(s.ToCharArray(), offset, count);
 
             return Checksum(ba);
         }

@@ -187,14 +187,14 @@ namespace IXRIMEX
             // correct string starts with $GPGGA
             if (!ggaString.StartsWith("$GPGGA", StringComparison.InvariantCultureIgnoreCase))
             {
-                errorMessage = string.Format("{0}", "line doesn't start with $GPGGA");
+                errorMessage = "line doesn't start with $GPGGA";
                 return null;
             }
 
             // correct string contains a valid checksum
             if (!NMEA.IsValidPacket(ggaString))
             {
-                errorMessage = string.Format("{0}", "NMEA sentence with incorrect NMEA checksum");
+                errorMessage = "NMEA sentence with incorrect NMEA checksum";
                 return null;
             }
 
@@ -204,7 +204,7 @@ namespace IXRIMEX
             // minimum of 1 fields are required
             if (fields.Length < 1)
             {
-                errorMessage = string.Format("{0}", "no comma separated fields");
+                errorMessage = "no comma separated fields";
                 return null;
             }
 
@@ -214,7 +214,7 @@ namespace IXRIMEX
                 // Splitting on '*' makes the checksum its own item, so the documented example
                 // yields 16 items; at least 15 guarantees that indices up to 12, used below,
                 // exist.
-                errorMessage = string.Format("{0}", "$GPGGA has < 15 fields");
+                errorMessage = "$GPGGA has < 15 fields";
                 return null;
             }
 
@@ -227,7 +227,7 @@ namespace IXRIMEX
             DateTime utcTime;
             if (!NMEA.TryParseTime(fields[1], out utcTime))
             {
-                errorMessage = string.Format("{0}", "$GPGGA parsing error field 1: time");
+                errorMessage = "$GPGGA parsing error field 1: time";
                 return null;
             }
             // This holds only the time of day. NoCurrentDateDefault gives it the date part of
@@ -246,7 +246,7 @@ namespace IXRIMEX
                 // made.
                 if (!int.TryParse(fields[6], NumberStyles.Integer, CultureInfo.InvariantCulture, out fixMode))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 6: FIX mode");
+                    errorMessage = "$GPGGA parsing error field 6: FIX mode";
                     return null;
                 }
                 gga.fixMode = fixMode;
@@ -262,7 +262,7 @@ namespace IXRIMEX
                 // Leading zeros are accepted, so "09" gives 9.
                 if (!int.TryParse(fields[7], NumberStyles.Integer, CultureInfo.InvariantCulture, out satsInView))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 7: SATs in view");
+                    errorMessage = "$GPGGA parsing error field 7: SATs in view";
                     return null;
                 }
                 gga.satsInView = satsInView;
@@ -277,7 +277,7 @@ namespace IXRIMEX
                 double hdop;
                 if (!double.TryParse(fields[8], NumberStyles.Float, CultureInfo.InvariantCulture, out hdop))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 8: HDOP");
+                    errorMessage = "$GPGGA parsing error field 8: HDOP";
                     return null;
                 }
                 gga.hdop = hdop;
@@ -294,7 +294,7 @@ namespace IXRIMEX
                 double altitude = double.MinValue;
                 if (!double.TryParse(fields[9], NumberStyles.Float, CultureInfo.InvariantCulture, out altitude))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 9: altitude");
+                    errorMessage = "$GPGGA parsing error field 9: altitude";
                     return null;
                 }
                 gga.altitude = altitude;
@@ -312,7 +312,7 @@ namespace IXRIMEX
                 double geoid = double.MinValue;
                 if (!double.TryParse(fields[11], NumberStyles.Float, CultureInfo.InvariantCulture, out geoid))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 11: geoid correction");
+                    errorMessage = "$GPGGA parsing error field 11: geoid correction";
                     return null;
                 }
                 // an empty unit is taken as meters
@@ -321,7 +321,7 @@ namespace IXRIMEX
                 // rather than just this field.
                 if (!geoidUnit.Equals("M", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 12: geoid correction unit");
+                    errorMessage = "$GPGGA parsing error field 12: geoid correction unit";
                     return null;
                 }
                 gga.geoid = geoid;

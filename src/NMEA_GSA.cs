@@ -139,31 +139,31 @@ namespace IXRIMEX
         /// <summary>
         /// Parse NMEA $GPGSA sentence.
         /// </summary>
-        /// <param name="ggaString">string containing the NMEA $GPGSA sentence</param>
+        /// <param name="gsaString">string containing the NMEA $GPGSA sentence</param>
         /// <returns>NMEA_GSA NMEA sentence</returns>
-        public static NMEA_GSA FromString(string ggaString)
+        public static NMEA_GSA FromString(string gsaString)
         {
             // correct string starts with $GPGSA
-            if (!ggaString.StartsWith("$GPGSA", StringComparison.InvariantCultureIgnoreCase))
+            if (!gsaString.StartsWith("$GPGSA", StringComparison.InvariantCultureIgnoreCase))
             {
-                errorMessage = string.Format("{0}", "line doesn't start with $GPGSA");
+                errorMessage = "line doesn't start with $GPGSA";
                 return null;
             }
 
             // correct string contains a valid checksum
-            if (!NMEA.IsValidPacket(ggaString))
+            if (!NMEA.IsValidPacket(gsaString))
             {
-                errorMessage = string.Format("{0}", "NMEA sentence with incorrect NMEA checksum");
+                errorMessage = "NMEA sentence with incorrect NMEA checksum";
                 return null;
             }
 
             // split string at , and *
-            string[] fields = ggaString.Split(new char[] { ',', '*' });
+            string[] fields = gsaString.Split(new char[] { ',', '*' });
 
             // minimum of 1 fields are required
             if (fields.Length < 1)
             {
-                errorMessage = string.Format("{0}", "no comma separated fields");
+                errorMessage = "no comma separated fields";
                 return null;
             }
 
@@ -173,7 +173,7 @@ namespace IXRIMEX
                 // The tag, two mode fields, twelve satellite slots and three DOP values make 18
                 // items, and the checksum after '*' makes 19 for a complete sentence. 18 is the
                 // minimum that still lets index 17 be read.
-                errorMessage = string.Format("{0}", "$GPGSA has < 18 fields");
+                errorMessage = "$GPGSA has < 18 fields";
                 return null;
             }
 
@@ -189,7 +189,7 @@ namespace IXRIMEX
                 // "3" gives 3; the value is stored without a range check.
                 if (!int.TryParse(fields[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out fixMode))
                 {
-                    errorMessage = string.Format("{0}", "$GPGSA parsing error field 2: fix status");
+                    errorMessage = "$GPGSA parsing error field 2: fix status";
                     return null;
                 }
                 gsa.fixMode = fixMode;
@@ -207,7 +207,7 @@ namespace IXRIMEX
                     int sat;
                     if (!int.TryParse(fields[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out sat))
                     {
-                        errorMessage = string.Format("{0}", "$GPGSA parsing error field 2-13: sat in use");
+                        errorMessage = "$GPGSA parsing error field 2-13: sat in use";
                         return null;
                     }
                     // A repeated number is kept once, at its first position.
@@ -236,7 +236,7 @@ namespace IXRIMEX
                 // does not prevent HDOP or VDOP from being read.
                 if (!double.TryParse(fields[15], NumberStyles.Float, CultureInfo.InvariantCulture, out pdop))
                 {
-                    errorMessage = string.Format("{0}", "$GPGSA parsing error field 15: PDOP");
+                    errorMessage = "$GPGSA parsing error field 15: PDOP";
                     return null;
                 }
                 gsa.pdop = pdop;
@@ -251,7 +251,7 @@ namespace IXRIMEX
                 double hdop;
                 if (!double.TryParse(fields[16], NumberStyles.Float, CultureInfo.InvariantCulture, out hdop))
                 {
-                    errorMessage = string.Format("{0}", "$GPGSA parsing error field 16: HDOP");
+                    errorMessage = "$GPGSA parsing error field 16: HDOP";
                     return null;
                 }
                 gsa.hdop = hdop;
@@ -266,7 +266,7 @@ namespace IXRIMEX
                 double vdop;
                 if (!double.TryParse(fields[17], NumberStyles.Float, CultureInfo.InvariantCulture, out vdop))
                 {
-                    errorMessage = string.Format("{0}", "$GPGSA parsing error field 17: VDOP");
+                    errorMessage = "$GPGSA parsing error field 17: VDOP";
                     return null;
                 }
                 gsa.vdop = vdop;

@@ -213,14 +213,14 @@ namespace IXRIMEX
             // correct string starts with $GPRMC
             if (!rmcStr.StartsWith("$GPRMC", StringComparison.InvariantCultureIgnoreCase))
             {
-                errorMessage = string.Format("{0}", "line doesn't start with $GPRMC");
+                errorMessage = "line doesn't start with $GPRMC";
                 return null;
             }
 
             // correct string contains a valid checksum
             if (!NMEA.IsValidPacket(rmcStr))
             {
-                errorMessage = string.Format("{0}", "NMEA sentence with incorrect NMEA checksum");
+                errorMessage = "NMEA sentence with incorrect NMEA checksum";
                 return null;
             }
 
@@ -230,7 +230,7 @@ namespace IXRIMEX
             // minimum of 1 fields are required
             if (fields.Length < 1)
             {
-                errorMessage = string.Format("{0}", "no comma separated fields");
+                errorMessage = "no comma separated fields";
                 return null;
             }
 
@@ -240,7 +240,7 @@ namespace IXRIMEX
                 // Reached with fewer than 12 items. Splitting on '*' as well makes the checksum
                 // its own item, so the documented example yields 14 items; at least 12 guarantees
                 // that indices up to 11, used below, exist.
-                errorMessage = string.Format("{0}", "$GPRMC has < 12 fields");
+                errorMessage = "$GPRMC has < 12 fields";
                 return null;
             }
 
@@ -256,7 +256,7 @@ namespace IXRIMEX
             // three-fraction-digit pattern.
             if (!NMEA.TryParseTime(fields[1], out utcTime))
             {
-                errorMessage = string.Format("{0}", "$GPRMC parsing error field 1: time");
+                errorMessage = "$GPRMC parsing error field 1: time";
                 return null;
             }
 
@@ -277,7 +277,7 @@ namespace IXRIMEX
             }
             else
             {
-                errorMessage = string.Format("{0}", "$GPRMC parsing error field 2: != A | V");
+                errorMessage = "$GPRMC parsing error field 2: != A | V";
                 return null;
             }
 
@@ -291,7 +291,7 @@ namespace IXRIMEX
             {
                 if (!NMEA.TryPosToDeg(fields[3], out latDeg))
                 {
-                    errorMessage = string.Format("{0}", "$GPRMC parsing error field 3: latitude");
+                    errorMessage = "$GPRMC parsing error field 3: latitude";
                     return null;
                 }
 
@@ -306,7 +306,7 @@ namespace IXRIMEX
                 }
                 else
                 {
-                    errorMessage = string.Format("{0}", "$GPRMC parsing error field 4: != N | S");
+                    errorMessage = "$GPRMC parsing error field 4: != N | S";
                     return null;
                 }
 
@@ -323,7 +323,7 @@ namespace IXRIMEX
             {
                 if (!NMEA.TryPosToDeg(fields[5], out lonDeg))
                 {
-                    errorMessage = string.Format("{0}", "$GPRMC parsing error field 5: longitude");
+                    errorMessage = "$GPRMC parsing error field 5: longitude";
                     return null;
                 }
 
@@ -338,7 +338,7 @@ namespace IXRIMEX
                 }
                 else
                 {
-                    errorMessage = string.Format("{0}", "$GPRMC parsing error field 6: != E | W");
+                    errorMessage = "$GPRMC parsing error field 6: != E | W";
                     return null;
                 }
 
@@ -356,7 +356,7 @@ namespace IXRIMEX
                 // 0.068.
                 if (!double.TryParse(fields[7], NumberStyles.Float, CultureInfo.InvariantCulture, out speed))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 7: current speed");
+                    errorMessage = "$GPGGA parsing error field 7: current speed";
                     return null;
                 }
 
@@ -374,7 +374,7 @@ namespace IXRIMEX
             {
                 if (!double.TryParse(fields[8], NumberStyles.Float, CultureInfo.InvariantCulture, out course))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 8: current course");
+                    errorMessage = "$GPGGA parsing error field 8: current course";
                     return null;
                 }
 
@@ -390,7 +390,7 @@ namespace IXRIMEX
             // cannot be built without it.
             if (!NMEA.TryParseDate(fields[9], out utcDate))
             {
-                errorMessage = string.Format("{0}", "$GPRMC parsing error field 9: date");
+                errorMessage = "$GPRMC parsing error field 9: date";
                 return null;
             }
 
@@ -410,7 +410,7 @@ namespace IXRIMEX
                 double magVariation;
                 if (!double.TryParse(fields[10], NumberStyles.Float, CultureInfo.InvariantCulture, out magVariation))
                 {
-                    errorMessage = string.Format("{0}", "$GPGGA parsing error field 10: current magnetic variation");
+                    errorMessage = "$GPGGA parsing error field 10: current magnetic variation";
                     return null;
                 }
 
@@ -430,7 +430,7 @@ namespace IXRIMEX
                 }
                 else
                 {
-                    errorMessage = string.Format("{0}", "$GPRMC parsing error field 11: != E | W");
+                    errorMessage = "$GPRMC parsing error field 11: != E | W";
                     return null;
                 }
 
