@@ -106,13 +106,13 @@ namespace IXRIMEX
 
 			// Column indexes that may be highlighted under the current layout: only the Value
 			// column 1 for GpDEFAULT, all four for GpGSV, both for GpTXT, and none otherwise.
-			int[] changed;
+			int[] highlightColumns;
 			switch (curHeaderStyle)
 			{
-				case HeaderStyle.GpDEFAULT: changed = new int[] { 1 }; break;
-				case HeaderStyle.GpGSV: changed = new int[] { 0, 1, 2, 3 }; break;
-				case HeaderStyle.GpTXT: changed = new int[] { 0, 1 }; break;
-				default: changed = new int[] { }; break;
+				case HeaderStyle.GpDEFAULT: highlightColumns = new int[] { 1 }; break;
+				case HeaderStyle.GpGSV: highlightColumns = new int[] { 0, 1, 2, 3 }; break;
+				case HeaderStyle.GpTXT: highlightColumns = new int[] { 0, 1 }; break;
+				default: highlightColumns = new int[] { }; break;
 			}
 
 			// There is no highlighting on an entry's first render, while displayed is still false,
@@ -140,7 +140,7 @@ namespace IXRIMEX
 					// highlight lasts one refresh.
 					if (si.Text != values[i])
 					{
-						if ((isNew == false) && (Array.IndexOf<int>(changed, i) >= 0)) { si.ForeColor = colorChanged; }
+						if ((isNew == false) && (Array.IndexOf<int>(highlightColumns, i) >= 0)) { si.ForeColor = colorChanged; }
 						else { si.ForeColor = colorUnchanged; }
 						si.Text = values[i];
 					}
@@ -167,7 +167,7 @@ namespace IXRIMEX
 				for (int i = 1; i < values.Length; i++)
 				{
 					if (i > 0) { lvi.SubItems.Add(values[i]); }
-					if ((isNew == false) && (Array.IndexOf<int>(changed, i) >= 0)) { lvi.SubItems[i].ForeColor = colorChanged; }
+					if ((isNew == false) && (Array.IndexOf<int>(highlightColumns, i) >= 0)) { lvi.SubItems[i].ForeColor = colorChanged; }
 					else { lvi.SubItems[i].ForeColor = colorUnchanged; }
 				}
 				lvDetails.Items.Add(lvi);
@@ -768,7 +768,7 @@ namespace IXRIMEX
 		/// </summary>
 		public void Display(MainForm.TvNmeaEntry entry)
 		{
-			int x;
+			int rowsUsed;
 			curEntry = entry;
 
 			// DateTime.MinValue marks an entry that has never been received.
@@ -780,10 +780,10 @@ namespace IXRIMEX
 			}
 			else
 			{
-				TimeSpan sp = DateTime.Now - entry.updated;
+				TimeSpan age = DateTime.Now - entry.updated;
 				// Up to 1.5 seconds counts as current; for example, an age of 0.9 s gives the
 				// green "<= 1 sec" label.
-				if (sp.TotalSeconds <= 1.5)
+				if (age.TotalSeconds <= 1.5)
 				{
 					labTime.Text = Lang.LocStr(cls, "Age: <= 1 sec", "Age: <= 1 sec");
 					labTime.ForeColor = colorActive;
@@ -793,39 +793,39 @@ namespace IXRIMEX
 				{
 					// Whole seconds only: an age of 75.8 s is truncated to 75 and printed by
 					// TimeSpan as 00:01:15.
-					labTime.Text = Lang.LocStr(cls, "Age: ", "Age: ") + TimeSpan.FromSeconds(Math.Truncate(sp.TotalSeconds)).ToString();
+					labTime.Text = Lang.LocStr(cls, "Age: ", "Age: ") + TimeSpan.FromSeconds(Math.Truncate(age.TotalSeconds)).ToString();
 					labTime.ForeColor = colorOld;
 					labTitle.ForeColor = colorOld;
 				}
 			}
-			// x receives the number of rows the chosen renderer used.
+			// rowsUsed receives the number of rows the chosen renderer used.
 			switch (entry.name)
 			{
-				case "ERROR": x = DisplayERROR(entry); break;
-				case "GPTXT": x = DisplayTXT(entry); break;
-				case "GPDTM": x = DisplayDTM(entry); break;
-				case "GPGBS": x = DisplayGBS(entry); break;
-				case "GPGGA": x = DisplayGGA(entry); break;
-				case "GPGLL": x = DisplayGLL(entry); break;
-				case "GPGRS": x = DisplayGRS(entry); break;
-				case "GPGSA": x = DisplayGSA(entry); break;
-				case "GPGST": x = DisplayGST(entry); break;
-				case "GPGSV": x = DisplayGSV(entry); break;
-				case "GPGSV1": x = DisplayGSVi(entry, 1); break;
-				case "GPGSV2": x = DisplayGSVi(entry, 2); break;
-				case "GPGSV3": x = DisplayGSVi(entry, 3); break;
-				case "GPGSV4": x = DisplayGSVi(entry, 4); break;
-				case "GPRMC": x = DisplayRMC(entry); break;
-				case "GPVTG": x = DisplayVTG(entry); break;
-				case "GPZDA": x = DisplayZDA(entry); break;
-				case "IISMD": x = DisplayIISMD(entry); break;
+				case "ERROR": rowsUsed = DisplayERROR(entry); break;
+				case "GPTXT": rowsUsed = DisplayTXT(entry); break;
+				case "GPDTM": rowsUsed = DisplayDTM(entry); break;
+				case "GPGBS": rowsUsed = DisplayGBS(entry); break;
+				case "GPGGA": rowsUsed = DisplayGGA(entry); break;
+				case "GPGLL": rowsUsed = DisplayGLL(entry); break;
+				case "GPGRS": rowsUsed = DisplayGRS(entry); break;
+				case "GPGSA": rowsUsed = DisplayGSA(entry); break;
+				case "GPGST": rowsUsed = DisplayGST(entry); break;
+				case "GPGSV": rowsUsed = DisplayGSV(entry); break;
+				case "GPGSV1": rowsUsed = DisplayGSVi(entry, 1); break;
+				case "GPGSV2": rowsUsed = DisplayGSVi(entry, 2); break;
+				case "GPGSV3": rowsUsed = DisplayGSVi(entry, 3); break;
+				case "GPGSV4": rowsUsed = DisplayGSVi(entry, 4); break;
+				case "GPRMC": rowsUsed = DisplayRMC(entry); break;
+				case "GPVTG": rowsUsed = DisplayVTG(entry); break;
+				case "GPZDA": rowsUsed = DisplayZDA(entry); break;
+				case "IISMD": rowsUsed = DisplayIISMD(entry); break;
 				default:
 					// A name without a layout still shows its fields when the string passes
 					// NMEA.IsValidPacket. Otherwise the panel shows only the age label, an empty
 					// title and blanked rows.
 					if (NMEA.IsValidPacket(entry.msg))
 					{
-						x = DisplayUnknown(entry);
+						rowsUsed = DisplayUnknown(entry);
 					}
 					else
 					{
@@ -834,14 +834,14 @@ namespace IXRIMEX
 						SetHeader(HeaderStyle.GpDEFAULT);
 						tbDetails.Text = "";
 
-						x = 0;
+						rowsUsed = 0;
 					}
 					break;
 			}
 			// clean up remaining rows
-			for (int i = x; i < lvDetails.Items.Count; i++)
+			for (int i = rowsUsed; i < lvDetails.Items.Count; i++)
 			{
-				// Rows from x onward are kept and only blanked so later renders can reuse them;
+				// Rows from rowsUsed onward are kept and only blanked so later renders can reuse them;
 				// cells that are already empty are not rewritten.
 				for (int j = 0; j < lvDetails.Items[i].SubItems.Count; j++)
 				{
