@@ -169,14 +169,14 @@ namespace IXRIMEX
 				return;
 			}
 
-			UserLogSettings lp;
+			UserLogSettings settings;
 			bool ok;
 			try
 			{
 				Cursor = Cursors.WaitCursor;
 				ShowStatus(Lang.LocStr(cls, "Reading log settings...", "Reading log settings..."), false);
 				Application.DoEvents();
-				ok = evmetix.ReadLogModeParams(out lp);
+				ok = evmetix.ReadLogModeParams(out settings);
 			}
 			finally
 			{
@@ -189,19 +189,19 @@ namespace IXRIMEX
 				return;
 			}
 
-			SetValue(nudMode, lp.mode);
-			SetValue(nudSeconds, lp.seconds);
-			SetValue(nudMeters, lp.meters);
-			SetValue(nudDegrees, lp.degrees);
-			SetValue(nudSpeedMin, lp.speedMin);
-			SetValue(nudSpeedMax, lp.speedMax);
-			SetValue(nudSpeedLow, lp.speedLow);
-			SetValue(nudSpeedMid, lp.speedMid);
-			SetValue(nudSpeedHigh, lp.speedHigh);
-			SetValue(nudTimeMinLow, lp.timeMinLow);
-			SetValue(nudTimeLowMid, lp.timeLowMid);
-			SetValue(nudTimeMidHigh, lp.timeMidHigh);
-			SetValue(nudTimeHighMax, lp.timeHighMax);
+			SetValue(nudMode, settings.mode);
+			SetValue(nudSeconds, settings.seconds);
+			SetValue(nudMeters, settings.meters);
+			SetValue(nudDegrees, settings.degrees);
+			SetValue(nudSpeedMin, settings.speedMin);
+			SetValue(nudSpeedMax, settings.speedMax);
+			SetValue(nudSpeedLow, settings.speedLow);
+			SetValue(nudSpeedMid, settings.speedMid);
+			SetValue(nudSpeedHigh, settings.speedHigh);
+			SetValue(nudTimeMinLow, settings.timeMinLow);
+			SetValue(nudTimeLowMid, settings.timeLowMid);
+			SetValue(nudTimeMidHigh, settings.timeMidHigh);
+			SetValue(nudTimeHighMax, settings.timeHighMax);
 			ShowStatus(Lang.LocStr(cls, "Log settings read.", "Log settings read."), false);
 		}
 
@@ -217,20 +217,20 @@ namespace IXRIMEX
 				return;
 			}
 
-			UserLogSettings lp = new UserLogSettings();
-			lp.mode = (int)nudMode.Value;
-			lp.seconds = (int)nudSeconds.Value;
-			lp.meters = (int)nudMeters.Value;
-			lp.degrees = (int)nudDegrees.Value;
-			lp.speedMin = (int)nudSpeedMin.Value;
-			lp.speedMax = (int)nudSpeedMax.Value;
-			lp.speedLow = (int)nudSpeedLow.Value;
-			lp.speedMid = (int)nudSpeedMid.Value;
-			lp.speedHigh = (int)nudSpeedHigh.Value;
-			lp.timeMinLow = (int)nudTimeMinLow.Value;
-			lp.timeLowMid = (int)nudTimeLowMid.Value;
-			lp.timeMidHigh = (int)nudTimeMidHigh.Value;
-			lp.timeHighMax = (int)nudTimeHighMax.Value;
+			UserLogSettings settings = new UserLogSettings();
+			settings.mode = (int)nudMode.Value;
+			settings.seconds = (int)nudSeconds.Value;
+			settings.meters = (int)nudMeters.Value;
+			settings.degrees = (int)nudDegrees.Value;
+			settings.speedMin = (int)nudSpeedMin.Value;
+			settings.speedMax = (int)nudSpeedMax.Value;
+			settings.speedLow = (int)nudSpeedLow.Value;
+			settings.speedMid = (int)nudSpeedMid.Value;
+			settings.speedHigh = (int)nudSpeedHigh.Value;
+			settings.timeMinLow = (int)nudTimeMinLow.Value;
+			settings.timeLowMid = (int)nudTimeLowMid.Value;
+			settings.timeMidHigh = (int)nudTimeMidHigh.Value;
+			settings.timeHighMax = (int)nudTimeHighMax.Value;
 
 			bool ok;
 			try
@@ -238,7 +238,7 @@ namespace IXRIMEX
 				Cursor = Cursors.WaitCursor;
 				ShowStatus(Lang.LocStr(cls, "Writing log settings...", "Writing log settings..."), false);
 				Application.DoEvents();
-				ok = evmetix.WriteLogModeParams(lp);
+				ok = evmetix.WriteLogModeParams(settings);
 			}
 			finally
 			{

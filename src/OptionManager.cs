@@ -533,8 +533,8 @@ namespace IXRIMEX
                     entryNode.Attributes.Append(a);
                     // IEnumerable has a single method, so the first target method in the map is
                     // the list's GetEnumerator. It is invoked by reflection to walk the items.
-                    InterfaceMapping l = value.GetType().GetInterfaceMap(typeof(IEnumerable));
-                    IEnumerator e = (IEnumerator)l.TargetMethods[0].Invoke(value, new object[0] { });
+                    InterfaceMapping enumerableMap = value.GetType().GetInterfaceMap(typeof(IEnumerable));
+                    IEnumerator e = (IEnumerator)enumerableMap.TargetMethods[0].Invoke(value, new object[0] { });
                     while (e.MoveNext())
                     {
                         XmlElement c = doc.CreateElement("listentry");
@@ -600,8 +600,7 @@ namespace IXRIMEX
             {
                 // Enum.Parse is case-sensitive, and an unknown name throws ArgumentException
                 // rather than falling back to defVal.
-                object res = Enum.Parse(enumType, obj[0]);
-                return res;
+                return Enum.Parse(enumType, obj[0]);
             }
             return defVal;
         }

@@ -265,8 +265,7 @@ namespace IXRIMEX
 		/// </summary>
 		private Dictionary<TrackColType, List<string>> GetPatDict()
 		{
-			Dictionary<TrackColType, List<string>> patDict = (Dictionary<TrackColType, List<string>>)dgvColPats.Tag;
-			return patDict;
+			return (Dictionary<TrackColType, List<string>>)dgvColPats.Tag;
 		}
 		#endregion
 

@@ -161,7 +161,7 @@ namespace IXRIMEX {
             lvFiles.Items.Clear();
             foreach (string filename in photoDict.Keys) {
                 FileProp fp = photoDict[filename];
-                string nValVal = "--";
+                string noValue = "--";
                 // Built from width and height, but only displayed in the ratio column when both
                 // sizes are valid.
                 Fraction2.Fraction photoFr = new Fraction2.Fraction(fp.width, fp.height);
@@ -169,16 +169,16 @@ namespace IXRIMEX {
                 // File row: each value read from the file, or "--" when the tag was missing.
                 lvFiles.Items.Add(new ListViewItem(new string[] {
                     fp.filename,
-                    fp.dateTimeValid ? fp.dateTime.ToString("yyyy-MM-dd HH:mm:ss") : nValVal,
+                    fp.dateTimeValid ? fp.dateTime.ToString("yyyy-MM-dd HH:mm:ss") : noValue,
                     "", // column TP1 empty
                     "", // TP2
-                    fp.latitudeValid ? new Coord(fp.latitude).ToString(posFormat) : nValVal,
-                    fp.longitudeValid ? new Coord(fp.longitude).ToString(posFormat) : nValVal,
-                    fp.altitudeValid ? fp.altitude.ToString("f2") : nValVal,
-                    fp.datumValid ? fp.datum : nValVal,
-                    fp.widthValid ? fp.width.ToString() : nValVal,
-                    fp.heightValid ? fp.height.ToString() : nValVal,
-                    fp.widthValid && fp.heightValid ? photoFr.ToString() : nValVal,
+                    fp.latitudeValid ? new Coord(fp.latitude).ToString(posFormat) : noValue,
+                    fp.longitudeValid ? new Coord(fp.longitude).ToString(posFormat) : noValue,
+                    fp.altitudeValid ? fp.altitude.ToString("f2") : noValue,
+                    fp.datumValid ? fp.datum : noValue,
+                    fp.widthValid ? fp.width.ToString() : noValue,
+                    fp.heightValid ? fp.height.ToString() : noValue,
+                    fp.widthValid && fp.heightValid ? photoFr.ToString() : noValue,
                 }));
 
                 // Computed row: it has no filename, so its first column is empty. Every cell shows
@@ -186,16 +186,16 @@ namespace IXRIMEX {
                 // the file.
                 lvFiles.Items.Add(new ListViewItem(new string[] {
                     "", // filename empty
-                    fp.newValid ? fp.newDateTime.ToString("yyyy-MM-dd HH:mm:ss") : nValVal,
-                    fp.newValid ? fp.tp1.ToString() : nValVal,
-                    fp.newValid ? fp.tp2.ToString() : nValVal,
-                    fp.newValid ? new Coord(fp.newLatitude).ToString(posFormat) : nValVal,
-                    fp.newValid ? new Coord(fp.newLongitude).ToString(posFormat) : nValVal,
-                    fp.newValid ? fp.newAltitude.ToString("f2") : nValVal,
-                    fp.newValid ? fp.newDatum : nValVal,
-                    fp.newValid ? fp.width.ToString() : nValVal,
-                    fp.newValid ? fp.height.ToString() : nValVal,
-                    fp.newValid && fp.newValid ? photoFr.ToString() : nValVal,
+                    fp.newValid ? fp.newDateTime.ToString("yyyy-MM-dd HH:mm:ss") : noValue,
+                    fp.newValid ? fp.tp1.ToString() : noValue,
+                    fp.newValid ? fp.tp2.ToString() : noValue,
+                    fp.newValid ? new Coord(fp.newLatitude).ToString(posFormat) : noValue,
+                    fp.newValid ? new Coord(fp.newLongitude).ToString(posFormat) : noValue,
+                    fp.newValid ? fp.newAltitude.ToString("f2") : noValue,
+                    fp.newValid ? fp.newDatum : noValue,
+                    fp.newValid ? fp.width.ToString() : noValue,
+                    fp.newValid ? fp.height.ToString() : noValue,
+                    fp.newValid && fp.newValid ? photoFr.ToString() : noValue,
                 }));
             }
 
@@ -697,7 +697,7 @@ namespace IXRIMEX {
                 newPhotoDict.Add(filename, newFp);
             }
 
-            // do GEarthArchive process
+            // do KMZ export
             CreateKMZ dlg = new CreateKMZ(curTrack, newPhotoDict, outFilename, askForFilename);
             dlg.ShowDialog();
             dlg.Dispose();

@@ -97,8 +97,6 @@ namespace IXRIMEX
         /// </summary>
         public Double PerpendicularDistance(Position pos1, Position pos2)
         {
-            Double tmpO;
-
             // The z value is zero, so the projection is purely two-dimensional.
             Vector3 pt = new Vector3(LngDeg(), LatDeg(), 0);
             Vector3 lineFrom = new Vector3(pos1.LngDeg(), pos1.LatDeg(), 0);
@@ -109,8 +107,7 @@ namespace IXRIMEX
 
             // The Vector3 is mapped back with Y as latitude and X as longitude, matching the order
             // used when it was built.
-            tmpO = Math.Abs(Distance(new Position(perpPt.Y, perpPt.X)));
-            return tmpO;
+            return Math.Abs(Distance(new Position(perpPt.Y, perpPt.X)));
         }
 
         /// <summary>
@@ -222,20 +219,20 @@ namespace IXRIMEX
             // cultureInfo and fractionLength are ignored on this path.
             if (coordFormat == CoordFormat.UTM || coordFormat == CoordFormat.MGRS)
             {
-                UTM coord;
+                UTM utm;
 
                 // A latitude and longitude source is converted to UTM here just for formatting.
                 if (ivSource == PositionSource.LatLng)
-                    coord = new UTM(ivLat, ivLng);
+                    utm = new UTM(ivLat, ivLng);
                 else // PositionSource.UTM
-                    coord = ivUtm;
+                    utm = ivUtm;
 
                 if (coordFormat == CoordFormat.UTM)
                 {
-                    return coord.ToString(UTM.UtmFormat.UTM_Spacy);
+                    return utm.ToString(UTM.UtmFormat.UTM_Spacy);
                 }
 
-                return coord.ToString(UTM.UtmFormat.MGRS_Spacy);
+                return utm.ToString(UTM.UtmFormat.MGRS_Spacy);
             }
 
             // Every other format is passed on to Coord for each axis.
@@ -257,10 +254,10 @@ namespace IXRIMEX
             // UTM string reach UTM.TryParse.
             String[] toks = str.Split(new char[] { ';', ':', '|' });
 
-            UTM newPos;
-            if (toks.Length > 0 && UTM.TryParse(toks[0], out newPos))
+            UTM utm;
+            if (toks.Length > 0 && UTM.TryParse(toks[0], out utm))
             {
-                pos = new Position(newPos);
+                pos = new Position(utm);
                 return true;
             }
 

@@ -14,7 +14,7 @@ namespace IXRIMEX
 	public class ReleaseNotesForm : System.Windows.Forms.Form
 	{
         private System.ComponentModel.IContainer components;
-        private TextBox tbRelaseNotes;
+        private TextBox tbReleaseNotes;
         private Button btnOK;
 
         /// <summary>
@@ -31,24 +31,24 @@ namespace IXRIMEX
         #region Windows Form Designer generated code
         private void InitializeComponent()
         {
-            tbRelaseNotes = new TextBox();
+            tbReleaseNotes = new TextBox();
             btnOK = new Button();
             SuspendLayout();
             // 
-            // tbRelaseNotes
+            // tbReleaseNotes
             // 
-            tbRelaseNotes.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) 
+            tbReleaseNotes.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) 
             | AnchorStyles.Left) 
             | AnchorStyles.Right)));
-            tbRelaseNotes.BackColor = Color.WhiteSmoke;
-            tbRelaseNotes.Font = new Font("Courier New", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            tbRelaseNotes.Location = new Point(12, 12);
-            tbRelaseNotes.Multiline = true;
-            tbRelaseNotes.Name = "tbRelaseNotes";
-            tbRelaseNotes.ReadOnly = true;
-            tbRelaseNotes.ScrollBars = ScrollBars.Vertical;
-            tbRelaseNotes.Size = new Size(608, 393);
-            tbRelaseNotes.TabIndex = 0;
+            tbReleaseNotes.BackColor = Color.WhiteSmoke;
+            tbReleaseNotes.Font = new Font("Courier New", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            tbReleaseNotes.Location = new Point(12, 12);
+            tbReleaseNotes.Multiline = true;
+            tbReleaseNotes.Name = "tbReleaseNotes";
+            tbReleaseNotes.ReadOnly = true;
+            tbReleaseNotes.ScrollBars = ScrollBars.Vertical;
+            tbReleaseNotes.Size = new Size(608, 393);
+            tbReleaseNotes.TabIndex = 0;
             // 
             // btnOK
             // 
@@ -68,7 +68,7 @@ namespace IXRIMEX
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(632, 446);
             Controls.Add(btnOK);
-            Controls.Add(tbRelaseNotes);
+            Controls.Add(tbReleaseNotes);
             Name = "ReleaseNotesForm";
             ShowIcon = false;
             StartPosition = FormStartPosition.CenterParent;
@@ -92,7 +92,7 @@ namespace IXRIMEX
 
             using (StreamReader reader = new StreamReader(s, Encoding.GetEncoding("iso-8859-1")))
             {
-                tbRelaseNotes.Text = reader.ReadToEnd();
+                tbReleaseNotes.Text = reader.ReadToEnd();
             }
         }
 
@@ -105,9 +105,9 @@ namespace IXRIMEX
         {
             // Putting the caret at the start on load keeps the whole text from showing as selected
             // when the box takes focus.
-            tbRelaseNotes.Focus();
-            tbRelaseNotes.DeselectAll();
-            tbRelaseNotes.Select(0, 0);
+            tbReleaseNotes.Focus();
+            tbReleaseNotes.DeselectAll();
+            tbReleaseNotes.Select(0, 0);
         }
     }
 }

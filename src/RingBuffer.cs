@@ -198,7 +198,6 @@ namespace IXRIMEX
             int result;
             lock (lockObject)
             {
-                int count = 0;
                 int i = 0;
                 // Stops at len bytes or when the buffer drains, so the result may be below len,
                 // and 0 on an empty buffer.
@@ -206,9 +205,8 @@ namespace IXRIMEX
                 {
                     buffer[offset + i] = Read();
                     i++;
-                    count++;
                 }
-                result = count;
+                result = i;
             }
             return result;
         }     
