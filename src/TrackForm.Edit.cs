@@ -468,8 +468,8 @@ namespace IXRIMEX {
 
 			UnicodeEncoding utf16le = new UnicodeEncoding();
 
-			int rem = utf16le.GetByteCount(tbTrackComment.Text);
-			tbTrackCommentRemaining.Text = (300 - rem).ToString();
+			int byteCount = utf16le.GetByteCount(tbTrackComment.Text);
+			tbTrackCommentRemaining.Text = (300 - byteCount).ToString();
 
 			this.fileSaveNeeded = true;
 			UpdateFields();
@@ -485,9 +485,9 @@ namespace IXRIMEX {
 			UnicodeEncoding utf16le = new UnicodeEncoding();
 			// The +1 stands for the character being typed. A character is refused once the text
 			// already has 300 bytes, which is 150 UTF-16 code units.
-			int rem = utf16le.GetByteCount(tbTrackComment.Text) + 1; // +1 char
+			int byteCount = utf16le.GetByteCount(tbTrackComment.Text) + 1; // +1 char
 
-			if (rem > 300 && keyCode != Keys.Back) {
+			if (byteCount > 300 && keyCode != Keys.Back) {
 				e.Handled = true;
 
 				this.fileSaveNeeded = true;

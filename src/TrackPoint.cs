@@ -648,12 +648,12 @@ namespace IXRIMEX
 			double dist = 0.0;
 
 			if(pos1.Valid(TpAttributes.Latitude | TpAttributes.Longitude) && pos2.Valid(TpAttributes.Latitude | TpAttributes.Longitude)) {
-				Vector3 tp12 = Utils.EcfVector(this, mode3D);
-				Vector3 tp21 = Utils.EcfVector(pos1, mode3D);
-				Vector3 tp22 = Utils.EcfVector(pos2, mode3D);
-				Vector3 tpProj = tp12.OrthogonalProjection(tp21, tp22, Vector3.ProjectionType.Infinite);
+				Vector3 point = Utils.EcfVector(this, mode3D);
+				Vector3 lineFrom = Utils.EcfVector(pos1, mode3D);
+				Vector3 lineTo = Utils.EcfVector(pos2, mode3D);
+				Vector3 tpProj = point.OrthogonalProjection(lineFrom, lineTo, Vector3.ProjectionType.Infinite);
 				
-				dist = (tp12 - tpProj).Magnitude;
+				dist = (point - tpProj).Magnitude;
 			}
 
 			return dist;

@@ -461,7 +461,7 @@ namespace IXRIMEX
     /// <summary>
     /// Band letters from C at 80°S upward, each covering 8°; index 19 is X.
     /// </summary>
-    private static char [] cArray = { 'C', 'D', 'E', 'F', 'G', 'H', 'J', 'K', 'L', 'M',
+    private static char [] bandLetters = { 'C', 'D', 'E', 'F', 'G', 'H', 'J', 'K', 'L', 'M',
                       'N', 'P', 'Q', 'R', 'S', 'T', 'U', 'V', 'W', 'X' };
 
     /// <summary>
@@ -484,12 +484,12 @@ namespace IXRIMEX
       }
       else if ( lat < 84 && lat >= 72 )
       {
-        utmYZone = cArray [19];
+        utmYZone = bandLetters [19];
       }
       else
       {
         // Example: latitude 35 gives (35+80)/8 = 14.375, index 14, band S.
-        utmYZone = cArray [(int)( ( lat + 80 ) / 8 )];
+        utmYZone = bandLetters [(int)( ( lat + 80 ) / 8 )];
       }
 
       double la = lat * deg2rad;
@@ -611,13 +611,13 @@ namespace IXRIMEX
     {
       // Both letters are looked up in the full 24-letter alphabet. On any rejection the outputs
       // stay 0 and the result is false.
-      string patNorthGrid = "ABCDEFGHJKLMNPQRSTUVWXYZ";
+      string patGrid = "ABCDEFGHJKLMNPQRSTUVWXYZ";
       outEasting = 0;
       outNorthing = 0;
       if ( zone < 1 || zone > 60 )
         return false;
-      int eastIdx = patNorthGrid.IndexOf( mgrsEast );
-      int northIdx = patNorthGrid.IndexOf( mgrsNorth );
+      int eastIdx = patGrid.IndexOf( mgrsEast );
+      int northIdx = patGrid.IndexOf( mgrsNorth );
       if ( eastIdx < 0 || northIdx < 0 )
         return false;
 
