@@ -150,17 +150,16 @@ namespace IXRIMEX
 			curImage = null;
 
 			evmetix.screenDumpCallback += evmetix_screenDumpCallback;
-			Image im;
 			try
 			{
-				im = curImage = evmetix.GetScreen();
+				curImage = evmetix.GetScreen();
 			}
 			finally
 			{
 				evmetix.screenDumpCallback -= evmetix_screenDumpCallback;
 			}
 
-			if (im != null)
+			if (curImage != null)
 			{
 				SetImage();
 			}
