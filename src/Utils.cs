@@ -341,9 +341,7 @@ namespace IXRIMEX
 
             // The thumbnail call does the scaling. The returned image is a new object that the
             // caller must dispose.
-            System.Drawing.Image NewImage = FullsizeImage.GetThumbnailImage(NewWidth, NewHeight, null, IntPtr.Zero);
-
-            return NewImage;
+            return FullsizeImage.GetThumbnailImage(NewWidth, NewHeight, null, IntPtr.Zero);
         }
 
         /// <summary>
