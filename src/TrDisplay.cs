@@ -446,7 +446,6 @@ namespace IXRIMEX
                         dist = lastPos.Distance(curPos);
                     }
                     label = dist.ToString("f1") + " m";
-                    int w = s.Width;
                     int h = s.Height;
                     s = TextRenderer.MeasureText(grfx, label, this.fontLabel, new Size(Int32.MaxValue, Int32.MaxValue), TextFormatFlags.NoPadding);
                     // The metre label goes on a second row, below the longitude label by that
@@ -721,8 +720,7 @@ namespace IXRIMEX
         {
             const float s = 15;
             PointF pt = coord.PositionToPointPixel(tp.Pos);
-            RectangleF tpRect = new RectangleF(pt.X - s / 2, pt.Y - s / 2, s, s);
-            return tpRect;
+            return new RectangleF(pt.X - s / 2, pt.Y - s / 2, s, s);
         }
 
         /// <summary>
