@@ -91,7 +91,7 @@ namespace IXRIMEX
 			}
 
 			// set contex menu constructor
-			this.zg1.ContextMenuBuilder += new ZedGraphControl.ContextMenuBuilderEventHandler( MyContextMenuBuilder );
+			this.zg1.ContextMenuBuilder += new ZedGraphControl.ContextMenuBuilderEventHandler( ZgContextMenuBuilder );
 			// curTrack is still null here, so the chart gets its axes from curOptions but no
 			// curves; the second constructor draws again once a track is chosen.
 			ZgSetTrack( curTrack );
@@ -275,7 +275,7 @@ namespace IXRIMEX
 		/// <param name="menuStrip">the actual menu structure</param>
 		/// <param name="mousePt">mouse point</param>
 		/// <param name="objState">object state, unused</param>
-		private void MyContextMenuBuilder( ZedGraphControl control, ContextMenuStrip menuStrip, Point mousePt,
+		private void ZgContextMenuBuilder( ZedGraphControl control, ContextMenuStrip menuStrip, Point mousePt,
 			ZedGraphControl.ContextMenuObjectState objState )
 		{
 			// ZedGraph's own menu items come first; this appends a separator, Options..., a second

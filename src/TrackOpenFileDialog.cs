@@ -253,9 +253,9 @@ namespace IXRIMEX
       this.Name = "TrackOpenFileDialog";
       // These three dialog events drive the preview: file selection fills it, a folder change
       // clears it, and closing is always allowed.
-      this.EventClosingDialog += new System.ComponentModel.CancelEventHandler (this.MyOpenFileDialogControl_ClosingDialog);
-      this.EventFolderNameChanged += new FileDialogExtenders.FileDialogControlBase.PathChangedEventHandler (this.MyOpenFileDialogControl_FolderNameChanged);
-      this.EventFileNameChanged += new FileDialogExtenders.FileDialogControlBase.PathChangedEventHandler (this.MyOpenFileDialogControl_FileNameChanged);
+      this.EventClosingDialog += new System.ComponentModel.CancelEventHandler (this.TrackOpenFileDialog_ClosingDialog);
+      this.EventFolderNameChanged += new FileDialogExtenders.FileDialogControlBase.PathChangedEventHandler (this.TrackOpenFileDialog_FolderNameChanged);
+      this.EventFileNameChanged += new FileDialogExtenders.FileDialogControlBase.PathChangedEventHandler (this.TrackOpenFileDialog_FileNameChanged);
       this.groupBox1.ResumeLayout (false);
       this.groupBox1.PerformLayout ();
       this.groupBox2.ResumeLayout (false);
@@ -310,7 +310,7 @@ namespace IXRIMEX
       this.tbFileType.Text = Lang.LocStr(cls, "Unknown", "Unknown");
     }
 
-    private void MyOpenFileDialogControl_FileNameChanged (System.Windows.Forms.IWin32Window sender, string filePath)
+    private void TrackOpenFileDialog_FileNameChanged (System.Windows.Forms.IWin32Window sender, string filePath)
     {
       // Clearing first means a missing or unreadable file shows blank or Unknown values instead of
       // the previous file's values.
@@ -387,12 +387,12 @@ namespace IXRIMEX
       }
     }
 
-    private void MyOpenFileDialogControl_ClosingDialog (object sender, CancelEventArgs e)
+    private void TrackOpenFileDialog_ClosingDialog (object sender, CancelEventArgs e)
     {
       // Never cancels closing, whatever is selected.
       e.Cancel = false;
     }
-    private void MyOpenFileDialogControl_FolderNameChanged (System.Windows.Forms.IWin32Window sender, string filePath)
+    private void TrackOpenFileDialog_FolderNameChanged (System.Windows.Forms.IWin32Window sender, string filePath)
     {
       // Entering another folder clears the text fields so no stale preview remains visible.
       ResetFields ();
