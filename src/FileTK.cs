@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.IO;
 
@@ -115,6 +116,16 @@ namespace IXRIMEX {
 
 			// Trim the trailing '\0' byte
 			return s.TrimEnd(new char[] { '\0' });
+		}
+
+		/// <summary>
+		/// A UTC time as local time of the given offset, followed by that offset: 10:00 UTC at
+		/// -05:00 gives "2024-05-01T05:00:00Z-05:00", 26 characters. TK2's start time and TK3's
+		/// waypoint times are stored in this form.
+		/// </summary>
+		internal static string LocalTimeString(DateTime utc, TimeSpan offset) {
+			return new DateTimeOffset(DateTime.SpecifyKind(utc + offset, DateTimeKind.Unspecified), offset)
+				.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz", CultureInfo.InvariantCulture);
 		}
 
 		// Encode a Unicode string

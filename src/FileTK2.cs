@@ -79,14 +79,9 @@ namespace IXRIMEX {
 			fileData[p++] = (byte)(Math.Abs(track.TimeZoneOffset.Hours));
 			fileData[p++] = (byte)(Math.Abs(track.TimeZoneOffset.Minutes));
 
-			// Start time in local time
-			DateTime localStartTime = track.StartTime + track.TimeZoneOffset;
-			// Pairing the shifted time with the track offset makes the zzz specifier emit that
-			// offset. The resulting 26-character text fits the 27-byte field with one zero byte
-			// left.
-			DateTimeOffset localStart = new DateTimeOffset(DateTime.SpecifyKind(localStartTime, DateTimeKind.Unspecified), track.TimeZoneOffset);
-
-			CopyFromTo(CopyFillBytes(localStart.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz", CultureInfo.InvariantCulture), (byte)0, 27), fileData, ref p);
+			// Start time in local time, with the track's offset. The 26-character text fits the
+			// 27-byte field with one zero byte left.
+			CopyFromTo(CopyFillBytes(LocalTimeString(track.StartTime, track.TimeZoneOffset), (byte)0, 27), fileData, ref p);
 
 			// NumPoints
 			CopyFromTo(BitConverter.GetBytes(Convert.ToUInt32(track.Count)), fileData, ref p);

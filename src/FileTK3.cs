@@ -84,14 +84,10 @@ namespace IXRIMEX {
 			fileData[p++] = (byte)Math.Abs(track.TimeZoneOffset.Minutes);
 
 			// First waypoint time
-			CopyFromTo(CopyFillBytes(
-                new DateTimeOffset(DateTime.SpecifyKind(track.FirstWaypointTime + track.TimeZoneOffset, DateTimeKind.Unspecified),
-                    track.TimeZoneOffset).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz", CultureInfo.InvariantCulture), (byte)0, 30), fileData, ref p);
+			CopyFromTo(CopyFillBytes(LocalTimeString(track.FirstWaypointTime, track.TimeZoneOffset), (byte)0, 30), fileData, ref p);
 
 			// Last waypoint time
-			CopyFromTo(CopyFillBytes(
-                new DateTimeOffset(DateTime.SpecifyKind(track.LastWaypointTime + track.TimeZoneOffset, DateTimeKind.Unspecified),
-                    track.TimeZoneOffset).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'zzz", CultureInfo.InvariantCulture), (byte)0, 30), fileData, ref p);
+			CopyFromTo(CopyFillBytes(LocalTimeString(track.LastWaypointTime, track.TimeZoneOffset), (byte)0, 30), fileData, ref p);
 
 			// Number of waypoints
 			CopyFromTo(BitConverter.GetBytes(Convert.ToUInt32(track.WaypointCount)), fileData, ref p);
