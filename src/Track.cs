@@ -1400,7 +1400,11 @@ namespace IXRIMEX
 		private int FindEndPoint(int startIdx, int endIdx, TrackPoint.TpAttributes attribs)
 		{
 			// Mirror of FindStartPoint stepping backwards; it returns -1 once endIdx drops below
-			// startIdx.
+			// startIdx, and at once when FindStartPoint found nothing (startIdx -1).
+			if (startIdx == -1)
+			{
+				return -1;
+			}
 			while (this.trackPoints[endIdx].Invalid(attribs, TrackPoint.TpAttribsOption.AtLeastOne))
 			{
 				endIdx--;
@@ -1781,7 +1785,7 @@ namespace IXRIMEX
 				}
 				else
 				{
-					tpCurrent.ValidSet(TrackPoint.TpAttributes.Slope);
+					tpCurrent.InvalidSet(TrackPoint.TpAttributes.Slope);
 				}
 			}
 		}

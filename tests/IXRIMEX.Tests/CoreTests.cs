@@ -61,6 +61,24 @@ public class CoreTests
 		Assert.Equal(TimeSpan.FromSeconds(30), st.Duration);
 		Assert.InRange(st.Distance, 330, 337);  // three steps of 0.001° latitude, about 111 m each
 		Assert.Equal(20, st.AltUp, 3);          // 400, 410, 420, 400 with a 5 m threshold
+		// points with times only: neither altitude nor distance to count
+		Track bare = new Track();
+		foreach (TrackPoint tp in t) {
+			TrackPoint b = new TrackPoint();
+			b.DateTime = tp.DateTime;
+			bare.AddPoint(b);
+		}
+		Assert.Equal(0, bare.GetStat().AltUp);
+		Assert.Equal(TimeSpan.FromSeconds(30), bare.GetStat().Duration);
+		// simple slope: a point without altitude, and the step out of it, get none
+		Track gap = new Track();
+		foreach (TrackPoint tp in MakeTrack(5)) {
+			if (tp.Index == 2) tp.InvalidSet(TrackPoint.TpAttributes.Altitude);
+			gap.AddPoint(tp);
+		}
+		gap.SlopeCalc(new SlopeOptions { method = SlopeMode.Simple });
+		Assert.True(gap[2].Invalid(TrackPoint.TpAttributes.Slope) && gap[3].Invalid(TrackPoint.TpAttributes.Slope));
+		Assert.Equal(10 / gap[4].DistRel * 100, gap[4].Slope, 6);
 	}
 
 	[Fact]
