@@ -814,7 +814,7 @@ namespace IXRIMEX
                 sw.WriteLine("                    <br><img src='{0}' height='{1}' width='{2}'><br>", img, h, w);
                 sw.WriteLine("                ]]>");
                 sw.WriteLine("            </description>");
-                sw.WriteLine("            <name>{0}</name>", name);
+                sw.WriteLine("            <name>{0}</name>", System.Security.SecurityElement.Escape(name));
                 sw.WriteLine("            <styleUrl>#StyleMap_Photo</styleUrl>");
                 // KML coordinates run longitude, latitude, altitude, separated by commas without
                 // spaces.
@@ -851,7 +851,7 @@ namespace IXRIMEX
             // simpleTrackpointTitles is set.
             if (tp.Valid(TrackPoint.TpAttributes.Name) && tp.Name.Length > 0)
             {
-                sw.WriteLine(indent + "        {0}", tp.Name);
+                sw.WriteLine(indent + "        {0}", System.Security.SecurityElement.Escape(tp.Name));
             }
             else
             {
@@ -1752,7 +1752,8 @@ namespace IXRIMEX
             // We get these lists from tracks and photos.
             // We need to store them for later temp-file removal.
             List<string> tempTrackPicLst = null;
-            // Both lists stay null when track or dict is null, and the zip step then skips them.
+            // Both lists stay null when track or dict is null, or dict is empty, and the zip step
+            // then skips them.
             List<string> tempPicLst = null;
 
             // The writer is closed at the end of this block, so the KML is fully flushed before it
@@ -1762,17 +1763,17 @@ namespace IXRIMEX
                 sw.WriteLine("<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
                 sw.WriteLine("<kml xmlns=\"http://earth.google.com/kml/2.2\">");
                 sw.WriteLine("<Document>");
-                sw.WriteLine("    <name>{0:s}</name>", settings.trackName);
+                sw.WriteLine("    <name>{0:s}</name>", System.Security.SecurityElement.Escape(settings.trackName));
                 sw.WriteLine("    <visibility>1</visibility>");
 
-                // A null track or dict just leaves that part out; with both null the document
-                // holds only its name and visibility.
+                // A null track or a null or empty dict just leaves that part out; with neither
+                // the document holds only its name and visibility.
                 if (null != track)
                 {
                     tempTrackPicLst = AddTrack(sw, settings, tmpDir, track);
                 }
 
-                if (null != dict)
+                if (null != dict && dict.Count > 0)
                 {
                     tempPicLst = KmlAddPhotoElements(sw, settings, tmpDir, dict);
                 }

@@ -131,13 +131,16 @@ public class TrackDialogTests
 
 	/// <summary>
 	/// The track tool's Save As to KMZ (track only): the save dialog's file name goes to the KMZ
-	/// dialog, whose Create writes the archive. KML coordinates run longitude, latitude, altitude.
+	/// dialog, whose Create writes the archive. KML coordinates run longitude, latitude, altitude;
+	/// names taken from the file and the points are escaped.
 	/// </summary>
 	[Fact]
 	public void KmzOfTrackHoldsLongitudeBeforeLatitude()
 	{
-		string fn = Path.Combine(Path.GetTempPath(), "trackdialog-track.kmz");
-		using (CreateKMZ f = new CreateKMZ(CoreTests.MakeTrack(3, 47.0, -8.25), null, fn, false)) {
+		string fn = Path.Combine(Path.GetTempPath(), "trackdialog-track&lake.kmz");
+		Track t = CoreTests.MakeTrack(3, 47.0, -8.25);
+		t[0].Name = "<Tom & Jerry>";
+		using (CreateKMZ f = new CreateKMZ(t, null, fn, false)) {
 			f.Show();
 			f.GetType().GetMethod("BtnCreateKmzFile_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
 		}
@@ -147,10 +150,17 @@ public class TrackDialogTests
 		File.Delete(fn);
 		XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
 		ns.AddNamespace("k", "http://earth.google.com/kml/2.2");
+		Assert.Equal("trackdialog-track&lake", doc.SelectSingleNode("/k:kml/k:Document/k:name", ns).InnerText);
+		Assert.Contains(doc.SelectNodes("//k:Placemark/k:name", ns).Cast<XmlNode>(), n => n.InnerText.Trim() == "<Tom & Jerry>");
 		string p1 = "-8.2500000,47.0010000,410.00";
 		string[] line = doc.SelectSingleNode("//k:LineString/k:coordinates", ns).InnerText.Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
 		Assert.Equal(3, line.Length);
 		Assert.Equal(p1, line[1]);
 		Assert.Contains(doc.SelectNodes("//k:Placemark/k:Point/k:coordinates", ns).Cast<XmlNode>(), n => n.InnerText.Trim() == p1);
+		// an empty photo list is left out as a missing one is
+		Type kml = typeof(CreateKMZ).Assembly.GetType("IXRIMEX.FileKML");
+		object settings = Activator.CreateInstance(kml.GetNestedType("KmlSettings"));
+		Assert.True((bool)kml.GetMethod("CreateKMZ").Invoke(null, new[] { fn, t, new SortedDictionary<string, FileProp>(), settings }));
+		File.Delete(fn);
 	}
 }
