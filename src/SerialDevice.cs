@@ -123,9 +123,10 @@ namespace IXRIMEX
         // BytesToRead; time limits are enforced by waiting on readNotify instead.
         this.serPort.ReadTimeout = -1;
         this.serPort.WriteTimeout = -1;
-        // DataReceived is raised once at least 4 bytes are waiting. Mono implements neither setter.
+        // DataReceived is raised for every byte that arrives, so a reply or line end shorter than
+        // four bytes is not left in the driver. Mono implements neither setter.
         try {
-          this.serPort.ReceivedBytesThreshold = 4;
+          this.serPort.ReceivedBytesThreshold = 1;
           this.serPort.DiscardNull = false;
         }
         catch (NotImplementedException) {
